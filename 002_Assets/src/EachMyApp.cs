@@ -1,0 +1,511 @@
+using System.Collections;
+using System.Collections.Generic;
+using SimpleDiskUtils;
+using UnityEngine;
+using UnityEngine.UI;
+using System.IO;
+using UnityEngine.Networking;
+using TMPro;
+
+public class EachMyApp : MonoBehaviour
+{
+
+    public LanguageManager lang;
+    public DataManager data;
+    public MenuManagerAr menuMgr;
+    public string id;
+    public string devId;
+    public string catId;
+    public string rate;
+    public string appNamefa;
+    public string appNameEn;
+    public string appNameAr;
+    public string devNamefa;
+    public string devNameEn;
+    public string devNameAr;
+    public string catNamefa;
+    public string catNameEn;
+    public string catNameAr;
+    public string picAddress;
+    public string assetAddress;
+    public string manifestAddress;
+    public GameObject Loading;
+    public GameObject tryAgain;
+
+    public int webVersion;
+    public ImageLoader img;
+    public TextMeshProUGUI lblName;
+    public TextMeshProUGUI lblDevName;
+    public TextMeshProUGUI lblCatName;
+    public GameObject ViewBtn;
+    public GameObject DeleteBtn;
+    public GameObject UpdateBtn;
+    public GameObject DownloadBtn;
+    public GameObject DeleteCacheBtn;
+    public GameObject download;
+    public Image downloadFiller;
+    public TextMeshProUGUI downloadingVal;
+    public float cap;
+    public string targetAddress;
+    public string TargetLocalAddress = "";
+    public bool IsCreateByApp;
+    bool IsDownloadingTarget;
+    // Use this for initialization
+    void Start()
+    {
+        ViewBtn.SetActive(false);
+        DownloadBtn.SetActive(false);
+        UpdateBtn.SetActive(false);
+        img.load(picAddress);
+        StopCoroutine("load");
+        StartCoroutine("load");
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+
+    public void OnLanguageChanged()
+    {
+        if (lang == null)
+            lang = FindObjectOfType<LanguageManager>();
+
+        switch (lang.curLanguage)
+        {
+            case LanguageManager.Languages.Farsi:
+                lblName.text = FarsiSaz.MakeMePersian(appNamefa);
+                lblDevName.text = FarsiSaz.MakeMePersian(devNamefa);
+                lblCatName.text = FarsiSaz.ChangeNOEngToNoFA(rate);
+                break;
+
+            case LanguageManager.Languages.English:
+                lblName.text = appNameEn;
+                lblDevName.text = devNameEn;
+                lblCatName.text = rate;
+                break;
+
+            case LanguageManager.Languages.Arabic:
+                lblName.text = FarsiSaz.MakeMePersian(appNameAr);
+                lblDevName.text = FarsiSaz.MakeMePersian(devNameAr);
+                lblCatName.text = FarsiSaz.ChangeNOEngToNoFA(rate);
+                break;
+        }
+    }
+
+
+
+
+
+    public void reload()
+    {
+        StopCoroutine("load");
+        StartCoroutine("load");
+    }
+
+    IEnumerator load()
+    {
+        ViewBtn.SetActive(false);
+        DownloadBtn.SetActive(false);
+        UpdateBtn.SetActive(false);
+        Loading.SetActive(true);
+        if (!IsCreateByApp)
+        {
+
+
+            WWWForm Params = new WWWForm();
+            Params.AddField("id", id);
+            Params.AddField("pid", data.adok.GetUserId());
+            Params.AddField("h",CryptoHelperClSln.CryptoHelper.Encrypt(id+data.adok.GetUserId()));
+            WWW www = new WWW(data.Domain + "/" + data.WebFolder + "/" + "GetPageVersion.php", Params);
+            while (!www.isDone)
+            {
+                yield return new WaitForEndOfFrame();
+            }
+
+            if (www.error == null && www.text != "-1")
+            {
+                Debug.Log("GetPageVersion.php: www.text" + www.text);
+                JSONObject item = JSONObject.Create(CryptoHelperClSln.CryptoHelper.Decrypt(www.text));
+                webVersion = int.Parse(item.GetField("version").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                assetAddress = item.GetField("assetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                manifestAddress = item.GetField("manifestAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                targetAddress = item.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                targetAddress = item.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                rate = item.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                CheckTargetImage();
+                www = new WWW(manifestAddress);
+                while (!www.isDone)
+                {
+                    yield return new WaitForEndOfFrame();
+                }
+
+                File.WriteAllText(
+                    (data.rootFolder + "/" + data.FolderName + "/" + data.cacheManifestDir + "/" + id + ".manifest")
+                    .Replace("//", "/"), www.text);
+
+                yield return new WaitForEndOfFrame();
+
+
+                string[] items = www.text.Split('\n');
+                string hashStr = "";
+                for (int i = 0; i < items.Length; i++)
+                {
+                    items[i] = items[i].TrimStart('\n').TrimEnd('\n').Trim();
+
+                    if (items[i].IndexOf("Hash:") == 0)
+                    {
+                        hashStr = items[i].Replace("Hash:", "");
+                        break;
+                    }
+
+                }
+
+                var tmpHash2 = data.adok.GetData("417B9RF7ED2077622ERB699A638Hash" + devId + catId + id);
+                Hash128 cachedHash = Hash128.Parse(tmpHash2);
+                Hash128 assetHash = Hash128.Parse(hashStr);
+
+
+
+                if (tmpHash2 != "none" && Caching.IsVersionCached(assetAddress, cachedHash))
+                {
+                    if (Caching.IsVersionCached(assetAddress, assetHash))
+                        ViewBtn.SetActive(true);
+                    else UpdateBtn.SetActive(true);
+                }
+                else
+                {
+                    DownloadBtn.SetActive(true);
+                }
+            }
+            else
+            {
+                UpdateBtn.SetActive(false);
+                DownloadBtn.SetActive(false);
+            }
+        }
+
+        OnLanguageChanged();
+            Loading.SetActive(false);
+    }
+
+
+
+    public void ShowMe()
+    {
+        menuMgr.ShowPageById(id);
+    }
+
+    public void Download()
+    {
+
+        if (DiskUtils.CheckAvailableSpace(true) < cap)
+        {
+            menuMgr.ShowError(ErrorManager.Errors.NotEnoughSpace);
+            return;
+        }
+        StopCoroutine("DownloadAsset");
+        StartCoroutine("DownloadAsset");
+        CheckTargetImage();
+    }
+    IEnumerator DownloadAsset()
+    {
+        DownloadBtn.SetActive(false);
+        UpdateBtn.SetActive(false);
+        ViewBtn.SetActive(false);
+        DeleteBtn.SetActive(false);
+        DeleteCacheBtn.SetActive(false);
+        download.SetActive(true);
+        downloadFiller.fillAmount = 0;
+
+
+        if (!Directory.Exists(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset))
+            Directory.CreateDirectory(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset);
+
+
+
+        UnityEngine.Cache cache;
+
+        if (!Directory.Exists(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + id))
+        {
+            Directory.CreateDirectory(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + id);
+            cache = Caching.AddCache(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + id);
+        }
+        else
+        {
+            cache = Caching.GetCacheByPath(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + id);
+        }
+
+        if (cache.valid)
+        {
+            Caching.currentCacheForWriting = cache;
+        }
+
+        WWW www = new WWW(manifestAddress);
+        yield return www;
+
+        File.WriteAllText(
+            (data.rootFolder + "/" + data.FolderName + "/" + data.cacheManifestDir + "/" + id + ".manifest")
+            .Replace("//", "/"), www.text);
+
+        yield return new WaitForEndOfFrame();
+
+        string[] items = www.text.Split('\n');
+        string hashStr = "";
+        string crc = "";
+        for (int i = 0; i < items.Length; i++)
+        {
+            items[i] = items[i].TrimStart('\n').TrimEnd('\n').Trim();
+
+            if (items[i].IndexOf("CRC:") == 0)
+            {
+                crc = items[i].Replace("CRC:", "");
+            }
+            if (items[i].IndexOf("Hash:") == 0)
+            {
+                hashStr = items[i].Replace("Hash:", "");
+                break;
+            }
+
+        }
+        Hash128 assetHash = Hash128.Parse(hashStr);
+
+        data.adok.SetData("417B9RF7ED2077622ERB699A638Hash" + devId + catId + id, hashStr);
+        data.adok.SetData("417B97ED207762A9RF2ERB69638CRC" + devId + catId + id, crc);
+
+        bool IsNetworkHasProblemInAssetbundle = false;
+        uint crc2 = uint.Parse(crc);
+
+        UnityWebRequest request2 = null;
+        try
+        {
+            request2 = UnityWebRequestAssetBundle.GetAssetBundle(assetAddress, assetHash, crc2);
+            request2.SendWebRequest();
+
+        }
+        catch (System.Exception ex)
+        {
+            Debug.Log(ex.Message);
+            menuMgr.ShowError(ErrorManager.Errors.ServerError);
+            DeleteFromCache();
+            IsNetworkHasProblemInAssetbundle = true;
+        }
+
+
+
+        if (!IsNetworkHasProblemInAssetbundle)
+        {
+            while (!request2.isDone)
+            {
+                yield return new WaitForEndOfFrame();
+                downloadFiller.fillAmount = request2.downloadProgress;
+
+                downloadingVal.text = (((int)(request2.downloadProgress * 100))).ToString() + " / 100";
+
+
+            }
+
+            if (request2.isHttpError || request2.isNetworkError)
+            {
+                menuMgr.ShowError(ErrorManager.Errors.ServerError);
+                DownloadBtn.SetActive(true);
+                UpdateBtn.SetActive(false);
+                ViewBtn.SetActive(false);
+                download.SetActive(false);
+            }
+            else
+            {
+
+
+                string ids = "";
+                ids = data.adok.GetData("417EDE272069779B38R6RF9A6B2");
+                if (ids == "none") ids = "";
+               
+
+
+                bool exist = true;
+                string[] items2 = ids.Split('#');
+                foreach (string i in items2)
+                {
+                    if (i.Trim() == (devId + "_" + catId + "_" + id).Trim())
+                        exist = false;
+                }
+
+                if (exist)
+                {
+                    ids += devId + "_" + catId + "_" + id + "#";
+
+
+                    #region --- Update  _ _ _ _ _ _ ---
+
+                    data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids);
+                    string t11 = appNamefa + "_" + appNameEn + "_" + appNameAr + "_" + picAddress + "_" + devNamefa + "_" + devNameEn + "_" + devNameAr + "_" + catNamefa + "_" + catNameEn + "_" + catNameAr;
+                    data.adok.SetData("4177209A6B229B6977EDER6RF38_" + id, t11);
+                      #endregion
+
+
+
+                }
+
+
+                #region --- Update  _ _ _ _ _ _ ---
+                data.adok.SetData("U2^3;Jj&V7" + devId + catId + id, "1");
+                data.adok.SetData("JQ8mv?WMUx" + devId + catId + id, "" + webVersion);
+                data.adok.SetData("page_" + devId + "_" + catId + "_" + id + "_Vf68", "1");
+                #endregion --- Update  _ _ _ _ _ _ ---
+
+
+
+
+                AssetBundle assetBundle = null;
+
+                try
+                {
+                    assetBundle = DownloadHandlerAssetBundle.GetContent(request2);
+                    data.adok.SetData("417776B229RF7EDERB69209A638" + devId + catId + id, assetBundle.name);
+                    DownloadBtn.SetActive(false);
+                    UpdateBtn.SetActive(false);
+                    ViewBtn.SetActive(true);
+                    download.SetActive(false);
+                }
+                catch (System.Exception ex)
+                {
+                    DownloadBtn.SetActive(true);
+                    UpdateBtn.SetActive(false);
+                    ViewBtn.SetActive(false);
+                    download.SetActive(false);
+                    Debug.Log(ex.Message);
+                    menuMgr.ShowError(ErrorManager.Errors.ServerError);
+                    DeleteFromCache();
+                }
+
+            }
+
+        }
+
+
+        download.SetActive(false);
+        DeleteBtn.SetActive(true);
+        DeleteCacheBtn.SetActive(true);
+
+        yield return new WaitForEndOfFrame();
+      
+    }
+
+    public void CheckTargetImage()
+    {
+        if (!IsDownloadingTarget)
+        {
+            if (targetAddress != "")
+            {
+
+                string[] tmp1 = targetAddress.Split('/');
+                string tmp = id + "_3_" + (tmp1[tmp1.Length - 1].Split('.'))[0].Trim();
+
+                TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + tmp;
+                TargetLocalAddress = TargetLocalAddress.Replace("//", "/");
+                if (!File.Exists(TargetLocalAddress))
+                {
+                    StartCoroutine("_CheckTargetImage");
+                }
+            }
+        }
+    }
+
+    IEnumerator _CheckTargetImage()
+    {
+        IsDownloadingTarget = true;
+        if (!targetAddress.Contains("http"))
+        {
+            if (data == null)
+                data = FindObjectOfType<DataManager>();
+            targetAddress = data.Domain + "/admin/" + targetAddress;
+        }
+        WWW www = new WWW(targetAddress);
+
+        while (!www.isDone)
+        {
+            yield return new WaitForEndOfFrame();
+        }
+
+        if (www.error == null)
+        {
+            File.WriteAllBytes(TargetLocalAddress, www.bytes);
+
+        }
+        else Invoke("CheckTargetImage", 0.1f);
+        IsDownloadingTarget = false;
+    }
+
+    public void DeleteFromCache()
+    {
+
+        StopAllCoroutines();
+        string itemNameTmp = data.adok.GetData("417776B229RF7EDERB69209A638" + devId + catId + id);
+        AssetBundle.UnloadAllAssetBundles(false);
+        string bundleHashTmp = data.adok.GetData("417B9RF7ED2077622ERB699A638Hash" + devId + catId + id);
+        Hash128 hash = Hash128.Parse(bundleHashTmp);
+
+        if (!Directory.Exists(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset))
+            Directory.CreateDirectory(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset);
+
+        UnityEngine.Cache cache;
+        if (!Directory.Exists(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + id))
+        {
+            Directory.CreateDirectory(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + id);
+            cache = Caching.AddCache(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + id);
+        }
+        else
+        {
+            cache = Caching.GetCacheByPath(data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + id);
+        }
+
+        if (cache.valid)
+        {
+            Caching.currentCacheForWriting = cache;
+        }
+
+        Caching.ClearAllCachedVersions(id);
+        reload();
+    }
+
+    public void Delete()
+    {
+        StopAllCoroutines();
+        string itemNameTmp = data.adok.GetData("417776B229RF7EDERB69209A638" + devId + catId + id);
+        Caching.ClearAllCachedVersions(itemNameTmp);
+
+        string ids = "";
+        ids = data.adok.GetData("417EDE272069779B38R6RF9A6B2");
+        if (ids == "none") ids = "";
+      
+
+        string ids22 = "";
+
+        string[] items3 = ids.Split('#');
+        for (int m = 0; m < items3.Length; m++)
+            if (items3[m].Trim() != (devId + "_" + catId + "_" + id).Trim() && items3[m].Trim() != "")
+                ids22 += items3[m].Trim() + "#";
+
+        data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids22);
+        Destroy(gameObject);
+
+
+    }
+
+    public void ShareTarget()
+    {
+        AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+        AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
+        intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
+        intentObject.Call<AndroidJavaObject>("setType", "text/plain");
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Download Image Targets");
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), targetAddress);
+        AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Share your high score");
+        currentActivity.Call("startActivity", jChooser);
+    }
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+
+public class EachRewardBtn : MonoBehaviour
+{
+    public EachLeaguePlace myLeague;
+    public Text txtName;
+    public string RewardId;
+    public string rewName;
+    public string des;
+    public string logoAdd;
+    public string rewardName;
+    public string myCount;
+    public string kind;
+    public string flname;
+    public string leagueCount;
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+    public void SetReward()
+    {
+        myLeague.adok.OnSetRewardChange += Adok_OnSetRewardChange;
+        myLeague.adok.SetReward(RewardId, myLeague.leagueId,leagueCount);
+    }
+    void Adok_OnSetRewardChange(ADokManager.SetRewardResults SetRewardResults)
+    {
+        myLeague.txtResult.text = "SetRewardResults: " + SetRewardResults.ToString();
+
+        switch (SetRewardResults)
+        {
+            case ADokManager.SetRewardResults.InProgress:
+                myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
+                break;
+            case ADokManager.SetRewardResults.Completed:
+                myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
+                if (int.Parse(kind) >= 0)
+                {
+
+                    string OldScore = myLeague.adok.GetData(flname);
+                    float _OldScore = 0;
+                    if (OldScore != "none")
+                        _OldScore = float.Parse(OldScore);
+                    _OldScore = _OldScore + float.Parse(myCount);
+                    myLeague.adok.SetData(flname, _OldScore.ToString(), ADokManager.SyncType.Merge);
+                }
+
+                break;
+            case ADokManager.SetRewardResults.Fail:
+                myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
+
+                break;
+            case ADokManager.SetRewardResults.Taken:
+                break;
+            case ADokManager.SetRewardResults.Info:
+                break;
+            case ADokManager.SetRewardResults.Problem:
+                myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
+                break;
+            default:
+                break;
+        }
+    }
+
+}
