@@ -273,8 +273,8 @@ public class EachMyApp : MonoBehaviour
         }
         Hash128 assetHash = Hash128.Parse(hashStr);
 
-        data.adok.SetData("417B9RF7ED2077622ERB699A638Hash" + devId + catId + id, hashStr);
-        data.adok.SetData("417B97ED207762A9RF2ERB69638CRC" + devId + catId + id, crc);
+        data.adok.SetData("417B9RF7ED2077622ERB699A638Hash" + devId + catId + id, hashStr, ADokManager.SyncType.Local);
+        data.adok.SetData("417B97ED207762A9RF2ERB69638CRC" + devId + catId + id, crc, ADokManager.SyncType.Local);
 
         bool IsNetworkHasProblemInAssetbundle = false;
         uint crc2 = uint.Parse(crc);
@@ -341,9 +341,9 @@ public class EachMyApp : MonoBehaviour
 
                     #region --- Update  _ _ _ _ _ _ ---
 
-                    data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids);
+                    data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids, ADokManager.SyncType.Local);
                     string t11 = appNamefa + "_" + appNameEn + "_" + appNameAr + "_" + picAddress + "_" + devNamefa + "_" + devNameEn + "_" + devNameAr + "_" + catNamefa + "_" + catNameEn + "_" + catNameAr;
-                    data.adok.SetData("4177209A6B229B6977EDER6RF38_" + id, t11);
+                    data.adok.SetData("4177209A6B229B6977EDER6RF38_" + id, t11, ADokManager.SyncType.Local);
                       #endregion
 
 
@@ -352,9 +352,9 @@ public class EachMyApp : MonoBehaviour
 
 
                 #region --- Update  _ _ _ _ _ _ ---
-                data.adok.SetData("U2^3;Jj&V7" + devId + catId + id, "1");
-                data.adok.SetData("JQ8mv?WMUx" + devId + catId + id, "" + webVersion);
-                data.adok.SetData("page_" + devId + "_" + catId + "_" + id + "_Vf68", "1");
+                data.adok.SetData("U2^3;Jj&V7" + devId + catId + id, "1", ADokManager.SyncType.Local);
+                data.adok.SetData("JQ8mv?WMUx" + devId + catId + id, "" + webVersion, ADokManager.SyncType.Local);
+                data.adok.SetData("page_" + devId + "_" + catId + "_" + id + "_Vf68", "1", ADokManager.SyncType.Local);
                 #endregion --- Update  _ _ _ _ _ _ ---
 
 
@@ -365,7 +365,7 @@ public class EachMyApp : MonoBehaviour
                 try
                 {
                     assetBundle = DownloadHandlerAssetBundle.GetContent(request2);
-                    data.adok.SetData("417776B229RF7EDERB69209A638" + devId + catId + id, assetBundle.name);
+                    data.adok.SetData("417776B229RF7EDERB69209A638" + devId + catId + id, assetBundle.name, ADokManager.SyncType.Local);
                     DownloadBtn.SetActive(false);
                     UpdateBtn.SetActive(false);
                     ViewBtn.SetActive(true);
@@ -490,7 +490,7 @@ public class EachMyApp : MonoBehaviour
             if (items3[m].Trim() != (devId + "_" + catId + "_" + id).Trim() && items3[m].Trim() != "")
                 ids22 += items3[m].Trim() + "#";
 
-        data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids22);
+        data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids22, ADokManager.SyncType.Local);
         Destroy(gameObject);
 
 

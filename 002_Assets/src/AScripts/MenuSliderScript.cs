@@ -1,4 +1,4 @@
-using ADokManager;
+using static ADokManager;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

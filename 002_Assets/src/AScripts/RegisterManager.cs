@@ -1,11 +1,11 @@
-using ADokManager;
+using static ADokManager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public class RegisterManager : MonoBehaviour {
-    public ADokManager.ADokManager adok;
+    public ADokManager adok;
     public GameObject Register;
     public GameObject Login;
     public GameObject CodeTaied;
@@ -149,30 +149,30 @@ public class RegisterManager : MonoBehaviour {
     }
     private void Adok_OnCodeMoarefChange(ADokManager.CodeMoarefResult cmResult) {
         switch (cmResult) {
-            case ADokManager.CodeMoarefResult.NotValid:
+            case ADokManager.CodeMoarefResult.NotInitialized:
                 loading.SetActive(false);
                 break;
-            case ADokManager.CodeMoarefResult.Success:
+            case ADokManager.CodeMoarefResult.success:
                 loading.SetActive(false);
                 menuMgr.ShowMainMenu();
                 menuMgr.ShowLoading();
                 Invoke("Reset", 5);
 
                 break;
-            case ADokManager.CodeMoarefResult.ServerError:
+            case ADokManager.CodeMoarefResult.Fail:
                 loading.SetActive(false);
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 break;
-            case ADokManager.CodeMoarefResult.CodeMoarefNotExsist:
+            case ADokManager.CodeMoarefResult.MoarefNotExist:
                 loading.SetActive(false);
                 break;
-            case ADokManager.CodeMoarefResult.Working:
+            case ADokManager.CodeMoarefResult.none:
                 loading.SetActive(true);
                 break;
-            case ADokManager.CodeMoarefResult.OneMoreNeed:
+            default:
                 loading.SetActive(false);
                 break;
-            case ADokManager.CodeMoarefResult.NoNeedCodeMoaref:
+            case ADokManager.CodeMoarefResult.RegisteredBefore:
                 loading.SetActive(false);
                 break;
         }
@@ -189,12 +189,12 @@ public class RegisterManager : MonoBehaviour {
         switch (resgisterResult) {
 
 
-            case ADokManager.RegisterResult.NotValid:
+            case ADokManager.RegisterResult.NotInitialized:
 
                 // Invalid credintial
 
                 break;
-            case ADokManager.RegisterResult.Success:
+            case ADokManager.RegisterResult.success:
                 loading.SetActive(false);
                 menuMgr.HideLoading();
                 ShowCodeTaied();
@@ -207,41 +207,41 @@ public class RegisterManager : MonoBehaviour {
 
 
                 break;
-            case ADokManager.RegisterResult.ServerError:
+            case ADokManager.RegisterResult.Fail:
                 loading.SetActive(false);
 
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 menuMgr.HideLoading();
                 break;
-            case ADokManager.RegisterResult.Working:
+            case ADokManager.RegisterResult.none:
                 loading.SetActive(false);
 
                 break;
-            case ADokManager.RegisterResult.Exception:
+            case ADokManager.RegisterResult.Loading:
                 loading.SetActive(true);
 
                 break;
-            case ADokManager.RegisterResult.UserExsist:
+            case ADokManager.RegisterResult.Exsist:
                 loading.SetActive(false);
 
                 menuMgr.ShowError(ErrorManager.Errors.UserExsist);
                 menuMgr.HideLoading();
                 break;
-            case ADokManager.RegisterResult.UserAlreadyExsist:
+            case ADokManager.RegisterResult.alreadyRegistered:
                 loading.SetActive(false);
                 break;
-            case ADokManager.RegisterResult.PassError:
+            case ADokManager.RegisterResult.PassProblem:
                 loading.SetActive(false);
                 // Invalid password
                 break;
-            case ADokManager.RegisterResult.UserNameError:
+            case ADokManager.RegisterResult.UserNameProblem:
                 loading.SetActive(false);
                 break;
-            case ADokManager.RegisterResult.UserNameCharError:
+            case ADokManager.RegisterResult.NickNameProblem:
                 loading.SetActive(false);
 
                 break;
-            case ADokManager.RegisterResult.EmailError:
+            case ADokManager.RegisterResult.PhoneNoProblem:
                 loading.SetActive(false);
 
                 break;
@@ -297,11 +297,11 @@ public class RegisterManager : MonoBehaviour {
     private void Adok_OnCodeTaiedChange(ADokManager.CodeTaiedResult CodeTaiedResult) {
         switch (CodeTaiedResult) {
 
-            case ADokManager.CodeTaiedResult.NotValid:
+            case ADokManager.CodeTaiedResult.NotInitialized:
                 loading.SetActive(false);
 
                 break;
-            case ADokManager.CodeTaiedResult.Success:
+            case ADokManager.CodeTaiedResult.success:
 
                 loading.SetActive(false);
 
@@ -312,25 +312,25 @@ public class RegisterManager : MonoBehaviour {
                 ShowCodeMoaref();
 
                 break;
-            case ADokManager.CodeTaiedResult.ServerError:
+            case ADokManager.CodeTaiedResult.Fail:
                 menuMgr.HideLoading();
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
 
                 break;
-            case ADokManager.CodeTaiedResult.Working:
+            case ADokManager.CodeTaiedResult.none:
                 loading.SetActive(false);
 
                 break;
-            case ADokManager.CodeTaiedResult.Exception:
+            case ADokManager.CodeTaiedResult.Loading:
                 loading.SetActive(true);
 
                 break;
-            case ADokManager.CodeTaiedResult.NotExsistActiveCode:
+            case ADokManager.CodeTaiedResult.Incorrect:
                 loading.SetActive(false);
                 menuMgr.HideLoading();
                 menuMgr.ShowError(ErrorManager.Errors.CodeTaiedIncorrect);
                 break;
-            case ADokManager.CodeTaiedResult.CodeTaiedMustWait:
+            case ADokManager.CodeTaiedResult.MustWait:
                 loading.SetActive(false);
                 menuMgr.HideLoading();
                 menuMgr.ShowError(ErrorManager.Errors.CodeTaiedMustWait);
@@ -357,12 +357,12 @@ public class RegisterManager : MonoBehaviour {
     }
     private void Adok_OnResendCodeTaiedChange(ADokManager.CodeTaiedResult CodeTaiedResult) {
         switch (CodeTaiedResult) {
-            case ADokManager.CodeTaiedResult.NotValid:
+            case ADokManager.CodeTaiedResult.NotInitialized:
                 loading.SetActive(false);
                 // Data invalid!
 
                 break;
-            case ADokManager.CodeTaiedResult.Success:
+            case ADokManager.CodeTaiedResult.success:
                 loading.SetActive(false);
 
 
@@ -370,27 +370,27 @@ public class RegisterManager : MonoBehaviour {
                 menuMgr.ShowError(ErrorManager.Errors.EnterCodeTaied);
 
                 break;
-            case ADokManager.CodeTaiedResult.ServerError:
+            case ADokManager.CodeTaiedResult.Fail:
                 loading.SetActive(false);
 
 
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 break;
-            case ADokManager.CodeTaiedResult.Working:
+            case ADokManager.CodeTaiedResult.none:
                 loading.SetActive(false);
 
 
                 break;
-            case ADokManager.CodeTaiedResult.Exception:
+            case ADokManager.CodeTaiedResult.Loading:
                 loading.SetActive(true);
 
 
                 break;
-            case ADokManager.CodeTaiedResult.NotExsistActiveCode:
+            case ADokManager.CodeTaiedResult.Incorrect:
                 loading.SetActive(false);
 
                 break;
-            case ADokManager.CodeTaiedResult.CodeTaiedMustWait:
+            case ADokManager.CodeTaiedResult.MustWait:
                 loading.SetActive(false);
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 break;
@@ -409,10 +409,10 @@ public class RegisterManager : MonoBehaviour {
     }
     private void Adok_OnLogOutChange(ADokManager.LogOutResult LogOutResult) {
         switch (LogOutResult) {
-            case ADokManager.LogOutResult.NotValid:
+            case ADokManager.LogOutResult.NotInitialized:
                 loading.SetActive(false);
                 break;
-            case ADokManager.LogOutResult.Success:
+            case ADokManager.LogOutResult.success:
                 loading.SetActive(false);
                 loadingSignOut.SetActive(false);
                 tryAgainSignOut.SetActive(false);
@@ -428,25 +428,25 @@ public class RegisterManager : MonoBehaviour {
                 SceneManager.LoadScene(0);
                 Invoke("Reset", 5);
                 break;
-            case ADokManager.LogOutResult.ServerError:
+            case ADokManager.LogOutResult.Fail:
                 loading.SetActive(false);
                 loadingSignOut.SetActive(false);
                 tryAgainSignOut.SetActive(true);
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
 
                 break;
-            case ADokManager.LogOutResult.Working:
+            case ADokManager.LogOutResult.none:
                 loading.SetActive(false);
 
                 loadingSignOut.SetActive(false);
                 tryAgainSignOut.SetActive(false);
                 break;
-            case ADokManager.LogOutResult.Exception:
+            case ADokManager.LogOutResult.Loading:
                 loading.SetActive(true);
                 loadingSignOut.SetActive(true);
                 tryAgainSignOut.SetActive(false);
                 break;
-            case ADokManager.LogOutResult.UserNotExsist:
+            case ADokManager.LogOutResult.MustLogIn:
                 loading.SetActive(false);
                 loadingSignOut.SetActive(false);
                 tryAgainSignOut.SetActive(false);
@@ -476,10 +476,10 @@ public class RegisterManager : MonoBehaviour {
         switch (loginResult) {
 
 
-            case ADokManager.LoginResult.NotValid:
+            case ADokManager.LoginResult.NotInitialized:
                 loading.SetActive(false);
                 break;
-            case ADokManager.LoginResult.Success:
+            case ADokManager.LoginResult.success:
                 loading.SetActive(false);
                 ShowCodeTaied();
                 menuMgr.ShowError(ErrorManager.Errors.EnterCodeTaied);
@@ -493,7 +493,7 @@ public class RegisterManager : MonoBehaviour {
 
 
                 break;
-            case ADokManager.LoginResult.ServerError:
+            case ADokManager.LoginResult.Fail:
                 loading.SetActive(false);
 
 
@@ -501,36 +501,36 @@ public class RegisterManager : MonoBehaviour {
                 menuMgr.HideLoading();
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 break;
-            case ADokManager.LoginResult.Working:
+            case ADokManager.LoginResult.none:
                 loading.SetActive(false);
 
                 break;
-            case ADokManager.LoginResult.Exception:
+            case ADokManager.LoginResult.Loading:
                 loading.SetActive(true);
 
                 break;
-            case ADokManager.LoginResult.UserNotExsist:
+            case ADokManager.LoginResult.notExsist:
                 loading.SetActive(false);
                 menuMgr.HideLoading();
                 menuMgr.ShowError(ErrorManager.Errors.UserNotExsist);
                 break;
-            case ADokManager.LoginResult.Already_Login:
+            case ADokManager.LoginResult.alreadyRegistered:
                 loading.SetActive(false);
                 break;
-            case ADokManager.LoginResult.PasswordError:
+            case ADokManager.LoginResult.PhoneNoProblem:
                 loading.SetActive(false);
 
                 menuMgr.HideLoading();
                 menuMgr.ShowError(ErrorManager.Errors.PhoneError);
                 //Password Error
                 break;
-            case ADokManager.LoginResult.AccountLock:
+            case ADokManager.LoginResult.UsernameProblem:
 
                 loading.SetActive(false);
 
                 //account lock
                 break;
-            case ADokManager.LoginResult.NoResult:
+            case ADokManager.LoginResult.PassProblem:
                 loading.SetActive(false);
                 menuMgr.HideLoading();
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
@@ -556,28 +556,28 @@ public class RegisterManager : MonoBehaviour {
     }
     private void Adok_OnChangeNickName(ADokManager.ChangeNickNameResult changeNickNameResult) {
         switch (changeNickNameResult) {
-            case ADokManager.ChangeNickNameResult.NotValid:
+            case ADokManager.ChangeNickNameResult.NotInitialized:
                 loading.SetActive(false);
                 break;
-            case ADokManager.ChangeNickNameResult.Success:
+            case ADokManager.ChangeNickNameResult.success:
                 loading.SetActive(false);
                 menuMgr.ShowMainMenu();
                 UnityEngine.Object.FindObjectOfType<MenuSliderScript>().Load();
                 menuMgr.ShowError(ErrorManager.Errors.ChangeNameSuc);
                 menuMgr.HideLoading();
                 break;
-            case ADokManager.ChangeNickNameResult.ServerError:
+            case ADokManager.ChangeNickNameResult.Fail:
                 loading.SetActive(false);
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 menuMgr.HideLoading();
                 break;
-            case ADokManager.ChangeNickNameResult.Working:
+            case ADokManager.ChangeNickNameResult.none:
                 loading.SetActive(false);
                 break;
-            case ADokManager.ChangeNickNameResult.Exception:
+            case ADokManager.ChangeNickNameResult.Loading:
                 loading.SetActive(true);
                 break;
-            case ADokManager.ChangeNickNameResult.Timeout:
+            case ADokManager.ChangeNickNameResult.emptyNickName:
                 loading.SetActive(false);
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 menuMgr.HideLoading();

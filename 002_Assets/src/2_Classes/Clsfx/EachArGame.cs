@@ -284,7 +284,7 @@ public class EachArGame : MonoBehaviour {
 			if (Caching.IsVersionCached(assetAddress, hash128))
 			{
 
-				data.adok.SetData("page_" + devId + "_" + catId + "_" + id + "_Vf68", "1", ADokManager.SyncType.post);
+				data.adok.SetData("page_" + devId + "_" + catId + "_" + id + "_Vf68", "1", ADokManager.SyncType.Local);
 				CheckTargetImage();
 				btnDownload.SetActive(false);
 				btnUpdate.SetActive(false);
@@ -398,7 +398,7 @@ public class EachArGame : MonoBehaviour {
 		if (textMoney == "none")
 		{
 			textMoney = "0";
-			data.adok.SetData("money", textMoney, ADokManager.SyncType.byWifi);
+			data.adok.SetData("money", textMoney, ADokManager.SyncType.Sync);
 			data.adok.SyncNow();
 		}
 		int tempMoney = int.Parse(textMoney);
@@ -413,7 +413,7 @@ public class EachArGame : MonoBehaviour {
 		if (tempMoney - tempPrice >= 0)
 		{
 			tempMoney -= tempPrice;
-			data.adok.SetData("money", tempMoney.ToString(), ADokManager.SyncType.byWifi);
+			data.adok.SetData("money", tempMoney.ToString(), ADokManager.SyncType.Sync);
 
 			WWWForm form = new WWWForm();
 			form.AddField("pid", data.adok.GetUserId());
@@ -444,13 +444,13 @@ public class EachArGame : MonoBehaviour {
 					if (textMoney == "none")
 					{
 						textMoney = "0";
-						data.adok.SetData("money", textMoney, ADokManager.SyncType.byWifi);
+						data.adok.SetData("money", textMoney, ADokManager.SyncType.Sync);
 						data.adok.SyncNow();
 					}
 					tempMoney = int.Parse(textMoney);
 
 					tempMoney += tempPrice;
-					data.adok.SetData("money", tempMoney.ToString(), ADokManager.SyncType.byWifi);
+					data.adok.SetData("money", tempMoney.ToString(), ADokManager.SyncType.Sync);
 				}
 			}
 			else
@@ -459,13 +459,13 @@ public class EachArGame : MonoBehaviour {
 				if (textMoney == "none")
 				{
 					textMoney = "0";
-					data.adok.SetData("money", textMoney, ADokManager.SyncType.byWifi);
+					data.adok.SetData("money", textMoney, ADokManager.SyncType.Sync);
 					data.adok.SyncNow();
 				}
 				tempMoney = int.Parse(textMoney);
 
 				tempMoney += tempPrice;
-				data.adok.SetData("money", tempMoney.ToString(), ADokManager.SyncType.byWifi);
+				data.adok.SetData("money", tempMoney.ToString(), ADokManager.SyncType.Sync);
 			}
 		}
 		else

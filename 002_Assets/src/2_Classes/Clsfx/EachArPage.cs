@@ -180,18 +180,18 @@ public class EachArPage : MonoBehaviour
 			if (existsImage)
 			{
 				imagesInClouds += (myPage.devId + "_" + myPage.catId + "_" + myPage.id) + "#";
-				data.adok.SetData("417EDE272069779B38R6RF9A6B2", imagesInClouds, ADokManager.SyncType.post);
+				data.adok.SetData("417EDE272069779B38R6RF9A6B2", imagesInClouds, ADokManager.SyncType.Local);
 				string value = myPage.nameFa + "_" + myPage.nameEn + "_" + myPage.nameAr + "_" +
 					myPage.picAddress + "_" +
 					myPage.myDeveloper.nameFa + "_" + myPage.myDeveloper.nameEn + "_" + myPage.myDeveloper.nameAr + "_" +
 					myPage.myCats[0].nameFa + "_" + myPage.myCats[0].nameEn + "_" + myPage.myCats[0].nameAr ;
 
-				data.adok.SetData("4177209A6B229B6977EDER6RF38_"+myPage.id, value, ADokManager.SyncType.post);
+				data.adok.SetData("4177209A6B229B6977EDER6RF38_"+myPage.id, value, ADokManager.SyncType.Local);
 			}
-			data.adok.SetData("U2^3;Jj&V7"+myPage.devId + myPage.catId + myPage.id, "1", ADokManager.SyncType.post);
-			data.adok.SetData("JQ8mv?WMUx" + myPage.devId + myPage.catId + myPage.id, myPage.version.ToString(), ADokManager.SyncType.post);
+			data.adok.SetData("U2^3;Jj&V7"+myPage.devId + myPage.catId + myPage.id, "1", ADokManager.SyncType.Local);
+			data.adok.SetData("JQ8mv?WMUx" + myPage.devId + myPage.catId + myPage.id, myPage.version.ToString(), ADokManager.SyncType.Local);
 
-			data.adok.SetData("page_" + myPage.myDeveloper.id + "_" + myPage.catId + "_" + myPage.id + "_Vf68", "1", ADokManager.SyncType.post);
+			data.adok.SetData("page_" + myPage.myDeveloper.id + "_" + myPage.catId + "_" + myPage.id + "_Vf68", "1", ADokManager.SyncType.Local);
 
 			AssetBundle myLoadedAssetBundle = DownloadHandlerAssetBundle.GetContent(request);
 			string[] myAssetAs = myLoadedAssetBundle.GetAllAssetNames();
@@ -261,7 +261,7 @@ public class EachArPage : MonoBehaviour
 				btnView.SetActive(true);
 				DownloadInd.SetActive(false);
 
-				data.adok.SetData("page_" + myPage.myDeveloper.id + "_" + myPage.catId + "_" + myPage.id + "_Vf68", "1", ADokManager.SyncType.post);
+				data.adok.SetData("page_" + myPage.myDeveloper.id + "_" + myPage.catId + "_" + myPage.id + "_Vf68", "1", ADokManager.SyncType.Local);
 				return;
 			}
 			else

@@ -66,10 +66,10 @@ public class EditProfileManager : MonoBehaviour {
 
 	void Adok_OnCodeTaiedSetPhoneNoChange(ADokManager.CodeTaiedResult CodeTaiedResult){
 		switch(CodeTaiedResult){
-		case ADokManager.CodeTaiedResult.None:
+		case ADokManager.CodeTaiedResult.none:
 			ChSetCodeTaiedLoading.SetActive(false);
 			break;
-		case ADokManager.CodeTaiedResult.Success:
+		case ADokManager.CodeTaiedResult.success:
 			string phone=data.adok.GetPhoneNo();
 			if(phone=="none" || phone=="")
 				phone="---";
@@ -83,7 +83,7 @@ public class EditProfileManager : MonoBehaviour {
 			menuMgr.ShowError(ErrorManager.Errors.ChangePhoneSuc);
 			HideAll();
 			break;
-		case ADokManager.CodeTaiedResult.ServerError:
+		case ADokManager.CodeTaiedResult.NotInitialized:
 			ChSetCodeTaiedLoading.SetActive(false);
 			break;
 		case ADokManager.CodeTaiedResult.Fail:
@@ -92,7 +92,7 @@ public class EditProfileManager : MonoBehaviour {
 		case ADokManager.CodeTaiedResult.Loading:
 			ChSetCodeTaiedLoading.SetActive(true);
 			break;
-		case ADokManager.CodeTaiedResult.CodeIncorrect:
+		case ADokManager.CodeTaiedResult.Incorrect:
 			ChSetCodeTaiedLoading.SetActive(false);
 			break;
 		case ADokManager.CodeTaiedResult.MustWait:
@@ -113,16 +113,16 @@ public class EditProfileManager : MonoBehaviour {
 	void Adok_OnSetPhoneNoChange(ADokManager.SetPhoneNoResult cmResult){
 		Debug.Log(cmResult.ToString());
 		switch(cmResult){
-		case ADokManager.SetPhoneNoResult.None:
+		case ADokManager.SetPhoneNoResult.none:
 			ChSetPhoneLoading.SetActive(false);
 			break;
-		case ADokManager.SetPhoneNoResult.Success:
+		case ADokManager.SetPhoneNoResult.success:
 			ChSetPhoneLoading.SetActive(false);
 			CodeTaied.SetActive(true);
 			ChangePhoneNo.SetActive(false);
 			StartCoroutine("codeTaiedTime");
 			break;
-		case ADokManager.SetPhoneNoResult.ServerError:
+		case ADokManager.SetPhoneNoResult.NotInitialized:
 			menuMgr.ShowError(ErrorManager.Errors.ServerError);
 			ChSetPhoneLoading.SetActive(false);
 			break;
@@ -132,15 +132,15 @@ public class EditProfileManager : MonoBehaviour {
 		case ADokManager.SetPhoneNoResult.Loading:
 			ChSetPhoneLoading.SetActive(true);
 			break;
-		case ADokManager.SetPhoneNoResult.UserExist:
+		case ADokManager.SetPhoneNoResult.Exsist:
 			menuMgr.ShowError(ErrorManager.Errors.UserExsist);
 			ChSetPhoneLoading.SetActive(false);
 			break;
-		case ADokManager.SetPhoneNoResult.PhoneError:
+		case ADokManager.SetPhoneNoResult.PhoneNoProblem:
 			menuMgr.ShowError(ErrorManager.Errors.PhoneError);
 			ChSetPhoneLoading.SetActive(false);
 			break;
-		case ADokManager.SetPhoneNoResult.MustWait:
+		case ADokManager.SetPhoneNoResult.mustLogin:
 			ChSetPhoneLoading.SetActive(false);
 			break;
 		}
@@ -156,10 +156,10 @@ public class EditProfileManager : MonoBehaviour {
 
 	void Adok_OnChangeNickName(ADokManager.ChangeNickNameResult changeNickNameResult){
 		switch(changeNickNameResult){
-		case ADokManager.ChangeNickNameResult.None:
+		case ADokManager.ChangeNickNameResult.none:
 			ChNickNameLoading.SetActive(false);
 			break;
-		case ADokManager.ChangeNickNameResult.Success:
+		case ADokManager.ChangeNickNameResult.success:
 			ChNickNameLoading.SetActive(false);
 			menuMgr.ShowError(ErrorManager.Errors.ChangeNameSuc);
 			HideAll();
@@ -170,7 +170,7 @@ public class EditProfileManager : MonoBehaviour {
 			SliderNickName.text=FarsiSaz.MakeMePersian(nick);
 			ChInpNickName.text="";
 			break;
-		case ADokManager.ChangeNickNameResult.ServerError:
+		case ADokManager.ChangeNickNameResult.NotInitialized:
 			menuMgr.ShowError(ErrorManager.Errors.ServerError);
 			ChNickNameLoading.SetActive(false);
 			break;
@@ -180,7 +180,7 @@ public class EditProfileManager : MonoBehaviour {
 		case ADokManager.ChangeNickNameResult.Loading:
 			ChNickNameLoading.SetActive(true);
 			break;
-		case ADokManager.ChangeNickNameResult.NameError:
+		case ADokManager.ChangeNickNameResult.emptyNickName:
 			ChNickNameLoading.SetActive(false);
 			menuMgr.ShowError(ErrorManager.Errors.NameError);
 			break;
@@ -334,10 +334,10 @@ public class EditProfileManager : MonoBehaviour {
 
 	void Adok_OnMoarefiSetRewardChange(ADokManager.MoarefiCountResult cmResult){
 		switch(cmResult){
-		case ADokManager.MoarefiCountResult.None:
+		case ADokManager.MoarefiCountResult.none:
 			LoadingMoaref.SetActive(false);
 			break;
-		case ADokManager.MoarefiCountResult.Success:
+		case ADokManager.MoarefiCountResult.success:
 			LoadingMoaref.SetActive(false);
 			int count=data.adok.GetMoreafiSetRewardCount();
 			if(count>0){
@@ -346,7 +346,7 @@ public class EditProfileManager : MonoBehaviour {
 			}
 			data.adok.GetMoarefiCount();
 			break;
-		case ADokManager.MoarefiCountResult.ServerError:
+		case ADokManager.MoarefiCountResult.NotInitialized:
 			LoadingMoaref.SetActive(false);
 			break;
 		case ADokManager.MoarefiCountResult.Fail:
@@ -360,15 +360,15 @@ public class EditProfileManager : MonoBehaviour {
 
 	void Adok_OnMoarefiCountChange(ADokManager.MoarefiCountResult cmResult){
 		switch(cmResult){
-		case ADokManager.MoarefiCountResult.None:
+		case ADokManager.MoarefiCountResult.none:
 			LoadingMoaref.SetActive(false);
 			lblMoarefiCount.text="0";
 			break;
-		case ADokManager.MoarefiCountResult.Success:
+		case ADokManager.MoarefiCountResult.success:
 			LoadingMoaref.SetActive(false);
 			lblMoarefiCount.text=data.adok.GetMoreafiCountVal().ToString();
 			break;
-		case ADokManager.MoarefiCountResult.ServerError:
+		case ADokManager.MoarefiCountResult.NotInitialized:
 			LoadingMoaref.SetActive(false);
 			lblMoarefiCount.text="0";
 			break;

@@ -794,7 +794,7 @@ public class ArPage : MonoBehaviour {
         if (fMoney == "none")
         {
             fMoney = "0";
-            data.adok.SetData("money", fMoney, ADokManager.SyncType.Server);
+            data.adok.SetData("money", fMoney, ADokManager.SyncType.Sync);
             data.adok.SyncNow();
         }
         int fMon = int.Parse(fMoney);
@@ -809,7 +809,7 @@ public class ArPage : MonoBehaviour {
         {
             fMon -= fPrice;
 
-            data.adok.SetData("money", fMon.ToString(), ADokManager.SyncType.Server);
+            data.adok.SetData("money", fMon.ToString(), ADokManager.SyncType.Sync);
 
             WWWForm fForm = new WWWForm();
             fForm.AddField("pid", this.data.adok.GetUserId());
@@ -841,13 +841,13 @@ public class ArPage : MonoBehaviour {
                     if (fMoney == "none")
                     {
                         fMoney = "0";
-                        data.adok.SetData("money", fMoney, ADokManager.SyncType.Server);
+                        data.adok.SetData("money", fMoney, ADokManager.SyncType.Sync);
                         data.adok.SyncNow();
                     }
                     fMon = int.Parse(fMoney);
                     fMon += fPrice;
 
-                    data.adok.SetData("money", fMon.ToString(), ADokManager.SyncType.Server);
+                    data.adok.SetData("money", fMon.ToString(), ADokManager.SyncType.Sync);
                 }
             }
             else
@@ -856,13 +856,13 @@ public class ArPage : MonoBehaviour {
                 if (fMoney == "none")
                 {
                     fMoney = "0";
-                    data.adok.SetData("money", fMoney, ADokManager.SyncType.Server);
+                    data.adok.SetData("money", fMoney, ADokManager.SyncType.Sync);
                     data.adok.SyncNow();
                 }
                 fMon = int.Parse(fMoney);
                 fMon += fPrice;
 
-                data.adok.SetData("money", fMon.ToString(), ADokManager.SyncType.Server);
+                data.adok.SetData("money", fMon.ToString(), ADokManager.SyncType.Sync);
             }
 
             FindObjectOfType<WalletScript>().reloadOffline();

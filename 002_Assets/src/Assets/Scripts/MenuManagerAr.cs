@@ -6,7 +6,6 @@ using BarcodeScanner.Scanner;
 using System;
 using easyar;
 using UnityEngine.UI;
-using Proyecto26;
 using TMPro;
 
 public class MenuManagerAr : MonoBehaviour
@@ -1699,7 +1698,7 @@ IEnumerator SetQrResolution()
         Debug.Log("AddDetectCount.php: " + www.text);
         if (www.error == null && www.text == "1")
         {
-            GetComponent<DataManager>().adok.SetData("detect_" + pageId, "1", ADokManager.SyncType.AppShare);
+            GetComponent<DataManager>().adok.SetData("detect_" + pageId, "1", ADokManager.SyncType.Local);
         }
     }
     public void ShowKeyBoard(TMP_InputField inp)

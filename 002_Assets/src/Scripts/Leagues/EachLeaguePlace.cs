@@ -67,7 +67,7 @@ public class EachLeaguePlace : MonoBehaviour
         txtResult.text = "RewardResults: " + rewardResults.ToString();
         txtResult.text += "\n" + adok.RewardJsonText;
 
-        if (rewardResults == ADokManager.RewardResults.Completed)
+        if (rewardResults == ADokManager.RewardResults.success)
         {
             for (int i = 0; i < RewardBtns.Count; i++)
             {

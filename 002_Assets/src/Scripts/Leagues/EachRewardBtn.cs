@@ -31,10 +31,9 @@ public class EachRewardBtn : MonoBehaviour
 
         switch (SetRewardResults)
         {
-            case ADokManager.SetRewardResults.InProgress:
-                myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
+            case ADokManager.SetRewardResults.Loading:
                 break;
-            case ADokManager.SetRewardResults.Completed:
+            case ADokManager.SetRewardResults.success:
                 myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
                 if (int.Parse(kind) >= 0)
                 {
@@ -44,7 +43,7 @@ public class EachRewardBtn : MonoBehaviour
                     if (OldScore != "none")
                         _OldScore = float.Parse(OldScore);
                     _OldScore = _OldScore + float.Parse(myCount);
-                    myLeague.adok.SetData(flname, _OldScore.ToString(), ADokManager.SyncType.Merge);
+                    myLeague.adok.SetData(flname, _OldScore.ToString(), ADokManager.SyncType.Sync);
                 }
 
                 break;
@@ -52,11 +51,11 @@ public class EachRewardBtn : MonoBehaviour
                 myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
 
                 break;
-            case ADokManager.SetRewardResults.Taken:
+            case ADokManager.SetRewardResults.GetBefore:
                 break;
-            case ADokManager.SetRewardResults.Info:
+            case ADokManager.SetRewardResults.none:
                 break;
-            case ADokManager.SetRewardResults.Problem:
+            case ADokManager.SetRewardResults.NotInitialized:
                 myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
                 break;
             default:

@@ -1132,11 +1132,15 @@ public static class FarsiSaz
 
     public static string ChangeNOFaToNoEng(string matn)
     {
+        for (int i = 0; i < 10; i++)
+            matn = matn.Replace((char)('۰' + i), (char)('0' + i));
         return matn;
     }
 
     public static string ChangeNOEngToNoFA(string matn)
     {
+        for (int i = 0; i < 10; i++)
+            matn = matn.Replace((char)('0' + i), (char)('۰' + i));
         return matn;
     }
 

@@ -174,7 +174,7 @@ public class BannerSliderScript : MonoBehaviour
         {
             string result = "";
             result = CryptoHelper.Decrypt(www.text);
-            data.adok.SetData("K7jj94ntrE", www.text, ADokManager.SyncType.noSync);
+            data.adok.SetData("K7jj94ntrE", www.text, ADokManager.SyncType.Local);
             yield return _Load(result);
             MaxItems = eachSlider.Count;
 

@@ -156,7 +156,7 @@ public class CacheScript : MonoBehaviour
             case 5:tmpVal = 12960000;
                 break;
         }
-        data.adok.SetData("Vf68R6RQ85B512", tmpVal.ToString(), ADokManager.SyncType.noSync);
+        data.adok.SetData("Vf68R6RQ85B512", tmpVal.ToString(), ADokManager.SyncType.Local);
         Cache c = Caching.currentCacheForWriting;
         c.expirationDelay = tmpVal;
     }
