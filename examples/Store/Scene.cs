@@ -49,7 +49,6 @@ public static partial class StoreScene
     public static GameObject Prefab(string name) => Panel(name, Prefabs);
 
     public static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
-    }
 
     static partial void BuildMain(MenuManagerAr menu);
     static partial void BuildBrowse(MenuManagerAr menu);
