@@ -468,7 +468,8 @@ public class EachMyApp : MonoBehaviour
             Caching.currentCacheForWriting = cache;
         }
 
-        Caching.ClearAllCachedVersions(id);
+        Caching.ClearAllCachedVersions(itemNameTmp);
+        IsCreateByApp = false;
         reload();
     }
 

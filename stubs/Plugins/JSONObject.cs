@@ -15,9 +15,10 @@ public class JSONObject
 	// Items of an array or object; -1 for a scalar.
 	public int Count { get { return node is JsonArray a ? a.Count : node is JsonObject o ? o.Count : -1; } }
 
+	// null past the end, as the asset's list lookup gives.
 	public JSONObject this[int index]
 	{
-		get { return node is JsonArray a ? new JSONObject(a[index]) : node is JsonObject o ? new JSONObject(o.GetAt(index).Value) : null; }
+		get { return node is JsonArray a ? (index < a.Count ? new JSONObject(a[index]) : null) : node is JsonObject o ? new JSONObject(o.GetAt(index).Value) : null; }
 	}
 
 	// null when the field is missing.

@@ -16,6 +16,8 @@ namespace TMPro
 	{
 		static TMP_InputField focused;
 		public string text { get; set; } = "";
+		public class OnChangeEvent : UnityEvent<string> { }
+		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public bool shouldHideMobileInput { get; set; }
 		public bool isFocused { get { return focused == this; } }
 		public void ActivateInputField() { focused = this; }

@@ -36,7 +36,7 @@ public class StoreClassesTests
     }
 
     [Fact]
-    public void ChangingLanguageRelabelsEveryScriptAndIsKeptAcrossRuns()
+    public void ChangingLanguageRelabelsOpenScreensAndIsKeptAcrossRuns()
     {
         EngineHost.Reset();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "lang-" + Guid.NewGuid());
@@ -53,7 +53,10 @@ public class StoreClassesTests
         labels[1].gameObject.SetActive(false);
 
         lang.ChangeLanguage((int)LanguageManager.Languages.English);
-        Assert.All(labels, t => Assert.Equal("Games", t.text));
+        Assert.Equal("Games", labels[0].text);
+        Assert.NotEqual("Games", labels[1].text);
+        labels[1].gameObject.SetActive(true);
+        Assert.Equal("Games", labels[1].text);
         lang.ChangeLanguage((int)LanguageManager.Languages.Arabic);
         Assert.All(labels, t => Assert.Equal(FarsiSaz.MakeMePersian("الألعاب"), t.text));
 

@@ -41,6 +41,8 @@ public class MyAppsManager : MonoBehaviour {
                     string devId = de[0].Trim();
                     string catId = de[1].Trim();
                     string pageId = de[2].Trim();
+                    string cachePath = data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + pageId;
+                    if (System.IO.Directory.Exists(cachePath) && !Caching.GetCacheByPath(cachePath).valid) Caching.AddCache(cachePath);
 
 
 
@@ -126,6 +128,8 @@ public class MyAppsManager : MonoBehaviour {
         fThings.assetAddress = page.myPage.assetAddress;
         fThings.targetAddress = page.myPage.targetAddress;
         fThings.manifestAddress = page.myPage.manifestAddress;
+        fThings.webVersion = page.myPage.version;
+        fThings.cap = page.myPage.cap;
 
         myApps.Add(NewGame);
         NewGame.SetActive(true);
@@ -162,6 +166,7 @@ public class MyAppsManager : MonoBehaviour {
         fThings.assetAddress = page.assetAddress;
         fThings.targetAddress = page.targetAddress;
         fThings.manifestAddress = page.manifestAddress;
+        fThings.webVersion = page.webVersion;
 
         myApps.Add(NewGame);
         NewGame.SetActive(true);

@@ -28,6 +28,7 @@ public class RegisterManager : MonoBehaviour {
         adok.OnResendCodeTaiedChange += Adok_OnResendCodeTaiedChange;
         adok.OnLogOutChange += Adok_OnLogOutChange;
         adok.OnCodeMoarefChange += Adok_OnCodeMoarefChange;
+        adok.OnChangeNickName += Adok_OnChangeNickName;
     }
     void Update() {
         if (IsCodeTaiedTimerOn) {
@@ -166,7 +167,7 @@ public class RegisterManager : MonoBehaviour {
             case ADokManager.CodeMoarefResult.MoarefNotExist:
                 loading.SetActive(false);
                 break;
-            case ADokManager.CodeMoarefResult.none:
+            case ADokManager.CodeMoarefResult.Loading:
                 loading.SetActive(true);
                 break;
             default:

@@ -188,7 +188,7 @@ namespace UnityEngine
 		public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { hex = $"{u32_0:x8}{u32_1:x8}{u32_2:x8}{u32_3:x8}"; }
 		public static Hash128 Parse(string hashString)
 		{
-			var h = new string((hashString ?? "").ToLowerInvariant().TakeWhile(Uri.IsHexDigit).Take(32).ToArray());
+			var h = new string((hashString ?? "").Trim().ToLowerInvariant().TakeWhile(Uri.IsHexDigit).Take(32).ToArray());
 			return new Hash128(h.PadRight(32, '0'));
 		}
 		string Hex => hex ?? new string('0', 32);

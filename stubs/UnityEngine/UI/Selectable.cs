@@ -30,5 +30,7 @@ namespace UnityEngine.UI
 	{
 		string t = "";
 		public string text { get => t; set => t = value ?? ""; }
+		public class OnChangeEvent : UnityEvent<string> { }
+		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 	}
 }

@@ -388,7 +388,10 @@ public class EachArGame : MonoBehaviour {
 
 	public void Buy()
 	{
-		StartCoroutine("_Buy");
+		if (data.adok.CheckLogin())
+			StartCoroutine("_Buy");
+		else
+			menuMgr.ShowError(ErrorManager.Errors.MustLogin);
 	}
 	IEnumerator _Buy()
 	{

@@ -931,7 +931,7 @@ public class ArPage : MonoBehaviour {
         if (!File.Exists(localAddress))
         {
 
-            byte[] bytes = generateQR(fName).EncodeToJPG();
+            byte[] bytes = generateQR(fName.Replace(".jpg", "")).EncodeToJPG();
 
 
             File.WriteAllBytes(localAddress, bytes);

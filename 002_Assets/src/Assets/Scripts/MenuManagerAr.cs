@@ -795,7 +795,7 @@ IEnumerator SetQrResolution()
                 bool istf = false;
                 for (int i = 0; i < MY.myApps.Count; i++)
                 {
-                    if (MY.myApps[i].GetComponent<EachMyApp>().download.activeInHierarchy)
+                    if (MY.myApps[i] != null && MY.myApps[i].GetComponent<EachMyApp>().download.activeInHierarchy)
                     {
                         istf = true;
                     }
@@ -823,7 +823,7 @@ IEnumerator SetQrResolution()
                         prePages[prePages.Count - 1].SetActive(false);
                         prePages[prePages.Count - 1].GetComponent<RectTransform>().SetSiblingIndex(0);
                     }
-                    else if (prePages[prePages.Count - 1].name.Trim() != "Qr")
+                    else if (prePages[prePages.Count - 1].name.Trim() == "Qr")
                     {
                         BarcodeScanner.Stop();
                         prePages[prePages.Count - 1].SetActive(false);
@@ -1044,7 +1044,7 @@ IEnumerator SetQrResolution()
             bool tmpExit = false;
             for (int i = 0; i < projects.Count; i++)
             {
-                if (projects[i] != null && projects[i].GetComponent<ArPageMgr>().id.ToString() == page.projectId.ToString())
+                if (projects[i] != null && projects[i].GetComponent<ArPageMgr>().id.ToString() == page.id.ToString())
                 {
                     tmpExit = true;
                     projects[i].GetComponent<RectTransform>().SetSiblingIndex(footer.GetComponent<RectTransform>().GetSiblingIndex() - 1);
@@ -1074,7 +1074,7 @@ IEnumerator SetQrResolution()
 
             pObj.GetComponentInChildren<ArPageMgr>().catId =int.Parse( page.catId);
                 pObj.GetComponentInChildren<ArPageMgr>().devId =int.Parse( page.devId);
-                pObj.GetComponentInChildren<ArPageMgr>().id =int.Parse( page.projectId);
+                pObj.GetComponentInChildren<ArPageMgr>().id =int.Parse( page.id);
 
             prePagesKind.Add(1);
                 prePages.Add(pObj);
