@@ -354,6 +354,22 @@ public class AdokTests : IClassFixture<AdokServerFixture>
     }
 
     [Fact]
+    public void A13_DeviceIdAndAndroidOnlyCallsOffAndroid()
+    {
+        string id = adok.GetDeviceUniqueId();
+        Assert.False(string.IsNullOrEmpty(id));
+        Assert.Equal(id, adok.GetDeviceUniqueId());
+        bool adEnded = false;
+        adok.OnVideoAdvShowEnd += r => adEnded = true;
+        adok.ShowAdd();
+        EngineHost.Run(0.5f);
+        Assert.False(adEnded);
+        Assert.True(adok.CheckCameraAccessPermition() && adok.CheckWriteAccessPermition() && adok.CheckReadAccessPermition());
+        Assert.Null(adok.GetAvatarImage());
+        Assert.NotEqual(id, NewDevice().GetDeviceUniqueId());
+    }
+
+    [Fact]
     public void NoServerSetting_CallsFail()
     {
         Environment.SetEnvironmentVariable("ADOK_SERVER", null);
