@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static string Version { get; set; } = "1.0";
 		public static bool QuitRequested { get; set; }
 		public static readonly List<AndroidCall> AndroidCalls = new List<AndroidCall>();
-		public static readonly List<string> OpenedUrls = new List<string>();
 		public static string PersistentDataPath
 		{
 			get => dataPath ??= Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") is string s && s != "" ? s : Path.Combine(Path.GetTempPath(), "unity-persistent-data");
@@ -127,7 +126,7 @@ namespace UnityEngine
 			keysDown.Clear(); keysUp.Clear(); pendingKeys.Clear();
 			time = unscaledTime = 0; frame = 0; timeScale = 1f; defer = 0;
 			sceneRequest = null; sceneIndex = 0; sceneName = "Main"; SceneBuilder = null;
-			QuitRequested = false; Version = "1.0"; AndroidCalls.Clear(); OpenedUrls.Clear();
+			QuitRequested = false; Version = "1.0"; AndroidCalls.Clear();
 			Random.InitState(1);
 		}
 

@@ -43,7 +43,7 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath { get { var p = EngineHost.PersistentDataPath; Directory.CreateDirectory(p); return p; } }
 		public static void Quit() { Debug.Log("Application.Quit"); EngineHost.QuitRequested = true; }
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); EngineHost.OpenedUrls.Add(url); }
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 	}
 
 	// Kept as JSON in <persistentDataPath>/PlayerPrefs.json, written on every change.
