@@ -27,23 +27,31 @@ public class catContent : MonoBehaviour
             EachCat ecRef = rootCat.GetChild(i).GetComponent<EachCat>();
             if (ecRef == null)
                 continue;
-            GameObject btn = Instantiate(refBtn);
-            btn.transform.SetParent(refBtn.transform.parent);
-            btn.transform.localPosition = refBtn.transform.localPosition;
-            btn.transform.localRotation = refBtn.transform.localRotation;
-            btn.transform.localScale = refBtn.transform.localScale;
-            EachCat ec = btn.GetComponent<EachCat>();
-            ec.id = ecRef.id;
-            ec.nameFa = ecRef.nameFa;
-            ec.nameEn = ecRef.nameEn;
-            ec.nameAr = ecRef.nameAr;
-            ec.parId = ecRef.parId;
-            ec.picAdd = ecRef.picAdd;
-            ec.parent = ecRef.parent;
-            ec.myCat = ecRef.myCat;
+            EachCat ec = CopyButton(refBtn, ecRef);
+            GameObject btn = ec.gameObject;
             btn.GetComponent<Button>().onClick.AddListener(() => layer.ShowSubCat(ec));
             btn.SetActive(true);
             Btns.Add(btn);
         }
+    }
+
+    /// <summary>A copy of refBtn beside it, standing for the category ecRef.</summary>
+    public static EachCat CopyButton(GameObject refBtn, EachCat ecRef)
+    {
+        GameObject btn = Instantiate(refBtn);
+        btn.transform.SetParent(refBtn.transform.parent);
+        btn.transform.localPosition = refBtn.transform.localPosition;
+        btn.transform.localRotation = refBtn.transform.localRotation;
+        btn.transform.localScale = refBtn.transform.localScale;
+        EachCat ec = btn.GetComponent<EachCat>();
+        ec.id = ecRef.id;
+        ec.nameFa = ecRef.nameFa;
+        ec.nameEn = ecRef.nameEn;
+        ec.nameAr = ecRef.nameAr;
+        ec.parId = ecRef.parId;
+        ec.picAdd = ecRef.picAdd;
+        ec.parent = ecRef.parent;
+        ec.myCat = ecRef.myCat;
+        return ec;
     }
 }

@@ -23,21 +23,9 @@ public class SearchSubCatHandler : MonoBehaviour
             EachCat ecRef = ec.myCat.GetChild(i).GetComponent<EachCat>();
             if (ecRef == null)
                 continue;
-            GameObject btn = Instantiate(refBtn);
-            btn.transform.SetParent(refBtn.transform.parent);
-            btn.transform.localPosition = refBtn.transform.localPosition;
-            btn.transform.localRotation = refBtn.transform.localRotation;
-            btn.transform.localScale = refBtn.transform.localScale;
-            EachCat sub = btn.GetComponent<EachCat>();
-            sub.id = ecRef.id;
+            EachCat sub = catContent.CopyButton(refBtn, ecRef);
+            GameObject btn = sub.gameObject;
             sub.defSp = isInGame ? game : app;
-            sub.nameFa = ecRef.nameFa;
-            sub.nameEn = ecRef.nameEn;
-            sub.nameAr = ecRef.nameAr;
-            sub.parId = ecRef.parId;
-            sub.picAdd = ecRef.picAdd;
-            sub.parent = ecRef.parent;
-            sub.myCat = ecRef.myCat;
             btn.GetComponent<Button>().onClick.AddListener(() => handler.SelectCat(sub));
             btn.SetActive(true);
             Btns.Add(btn);
