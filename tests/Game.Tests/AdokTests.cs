@@ -213,6 +213,8 @@ public class AdokTests : IClassFixture<AdokServerFixture>
         Assert.Equal(3, JsonDocument.Parse(adok.leaderText).RootElement.GetArrayLength());
         Assert.Equal(A.LeaderResults.success, Do<A.LeaderResults>(h => adok.OnLeaderChange += h.Invoke, adok.GetLeaderBoardPrePage));
         Assert.Equal(10, JsonDocument.Parse(adok.leaderText).RootElement.GetArrayLength());
+        Assert.Equal(A.LeaderResults.success, Do<A.LeaderResults>(h => adok.OnLeaderChange += h.Invoke, () => adok.GetLeaderBoardExactPage(1)));
+        Assert.Equal("11", JsonDocument.Parse(adok.leaderText).RootElement[0].GetProperty("rank").GetString());
 
         Assert.Equal(A.LeaderResults.success, Do<A.LeaderResults>(h => adok.OnMyLeaderChange += h.Invoke, () => adok.GetMyLeaderBoard(A.TimePeriod.day, board)));
         Assert.Equal("7", JsonDocument.Parse(adok.myleaderText).RootElement.GetProperty("rank").GetString());
@@ -230,11 +232,16 @@ public class AdokTests : IClassFixture<AdokServerFixture>
     [Fact]
     public void A7_ChangePasswordNicknameUsernamePhone()
     {
+        Assert.Equal(A.ChangeUsernameResult.mustLogin, Do<A.ChangeUsernameResult>(h => adok.OnChangeUsernameChange += h.Invoke, () => adok.ChangeUsername("x")));
+        Assert.Equal(A.SetPhoneNoResult.mustLogin, Do<A.SetPhoneNoResult>(h => adok.OnSetPhoneNoChange += h.Invoke, () => adok.SetPhoneNo(NewPhone())));
         RegisterUser();
         var panel = new GameObject("ChangePassPanel").AddComponent<ChangePass>();
         (panel.adok, panel.txtResult) = (adok, Label(panel.gameObject));
         (panel.oldPass, panel.newPass) = (new GameObject("old").AddComponent<InputField>(), new GameObject("new").AddComponent<InputField>());
         EngineHost.Frame();
+        panel.EditPassword();
+        Shows(panel.txtResult, "changePassResult: passIncorrect");
+        Assert.Equal(A.ChangePassResult.NotEqual, Do<A.ChangePassResult>(h => adok.OnChangePass += h.Invoke, () => adok.ChangePassword("pw1", "a", "b")));
         (panel.oldPass.text, panel.newPass.text) = ("wrong", "pw2");
         panel.EditPassword();
         Shows(panel.txtResult, "changePassResult: Fail");
@@ -242,6 +249,7 @@ public class AdokTests : IClassFixture<AdokServerFixture>
         panel.EditPassword();
         Shows(panel.txtResult, "changePassResult: success");
 
+        Assert.Equal(A.ChangeNickNameResult.emptyNickName, Do<A.ChangeNickNameResult>(h => adok.OnChangeNickName += h.Invoke, () => adok.ChangeNickName(" ")));
         Assert.Equal(A.ChangeNickNameResult.success, Do<A.ChangeNickNameResult>(h => adok.OnChangeNickName += h.Invoke, () => adok.ChangeNickName(" Neo ")));
         string user = NewName("n");
         Assert.Equal(A.ChangeUsernameResult.success, Do<A.ChangeUsernameResult>(h => adok.OnChangeUsernameChange += h.Invoke, () => adok.ChangeUsername(user)));
@@ -313,6 +321,15 @@ public class AdokTests : IClassFixture<AdokServerFixture>
         button.SetReward();
         Shows(panel.txtResult, "SetRewardResults: GetBefore");
         Assert.Equal("100", adok.GetData("coins"));
+
+        string other = OtherPlayer(NewName("p")); // takes first place, so Silver is won next
+        Post("join", "token", other, "league", "1");
+        Post("leagueset", "token", other, "league", "1", "name", "score", "value", "2000000");
+        panel.GetReward();
+        Shows(panel.txtResult, "Silver");
+        panel.RewardBtns.Single().GetComponent<EachRewardBtn>().SetReward();
+        Shows(panel.txtResult, "SetRewardResults: success");
+        Assert.Equal("150", adok.GetData("coins"));
     }
 
     [Fact]

@@ -52,6 +52,7 @@ public class EachRewardBtn : MonoBehaviour
 
                 break;
             case ADokManager.SetRewardResults.GetBefore:
+                myLeague.adok.OnSetRewardChange -= Adok_OnSetRewardChange;
                 break;
             case ADokManager.SetRewardResults.none:
                 break;

@@ -197,6 +197,7 @@ public class ADokManager : MonoBehaviour
     /// check container
     /// </summary>
     bool IsChangePass;
+    bool InputProblemChangePass;
     private ChangePassResult changePassResult;
     #endregion
 
@@ -205,6 +206,7 @@ public class ADokManager : MonoBehaviour
     /// check container
     /// </summary>
     bool IsChangeNickName;
+    bool InputProblemChangeNickName;
     private ChangeNickNameResult changeNickNameResult;
     #endregion
 
@@ -592,7 +594,7 @@ public class ADokManager : MonoBehaviour
             }
             else
             {
-                _maxPage = starter.CallStatic<int>("GetLeaderPageCount");
+                _maxPage = Application.platform == RuntimePlatform.Android ? starter.CallStatic<int>("GetLeaderPageCount") : adokFunc.GetLeaderPageCount();
                 return (_maxPage);
             }
         }
@@ -2361,16 +2363,19 @@ public class ADokManager : MonoBehaviour
                 if (oldPass.Trim() == "")
                 {
                     changePassResult = ChangePassResult.passIncorrect;
+                    InputProblemChangePass = true;
                     IsChangePass = true;
                 }
                 else if (newPass.Trim() == "")
                 {
                     changePassResult = ChangePassResult.passIncorrect;
+                    InputProblemChangePass = true;
                     IsChangePass = true;
                 }
                 else if (newPass.Trim() != newPassConfrimed.Trim())
                 {
                     changePassResult = ChangePassResult.NotEqual;
+                    InputProblemChangePass = true;
                     IsChangePass = true;
                 }
                 #endregion
@@ -2403,7 +2408,12 @@ public class ADokManager : MonoBehaviour
         {
             
                 string res = "";
-            if (Application.platform == RuntimePlatform.Android)
+            if (InputProblemChangePass)
+            {
+                IsChangePass = false;
+                InputProblemChangePass = false;
+            }
+            else if (Application.platform == RuntimePlatform.Android)
             {
                 AndroidJavaClass starter = new AndroidJavaClass("evlarel.com.adok.starter");
                 res = starter.CallStatic<string>("ChangePasswordResult");
@@ -2458,6 +2468,7 @@ public class ADokManager : MonoBehaviour
                 if (newNickName.Trim() == "")
                 {
                     changeNickNameResult = ChangeNickNameResult.emptyNickName;
+                    InputProblemChangeNickName = true;
                     IsChangeNickName = true;
                 }
                 else
@@ -2487,7 +2498,12 @@ public class ADokManager : MonoBehaviour
         if (IsChangeNickName)
         {
                 string res = "";
-            if (Application.platform == RuntimePlatform.Android)
+            if (InputProblemChangeNickName)
+            {
+                IsChangeNickName = false;
+                InputProblemChangeNickName = false;
+            }
+            else if (Application.platform == RuntimePlatform.Android)
             {
                 AndroidJavaClass starter = new AndroidJavaClass("evlarel.com.adok.starter");
                 res = starter.CallStatic<string>("ChangeNickNameResult");
@@ -3943,6 +3959,7 @@ public class ADokManager : MonoBehaviour
         else
         {
             changeUsernameResult = ChangeUsernameResult.mustLogin;
+            InputProblemChangeUsername = true;
             isChangeUsername = true;
         }
     }
@@ -4062,6 +4079,7 @@ public class ADokManager : MonoBehaviour
         else
         {
             setPhoneNoResult = SetPhoneNoResult.mustLogin;
+            InputProblemSetPhoneNo = true;
             isSetPhoneNo = true;
         }
     }
