@@ -50,7 +50,7 @@ public static partial class StoreScene
         wallet.data = data; wallet.lang = menu.lang;
         // Marks and loading indicators start hidden.
         foreach (var go in reg.activeCt.Concat(reg.doneCt).Concat(new[] { reg.loading, reg.CheckOkPhoneNoReg, reg.loadingSignOut, reg.tryAgainSignOut,
-            edit.LoadingMoaref, edit.ChNickNameLoading, edit.ChSetPhoneLoading, edit.ChSetCodeTaiedLoading }))
+            edit.CodeTaied, edit.LoadingMoaref, edit.ChNickNameLoading, edit.ChSetPhoneLoading, edit.ChSetCodeTaiedLoading }))
             go.SetActive(false);
     }
 

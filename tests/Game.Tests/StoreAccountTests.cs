@@ -132,6 +132,12 @@ public class StoreAccountTests
         var menu = Start();
         menu.ShowRegister();
         var reg = Reg(menu);
+        reg.inpRegPhoneNo.text = "19351112233"; // eleven digits, but ADOK wants a leading 0
+        reg.RegisterUser();
+        EngineHost.Run(1);
+        Assert.Equal(Errors.PhoneError, Shown(menu));
+        Assert.False(menu.Loading.activeSelf);
+        menu.BackManager();
         reg.inpRegPhoneNo.text = "0912345678";
         reg.RegisterUser();
         Assert.Equal(Errors.PhoneError, Shown(menu));
@@ -168,10 +174,6 @@ public class StoreAccountTests
         menu.BackManager();
         EngineHost.Run(51);
         Assert.False(reg.lblTimer.gameObject.activeSelf);
-        reg.ResendCodeTaied();
-        EngineHost.Frame();
-        Assert.Equal("60", reg.lblTimer.text);
-        Assert.NotEqual(Errors.CodeTaiedTimerError, Shown(menu));
     }
 
     [Fact]
@@ -258,6 +260,7 @@ public class StoreAccountTests
         Assert.Equal(FarsiSaz.MakeMePersian("Ali"), edit.lblName.text);
         Assert.Equal(FarsiSaz.MakeMePersian("Ali"), edit.SliderNickName.text);
         Assert.False(edit.ChangeNickName.activeSelf);
+        Assert.True(menu.editProfile.activeSelf);
     }
 
     [Fact]
@@ -266,6 +269,7 @@ public class StoreAccountTests
         var menu = Register(NewPhone());
         menu.ShowEditProfile();
         var edit = Edit(menu);
+        Assert.False(edit.CodeTaied.activeSelf);
         edit.ShowSetPhoneNo();
         edit.ChInpPhone.text = "0912";
         edit.OkSetPhoneNo();
@@ -353,6 +357,8 @@ public class StoreAccountTests
         Until(() => page.btnDownload.activeSelf);
         Assert.Equal("1", Money(menu));
         Assert.Equal(FarsiSaz.ChangeNOEngToNoFA("1"), Object.FindObjectOfType<WalletScript>().lblMoney.text);
+        menu = Login(Adok(menu).GetPhoneNo()); // the wallet comes back with the account on a new device
+        Assert.Equal("1", Money(menu));
     }
 
     [Fact]

@@ -179,6 +179,12 @@ public class StoreContentTests
         Assert.Empty(Directory.GetFiles(row.data.rootFolder + "/ArStore/assets/1", "*", SearchOption.AllDirectories));
         EngineHost.Frame();
         Assert.True(page.btnDownload.activeSelf && !page.btnView.activeSelf);
+        menu.ShowmyApps();
+        row.ShowMe(); // the item opened from its row shows the row's Download, which runs to its end
+        ArPage fromRow = menu.prePages.Last().GetComponent<ArPage>();
+        Assert.True(EngineHost.RunUntil(() => fromRow.myPage != null && fromRow.btnDownload.activeSelf, 10));
+        fromRow.Download();
+        Assert.True(EngineHost.RunUntil(() => fromRow.btnView.activeSelf, 10));
     }
 
     [Fact]

@@ -28,7 +28,6 @@ public class RegisterManager : MonoBehaviour {
         adok.OnResendCodeTaiedChange += Adok_OnResendCodeTaiedChange;
         adok.OnLogOutChange += Adok_OnLogOutChange;
         adok.OnCodeMoarefChange += Adok_OnCodeMoarefChange;
-        adok.OnChangeNickName += Adok_OnChangeNickName;
     }
     void Update() {
         if (IsCodeTaiedTimerOn) {
@@ -244,6 +243,8 @@ public class RegisterManager : MonoBehaviour {
                 break;
             case ADokManager.RegisterResult.PhoneNoProblem:
                 loading.SetActive(false);
+                menuMgr.HideLoading();
+                menuMgr.ShowError(ErrorManager.Errors.PhoneError);
 
                 break;
             default:
@@ -552,10 +553,13 @@ public class RegisterManager : MonoBehaviour {
             return;
         }
         TempName = inpChangeNameLname.text.Trim();
+        adok.OnChangeNickName += Adok_OnChangeNickName;
         adok.ChangeNickName(inpChangeNameLname.text.Trim());
         menuMgr.ShowLoading();
     }
     private void Adok_OnChangeNickName(ADokManager.ChangeNickNameResult changeNickNameResult) {
+        if (changeNickNameResult != ADokManager.ChangeNickNameResult.Loading)
+            adok.OnChangeNickName -= Adok_OnChangeNickName;
         switch (changeNickNameResult) {
             case ADokManager.ChangeNickNameResult.NotInitialized:
                 loading.SetActive(false);

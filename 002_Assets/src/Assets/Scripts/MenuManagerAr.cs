@@ -1243,7 +1243,10 @@ IEnumerator SetQrResolution()
         if (prePages.Count > 0)
         {
             prePages[prePages.Count - 1].GetComponent<RectTransform>().SetSiblingIndex(0);
-            prePages[prePages.Count - 1].SetActive(false);
+            if (prePages[prePages.Count - 1] != myApps)
+            {
+                prePages[prePages.Count - 1].SetActive(false);
+            }
         }
         footer.SelectNone();
         bool tmpExit = false;

@@ -110,6 +110,14 @@ public class AdokFunc : MonoBehaviour
         return code;
     }
 
+    // A log-in also brings back the player's synced data.
+    string Login(string code, string data)
+    {
+        if (Session(code, data) == "1")
+            UpdateDataFromServer();
+        return code;
+    }
+
     string Wait(string code, string data)
     {
         int.TryParse(data, out delay);
@@ -224,7 +232,7 @@ public class AdokFunc : MonoBehaviour
     public void LoginUserWithPass(string username, string pass)
     {
         if (IsLogined()) { status["login"] = "5"; return; }
-        Req("login", "-2", "loginpass", Session, "user", username, "pass", pass);
+        Req("login", "-2", "loginpass", Login, "user", username, "pass", pass);
     }
 
     public string LoginResult() { return S("login"); }
@@ -232,7 +240,7 @@ public class AdokFunc : MonoBehaviour
     // ADokManager polls both code checks under one flag, so they share one status.
     public void RegisterCheckCodeTaied(string code) { Req("check", "-2", "verify", Session, "phone", pendingPhone, "code", code, "purpose", "reg"); }
     public string RegisterCheckCodeTaiedResult() { return S("check"); }
-    public void LoginCheckCodeTaied(string code) { Req("check", "-2", "verify", Session, "phone", pendingPhone, "code", code, "purpose", "login"); }
+    public void LoginCheckCodeTaied(string code) { Req("check", "-2", "verify", Login, "phone", pendingPhone, "code", code, "purpose", "login"); }
     public string LoginCheckCodeTaiedResult() { return S("check"); }
 
     public void ResendCodeTaied() { Req("resend", "-2", "resend", Wait, "phone", pendingPhone); }
