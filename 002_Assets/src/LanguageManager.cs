@@ -33,14 +33,14 @@ public class LanguageManager : MonoBehaviour
         return curLanguage == Languages.English ? text : FarsiSaz.MakeMePersian(text);
     }
 
-    /// <summary>Settings screen: switches the language (Languages as int), keeps it and calls OnLanguageChanged on every active
-    /// script (inactive ones relabel themselves when enabled).</summary>
+    /// <summary>Settings screen: switches the language (Languages as int), keeps it and calls OnLanguageChanged on every
+    /// script in the scene, hidden screens' too.</summary>
     public void ChangeLanguage(int language)
     {
         curLanguage = (Languages)language;
         PlayerPrefs.SetInt("Language", language);
         PlayerPrefs.Save();
-        foreach (MonoBehaviour script in FindObjectsOfType<MonoBehaviour>())
+        foreach (MonoBehaviour script in FindObjectsOfType<MonoBehaviour>(true))
         {
             MethodInfo m = script.GetType().GetMethod("OnLanguageChanged", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (m == null)

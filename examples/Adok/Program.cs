@@ -14,10 +14,9 @@ static class Program
     static readonly Dictionary<int, string> lastText = new();
     static int frame;
 
-    class Printer<T>
+    class Printer<T>(string name)
     {
-        public string Name;
-        public void On(T value) => Event(Name, value.ToString());
+        public void On(T value) => Event(name, value.ToString());
     }
 
     static void Main()
@@ -40,8 +39,7 @@ static class Program
         foreach (var ev in typeof(ADokManager).GetEvents())
         {
             var type = ev.EventHandlerType.GetMethod("Invoke").GetParameters()[0].ParameterType;
-            object printer = Activator.CreateInstance(typeof(Printer<>).MakeGenericType(type));
-            printer.GetType().GetField("Name").SetValue(printer, ev.Name);
+            object printer = Activator.CreateInstance(typeof(Printer<>).MakeGenericType(type), ev.Name);
             ev.AddEventHandler(adok, Delegate.CreateDelegate(ev.EventHandlerType, printer, "On"));
         }
 

@@ -13,11 +13,11 @@ public static partial class StoreScene
     {
         DataManager data = Root.GetComponent<DataManager>();
 
-        // An inactive template under parent.
+        // An inactive template under parent: a prefab, so scene searches don't find it.
         GameObject Template(string name, GameObject parent)
         {
-            GameObject go = Panel(name, parent);
-            go.SetActive(false);
+            GameObject go = Hidden(name, parent);
+            EngineHost.MakeAsset(go);
             return go;
         }
         ImageLoader Icon(GameObject parent)
@@ -99,7 +99,7 @@ public static partial class StoreScene
         game.data = data;
         game.menuMgr = menu;
         game.img = Icon(games.refBtn);
-        game.tryAgain = Template("tryAgain", games.refBtn);
+        game.tryAgain = Hidden("tryAgain", games.refBtn);
         game.takhfifPlace = Panel("discount", games.refBtn);
         game.lblTakhfif = Panel("lblDiscount", game.takhfifPlace).AddComponent<TextMeshProUGUI>();
 
@@ -131,8 +131,9 @@ public static partial class StoreScene
             layer.refCatBtn = Card("project", items);
             return layer;
         }
-        cats.App = (cats.AppLayer = Layer("App")).gameObject;
+        // Game first, so the App layer (the tab that starts selected) is drawn on top.
         cats.Game = (cats.GameLayer = Layer("Game")).gameObject;
+        cats.App = (cats.AppLayer = Layer("App")).gameObject;
 
         // Search: SearchScript sits on the root (MenuManagerAr.ShowSearch reaches it by GetComponent).
         menu.Search = Panel("pnlSearch");
@@ -143,7 +144,7 @@ public static partial class StoreScene
         search.menuMgr = menu;
         search.menuCanvasRectTransform = menu.menuCanvasRectTransform;
         menu.inpSearch = search.inpSearch = Panel("inpSearch", menu.SearchPlace).AddComponent<TMP_InputField>();
-        search.nothingFound = Template("nothingFound", menu.Search);
+        search.nothingFound = Hidden("nothingFound", menu.Search);
         GameObject results = Panel("results", menu.Search);
         search.refAppBtn = Card("page", results);
         search.refProjectBtn = Card("project", results);
@@ -182,11 +183,14 @@ public static partial class StoreScene
         page.afterDescPlace = Panel("afterDesc", menu.ViewArPage).AddComponent<setTopoButton>();
         page.btnDownloadTarget = WithButton(Panel("btnDownloadTarget", menu.ViewArPage));
         page.btnShare = WithButton(Panel("btnShare", menu.ViewArPage));
-        page.rateWin = Template("viewRate", menu.ViewArPage);
+        page.rateWin = Hidden("viewRate", menu.ViewArPage);
         // The description's laid-out height (a long text) against the place it is shown in.
         page.textTransform = Panel("description", menu.ViewArPage).GetComponent<RectTransform>();
         page.textTransform.sizeDelta = new Vector2(0, 900);
         Rate(menu.ViewArPage);
+        // The status buttons start hidden: CheckStatus shows the one that fits.
+        foreach (string name in new[] { "btnDownload", "btnUpdate", "btnBuy", "btnView", "DownloadInd" })
+            typeof(ArPage).GetField(name).SetValue(page, Hidden(name, menu.ViewArPage));
 
         // Project page (copied from MenuManagerAr.ViewAr): ArPageMgr with its pages grid, rating and project rows.
         menu.ViewAr = Template("ViewAr", Root);
@@ -203,7 +207,7 @@ public static partial class StoreScene
         mgr.otherApps = Row("other", menu.ViewAr, LoadItemsFromWeb.LoadType.OtherProjectFromDev).gameObject;
         mgr.descPlace = Panel("descPlace", menu.ViewAr).AddComponent<setSizeToChild>();
         mgr.afterDescPlace = Panel("afterDesc", menu.ViewAr).AddComponent<setTopoButton>();
-        mgr.rateWin = Template("viewRate", menu.ViewAr);
+        mgr.rateWin = Hidden("viewRate", menu.ViewAr);
         Rate(menu.ViewAr).myArPage = mgr;
 
         // Developer page: the developer's pages and projects.

@@ -34,6 +34,7 @@ public static partial class StoreScene
         BuildContent(menu);
         SceneFile.Fill(Root);
         SceneFile.Fill(Prefabs);
+        EngineHost.MakeAsset(Prefabs);
         return menu;
     }
 
@@ -45,7 +46,7 @@ public static partial class StoreScene
         return go;
     }
 
-    // A prefab's template: active itself, kept under the inactive Prefabs root, so only its copies run.
+    // A prefab's template: active itself, kept under the inactive Prefabs root (an asset, not in scene searches), so only its copies run.
     public static GameObject Prefab(string name) => Panel(name, Prefabs);
 
     public static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();

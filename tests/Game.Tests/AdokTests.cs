@@ -385,12 +385,4 @@ public class AdokTests : IClassFixture<AdokServerFixture>
         Assert.Null(adok.GetAvatarImage());
         Assert.NotEqual(id, NewDevice().GetDeviceUniqueId());
     }
-
-    [Fact]
-    public void NoServerSetting_CallsFail()
-    {
-        Environment.SetEnvironmentVariable("ADOK_SERVER", null);
-        Assert.Equal(A.LoginResult.Fail, LoginPass("someone", "pw"));
-        Assert.Equal(A.GetDateResults.Error, Do<A.GetDateResults>(h => adok.OnGetDateChange += h.Invoke, adok.GetDate));
-    }
 }

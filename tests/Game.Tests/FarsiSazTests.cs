@@ -9,6 +9,7 @@ public class FarsiSazTests
     {
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "farsisaz-" + Guid.NewGuid());
         Assert.Equal(" 12 مﺎﻠﺳ ", FarsiSaz.MakeMePersian("سلام ۱۲"));
+        Assert.Equal(" 1402 لﺎﺳ ", FarsiSaz.MakeMePersian("سال ۱۴۰۲"));
         Assert.Equal("  ﺎﺒﺣﺮﻣ \n", FarsiSaz.MakeMePersianMatn("مرحبا", 30));
         Assert.Equal("  ﻢﺳر \n  ﺪﻨﺑ \n", FarsiSaz.MakeMePersianMatn("رسم بند", 5));
         Assert.Equal("۲۰۲۶", FarsiSaz.ChangeNOEngToNoFA("2026"));

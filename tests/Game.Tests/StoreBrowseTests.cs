@@ -21,6 +21,8 @@ public class StoreBrowseTests
     {
         MenuManagerAr menu = Started();
         catManager cats = One<catManager>();
+        Transform app = cats.App.transform, game = cats.Game.transform;
+        Assert.True(app.GetSiblingIndex() > game.GetSiblingIndex()); // the App tab starts on top
         Assert.Equal("2", cats.AppLayer.rootCat.name);
         Assert.Equal("1", cats.GameLayer.rootCat.name);
         Assert.NotNull(EngineHost.Find("Menu/catTree/2/4/5"));
@@ -44,7 +46,6 @@ public class StoreBrowseTests
         Until(() => apps.AppBtns.Count == 7);
         Assert.Single(apps.Headers);
 
-        Transform app = cats.App.transform, game = cats.Game.transform;
         cats.GoGame();
         Assert.True(game.GetSiblingIndex() > app.GetSiblingIndex());
         Assert.Equal(new[] { "14", "15" }, cats.GameLayer.AppBtns.Select(b => b.name));
@@ -164,6 +165,7 @@ public class StoreBrowseTests
         ArPage missing = menu.prePages.Last().GetComponent<ArPage>();
         Until(() => missing.TryAgain.activeSelf);
         Assert.True(menu.Error.activeSelf);
+        Assert.False(missing.btnDownload.activeSelf || missing.btnUpdate.activeSelf || missing.btnBuy.activeSelf || missing.btnView.activeSelf || missing.DownloadInd.activeSelf);
     }
 
     [Fact]

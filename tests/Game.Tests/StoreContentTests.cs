@@ -376,12 +376,20 @@ public class StoreContentTests
     }
 
     [Fact]
-    public void S18_LanguageSwitchRelabelsOpenScreens()
+    public void S18_LanguageSwitchRelabelsEveryScreen()
     {
         MenuManagerAr menu = StoreFixture.NewScene();
         Download(OpenPage(menu, "1"));
         menu = Restart();
         EachMyApp row = OnlyRow(menu);
+        // The games and categories screens loaded, then hidden.
+        menu.ShowGames();
+        GameLoader games = menu.Games.GetComponent<GameLoader>();
+        Assert.True(EngineHost.RunUntil(() => games.IsAppLoaded && games.Btns.All(b => !b.GetComponent<EachArGame>().Loading.activeSelf), 10));
+        menu.ShowCats();
+        CatManagerLayer apps = UnityEngine.Object.FindObjectOfType<catManager>().AppLayer;
+        Assert.True(EngineHost.RunUntil(() => apps.AppBtns.Count == 7, 10));
+        EachCat education = apps.Contents[0].GetComponent<catContent>().Btns[0].GetComponent<EachCat>();
         menu.ShowmyApps();
         menu.ShowSettings();
         EngineHost.Run(1);
@@ -392,6 +400,8 @@ public class StoreContentTests
         setting.Find("Languages/English").GetComponent<Button>().onClick.Invoke();
         Assert.Equal("Settings", menu.lblHeader.text);
         Assert.Equal("Lion", row.lblName.text);
+        Assert.Equal("Space Race", games.Btns[1].GetComponent<EachArGame>().lblName.text);
+        Assert.Equal("Education", education.txtName.text);
         Assert.Equal("5 Mounth", cache.drTime.captionText.text);
         Assert.Equal("Clear cache", setting.Find("lblClearCache").GetComponent<TMPro.TextMeshProUGUI>().text);
 

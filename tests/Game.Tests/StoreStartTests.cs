@@ -117,6 +117,7 @@ public class StoreStartTests
         menu.ShowError(ErrorManager.Errors.NotEnoughMoney);
         Assert.Equal(menu.lang.GetMyName("NotEnoughMoneyH"), error.lblHeader.text);
         Assert.Equal(menu.lang.GetMyName("NotEnoughMoney"), error.lblMatn.text);
+        Assert.Equal("", menu.lang.GetMyName("NoSuchKey"));
         Assert.True(error.okBtn.activeSelf);
         Assert.False(error.ocbtnOk.activeSelf);
         Back();

@@ -41,6 +41,8 @@ namespace UnityEngine
 		}
 		public static IReadOnlyList<GameObject> AllObjects => roots.Select(t => t.gameObject).ToList();
 		public static GameObject Find(string path) => FindPath(path, false);
+		// Makes go and all under it an asset, as a prefab is in Unity: Instantiate copies it, scene searches don't find it.
+		public static void MakeAsset(GameObject go) => go.asset = true;
 
 		internal static GameObject FindPath(string path, bool activeOnly)
 		{

@@ -41,14 +41,14 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) => Found(type, false).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object => Found(typeof(T), includeInactive).Cast<T>().ToArray();
 		static IEnumerable<Object> Found(Type type, bool inactive) =>
-			EngineHost.gameObjects.Where(g => !g.destroyed && (inactive || g.activeInHierarchy))
+			EngineHost.gameObjects.Where(g => !g.destroyed && (inactive || g.activeInHierarchy) && !g.inAsset)
 				.SelectMany(g => type.IsInstanceOfType(g) ? new Object[] { g } : g.comps.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray());
 	}
 
 	public sealed class GameObject : Object
 	{
 		[NonSerialized] internal readonly List<Component> comps = new List<Component>();
-		[NonSerialized] internal bool self = true;
+		[NonSerialized] internal bool self = true, asset;
 		[NonSerialized] readonly RectTransform tr;
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
@@ -70,6 +70,7 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
+		internal bool inAsset => asset || tr.parentT != null && tr.parentT.gameObject.inAsset;
 		public void SetActive(bool value)
 		{
 			if (self == value) return;

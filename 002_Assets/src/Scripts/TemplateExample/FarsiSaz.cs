@@ -82,16 +82,16 @@ public static class FarsiSaz
             string result2 = "";
             string Fatha = "";
 
+            string Sen = Sentences[i];
+            if (Sen.Length > 2 && CheckFatha(Sen[Sen.Length - 1]) == true)
+            {
+                Fatha = Sen[Sen.Length - 1].ToString();
+                Sentences[i] = Sen.Remove(Sen.Length - 1);
+            }
+
             for (int j = 0; j < Sentences[i].Length; j++)
             {
                 char s = Sentences[i][j];
-
-                string Sen = Sentences[i];
-                if (Sen.Length > 2 && CheckFatha(Sen[Sen.Length - 1]) == true)
-                {
-                    Fatha = Sen[Sen.Length - 1].ToString();
-                    Sentences[i] = Sen.Remove(Sen.Length - 1);
-                }
 
                 if (Sentences[i].Length == 1)
                 {
