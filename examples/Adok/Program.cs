@@ -1,8 +1,6 @@
 // The ADOK SDK's example: a scene with ADokManager, the league panel (EachLeaguePlace + EachRewardBtn prefab) and the
 // change-password panel (ChangePass). Commands from stdin call their public members; events and panel texts are printed.
 using System.Globalization;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -23,11 +21,7 @@ static class Program
     {
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ADOK_SERVER")))
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            AdokServer.Server.Start(url);
+            string url = AdokServer.Server.Start("http://127.0.0.1:0").Urls.First();
             Environment.SetEnvironmentVariable("ADOK_SERVER", url);
             Console.WriteLine("ADOK server stand-in started at " + url);
         }

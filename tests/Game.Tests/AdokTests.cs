@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,12 +10,8 @@ public class AdokServerFixture
 
     public AdokServerFixture()
     {
-        if (Url != null) return;
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        AdokServer.Server.Start(Url);
+        if (Url == null)
+            Url = AdokServer.Server.Start("http://127.0.0.1:0").Urls.First();
     }
 }
 

@@ -92,7 +92,7 @@ public class StoreStartTests
         MenuManagerAr menu = Started(); // the main page's scripts start loading in the next frame
         DataManager data = menu.GetComponent<DataManager>();
         string domain = data.Domain;
-        data.Domain = StoreFixture.FreeUrl(); // nothing listens there
+        data.Domain = "http://127.0.0.1:1"; // nothing listens on port 1
         BannerSliderScript main = Find<BannerSliderScript>(menu, "pnlMain/MainSlider");
         LoadItemsFromWeb news = Find<LoadItemsFromWeb>(menu, "pnlMain/New");
         Assert.True(EngineHost.RunUntil(() => menu.Error.activeSelf, 5));

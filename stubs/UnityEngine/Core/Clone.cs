@@ -46,7 +46,7 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent, bool worldStays, bool hasParent)
+		internal static Object Clone(Object original)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			var src = original as GameObject ?? (original as Component)?.gameObject;
@@ -57,14 +57,7 @@ namespace UnityEngine
 			foreach (var (s, d) in pairs) CopyFields(s, d, map, 0);
 			copy.name = src.name + "(Clone)";
 			Register(copy);
-			var t = copy.transform;
-			if (hasParent && parent != null)
-			{
-				t.parentT = parent;
-				parent.children.Add(t);
-			}
-			else EngineHost.roots.Add(t);
-			if ((!hasParent || worldStays) && src.transform.parentT != null) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
+			EngineHost.roots.Add(copy.transform);
 			if (copy.activeInHierarchy) EngineHost.Activate(copy);
 			return (Object)map[original];
 		}

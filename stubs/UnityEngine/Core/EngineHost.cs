@@ -20,14 +20,11 @@ namespace UnityEngine
 		internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
 		static readonly List<Task> requests = new List<Task>();
-		internal static double time, unscaledTime;
+		internal static double time;
 		internal static int frame;
-		internal static float timeScale = 1f;
-		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), pendingKeys = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), pendingKeys = new HashSet<KeyCode>();
 		static int defer;
-		static (int index, string name)? sceneRequest;
-		internal static int sceneIndex;
-		internal static string sceneName = "Main";
+		static bool sceneRequest;
 		static string dataPath;
 
 		public static Action SceneBuilder { get; set; }
@@ -39,7 +36,6 @@ namespace UnityEngine
 			get => dataPath ??= Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") is string s && s != "" ? s : Path.Combine(Path.GetTempPath(), "unity-persistent-data");
 			set => dataPath = value;
 		}
-		public static IReadOnlyList<GameObject> AllObjects => roots.Select(t => t.gameObject).ToList();
 		public static GameObject Find(string path) => FindPath(path, false);
 		// Makes go and all under it an asset, as a prefab is in Unity: Instantiate copies it, scene searches don't find it.
 		public static void MakeAsset(GameObject go) => go.asset = true;
@@ -102,14 +98,13 @@ namespace UnityEngine
 				if (FindMethod(i.mb.GetType(), i.name, 0) == null) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
 				else Send(i.mb, i.name);
 			}
-			Each("LateUpdate");
 			RunCoroutines(true);
 			var due = pendingDestroy.Where(p => time >= p.at - 1e-6).ToList();
 			pendingDestroy.RemoveAll(due.Contains);
 			foreach (var p in due) DestroyNow(p.obj);
-			if (sceneRequest != null) LoadRequestedScene();
-			keysUp.Clear(); keysUp.UnionWith(keysDown); keysDown.Clear();
-			time += Step * timeScale; unscaledTime += Step; frame++;
+			if (sceneRequest) LoadRequestedScene();
+			keysDown.Clear();
+			time += Step; frame++;
 			behaviours.RemoveAll(b => b.destroyed);
 			gameObjects.RemoveAll(g => g.destroyed);
 			coroutines.RemoveAll(c => c.done);
@@ -125,9 +120,9 @@ namespace UnityEngine
 			foreach (var g in gameObjects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			gameObjects.Clear(); roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
 			lock (requests) requests.Clear();
-			keysDown.Clear(); keysUp.Clear(); pendingKeys.Clear();
-			time = unscaledTime = 0; frame = 0; timeScale = 1f; defer = 0;
-			sceneRequest = null; sceneIndex = 0; sceneName = "Main"; SceneBuilder = null;
+			keysDown.Clear(); pendingKeys.Clear();
+			time = 0; frame = 0; defer = 0;
+			sceneRequest = false; SceneBuilder = null;
 			QuitRequested = false; Version = "1.0"; AndroidCalls.Clear();
 			Random.InitState(1);
 		}
@@ -140,14 +135,12 @@ namespace UnityEngine
 			if (defer == 0) foreach (var t in roots.ToArray()) if (t.gameObject.activeInHierarchy) Activate(t.gameObject);
 		}
 
-		internal static void RequestScene(int index, string name) => sceneRequest = (index, name);
+		internal static void RequestScene() => sceneRequest = true;
 		static void LoadRequestedScene()
 		{
-			var r = sceneRequest.Value;
-			sceneRequest = null;
+			sceneRequest = false;
 			foreach (var t in roots.ToArray()) DestroyNow(t.gameObject);
 			pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear();
-			sceneIndex = r.index; sceneName = r.name;
 			if (SceneBuilder != null) BuildScene(SceneBuilder);
 		}
 
@@ -177,12 +170,8 @@ namespace UnityEngine
 			if (mb.enabled && !mb.enabledCalled && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.enabledCalled = true; Send(mb, "OnEnable"); }
 		}
 
-		static void Sleep(MonoBehaviour mb)
-		{
-			if (!mb.enabledCalled) return;
-			mb.enabledCalled = false;
-			Send(mb, "OnDisable");
-		}
+		// Disabled: OnEnable is sent again when it comes back (no script here has OnDisable).
+		static void Sleep(MonoBehaviour mb) => mb.enabledCalled = false;
 
 		internal static void Added(Component c)
 		{
@@ -255,7 +244,6 @@ namespace UnityEngine
 		{
 			if (c is MonoBehaviour mb)
 			{
-				if (mb.awoken) Send(mb, "OnDestroy");
 				StopCo(mb, _ => true);
 				invokes.RemoveAll(i => ReferenceEquals(i.mb, mb));
 			}

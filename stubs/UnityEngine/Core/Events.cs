@@ -17,7 +17,6 @@ namespace UnityEngine.Events
 		[NonSerialized] protected List<Delegate> runtime = new List<Delegate>();
 
 		// A listener that belongs to the scene: copied with the object, its target remapped to the copy.
-		public void AddPersistentListener(Delegate call) => persistent.Add(new Persistent { target = call.Target, method = call.Method, args = null });
 		public void AddPersistentListener(Object target, string methodName, params object[] args)
 		{
 			var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -25,8 +24,6 @@ namespace UnityEngine.Events
 				?? throw new ArgumentException("No method " + methodName + " with " + args.Length + " arguments on " + target.GetType());
 			persistent.Add(new Persistent { target = target, method = m, args = args });
 		}
-		public int GetPersistentEventCount() => persistent.Count;
-		public void RemoveAllListeners() => runtime.Clear();
 
 		protected void Call(object[] eventArgs, Action<Delegate> invoke)
 		{
@@ -51,7 +48,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) => runtime.Add(call);
-		public void RemoveListener(UnityAction call) => runtime.Remove(call);
 		public void Invoke() => Call(new object[0], d => ((UnityAction)d)());
 	}
 
@@ -59,7 +55,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
 		public void Invoke(T0 arg0) => Call(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0));
 	}
 }

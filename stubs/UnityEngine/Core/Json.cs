@@ -1,10 +1,7 @@
 // Part of the stand-in for the Unity engine: JsonUtility (public and [SerializeField] fields, arrays, List<T>, nested [Serializable] classes).
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -63,40 +60,6 @@ namespace UnityEngine
 				return true;
 			}
 			return false;
-		}
-
-		public static string ToJson(object obj, bool prettyPrint = false)
-		{
-			if (obj == null) return "";
-			using var ms = new MemoryStream();
-			using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-				Write(w, obj, obj.GetType());
-			return Encoding.UTF8.GetString(ms.ToArray());
-		}
-
-		static void Write(Utf8JsonWriter w, object v, Type t)
-		{
-			if (t == typeof(string)) w.WriteStringValue((string)v ?? "");
-			else if (t == typeof(bool)) w.WriteBooleanValue((bool)v);
-			else if (t.IsEnum) w.WriteNumberValue(Convert.ToInt64(v));
-			else if (t == typeof(float)) w.WriteNumberValue((float)v);
-			else if (t == typeof(double)) w.WriteNumberValue((double)v);
-			else if (t.IsPrimitive) w.WriteNumberValue(Convert.ToDecimal(v));
-			else if (typeof(Object).IsAssignableFrom(t)) { w.WriteStartObject(); w.WriteNumber("instanceID", v is Object o && o ? o.GetInstanceID() : 0); w.WriteEndObject(); }
-			else if (t.IsArray || Ser.IsList(t))
-			{
-				var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-				w.WriteStartArray();
-				if (v != null) foreach (var x in (IEnumerable)v) Write(w, x, et);
-				w.WriteEndArray();
-			}
-			else
-			{
-				var o = v ?? Ser.New(t);
-				w.WriteStartObject();
-				foreach (var f in Ser.Fields(t)) { w.WritePropertyName(f.Name); Write(w, f.GetValue(o), f.FieldType); }
-				w.WriteEndObject();
-			}
 		}
 	}
 }

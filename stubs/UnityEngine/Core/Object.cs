@@ -26,16 +26,11 @@ namespace UnityEngine
 
 		internal Object ShallowCopy() { var c = (Object)MemberwiseClone(); c.id = ++lastId; c.destroyed = false; return c; }
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, false);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, true);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, true);
+		public static Object Instantiate(Object original) => Cloner.Clone(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 
 		public static void Destroy(Object obj, float t = 0f) { if (!Dead(obj)) EngineHost.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { if (!Dead(obj)) EngineHost.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object FindObjectOfType(Type type) => Found(type, false).FirstOrDefault();
@@ -155,9 +150,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() => EngineHost.StopCo(this, c => true);
 
 		public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
-		public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.mb, this));
-		public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.mb, this) && i.name == methodName);
 
-		public static void print(object message) => Debug.Log(message);
 	}
 }

@@ -9,14 +9,8 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float deltaTime => EngineHost.Step * EngineHost.timeScale;
-		public static float unscaledDeltaTime => EngineHost.Step;
-		public static float fixedDeltaTime => EngineHost.Step;
+		public static float deltaTime => EngineHost.Step;
 		public static float time => (float)EngineHost.time;
-		public static float unscaledTime => (float)EngineHost.unscaledTime;
-		public static float realtimeSinceStartup => (float)EngineHost.unscaledTime;
-		public static int frameCount => EngineHost.frame;
-		public static float timeScale { get => EngineHost.timeScale; set => EngineHost.timeScale = value; }
 	}
 
 	public static class Debug
@@ -24,7 +18,6 @@ namespace UnityEngine
 		static string S(object m) => m == null ? "Null" : m is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : m.ToString();
 		public static void Log(object message) => Console.Out.WriteLine(S(message));
 		public static void Log(object message, Object context) => Log(message);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + S(message));
 		public static void LogError(object message) => Console.Out.WriteLine("Error: " + S(message));
 		public static void LogException(Exception exception) => Console.Out.WriteLine("Exception: " + exception);
@@ -32,15 +25,11 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
 	public static class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static bool isEditor => false;
 		public static bool isPlaying => true;
 		public static string version => EngineHost.Version;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath { get { var p = EngineHost.PersistentDataPath; Directory.CreateDirectory(p); return p; } }
 		public static void Quit() { Debug.Log("Application.Quit"); EngineHost.QuitRequested = true; }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
@@ -49,7 +38,7 @@ namespace UnityEngine
 	// Kept as JSON in <persistentDataPath>/PlayerPrefs.json, written on every change.
 	public static class PlayerPrefs
 	{
-		class Store { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, float> floats { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
+		class Store { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
 		static Store store;
 		static string loadedFrom;
 		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
@@ -67,16 +56,13 @@ namespace UnityEngine
 				return store;
 			}
 		}
-		static void Drop(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
+		static void Drop(string key) { S.ints.Remove(key); S.strings.Remove(key); }
 		static void Set<T>(Dictionary<string, T> d, string key, T v) { Drop(key); d[key] = v; Save(); }
 
 		public static void SetInt(string key, int value) => Set(S.ints, key, value);
-		public static void SetFloat(string key, float value) => Set(S.floats, key, value);
 		public static void SetString(string key, string value) => Set(S.strings, key, value ?? "");
 		public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
-		public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
 		public static void DeleteKey(string key) { Drop(key); Save(); }
 		public static void DeleteAll() { store = new Store(); loadedFrom = FilePath; Save(); }
 		public static void Save() { var s = S; File.WriteAllText(loadedFrom, JsonSerializer.Serialize(s)); }
@@ -86,9 +72,6 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width => 1080;
-		public static int height => 1920;
-		public static float dpi => 420f;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 		public static bool autorotateToPortrait { get; set; } = true;
 		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
@@ -101,17 +84,13 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127
+		None = 0, Escape = 27
 	}
 
-	// Keys come from EngineHost.PressKey: down (and held) during the next frame, up during the one after.
+	// Keys come from EngineHost.PressKey: down during the next frame.
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) => EngineHost.keysDown.Contains(key);
-		public static bool GetKey(KeyCode key) => EngineHost.keysDown.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => EngineHost.keysUp.Contains(key);
 	}
 
 	public static class Handheld
@@ -131,7 +110,6 @@ namespace UnityEngine
 				return File.ReadAllText(p).Trim();
 			}
 		}
-		public static string deviceModel => "PC";
 	}
 
 	public class Animator : Behaviour

@@ -15,23 +15,16 @@ namespace UnityEngine
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public void SetParent(Transform p) => SetParent(p, true);
+		// Keeps the local values either way: the project sets them after parenting.
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, parentT)) return;
-			Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
 			bool was = go.activeInHierarchy;
 			Siblings.Remove(this);
 			parentT = p;
 			Siblings.Add(this);
-			if (worldPositionStays)
-			{
-				position = wp; rotation = wr;
-				var ps = p == null ? Vector3.one : p.lossyScale;
-				lscale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-			}
 			EngineHost.ActiveChanged(go, was);
 		}
-		static float Div(float a, float b) => b == 0 ? 0 : a / b;
 		List<Transform> Siblings => parentT != null ? parentT.children : EngineHost.roots;
 
 		public int childCount => children.Count;
@@ -43,8 +36,6 @@ namespace UnityEngine
 			s.Remove(this);
 			s.Insert(Math.Clamp(index, 0, s.Count), this);
 		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -60,25 +51,7 @@ namespace UnityEngine
 		public virtual Vector3 localPosition { get => lpos; set => lpos = value; }
 		public Quaternion localRotation { get => lrot; set => lrot = value; }
 		public Vector3 localScale { get => lscale; set => lscale = value; }
-		public Vector3 localEulerAngles { get => lrot.eulerAngles; set => lrot = Quaternion.Euler(value); }
-		public Vector3 lossyScale => parentT == null ? lscale : Vector3.Scale(parentT.lossyScale, lscale);
-		public Quaternion rotation
-		{
-			get => parentT == null ? lrot : parentT.rotation * lrot;
-			set => lrot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
-		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 position
-		{
-			get => parentT == null ? localPosition : parentT.position + parentT.rotation * Vector3.Scale(parentT.lossyScale, localPosition);
-			set
-			{
-				if (parentT == null) { localPosition = value; return; }
-				var v = Quaternion.Inverse(parentT.rotation) * (value - parentT.position);
-				var s = parentT.lossyScale;
-				localPosition = new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
-			}
-		}
+		public Vector3 localEulerAngles { set => lrot = Quaternion.Euler(value); }
 	}
 
 	public class RectTransform : Transform

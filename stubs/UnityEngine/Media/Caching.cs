@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal Cache(int handle) { this.handle = handle; }
 		Caching.Entry E => valid ? Caching.Entries[handle - 1] : throw new InvalidOperationException("The cache is invalid.");
 		public bool valid => handle > 0 && handle <= Caching.Entries.Count;
-		public bool ready => valid;
 		public string path => E.path;
 		public int expirationDelay { get => E.expirationDelay; set => E.expirationDelay = Math.Clamp(value, 1, Caching.MaxExpiration); }
 		public long maximumAvailableStorageSpace { get => E.maxSpace; set => E.maxSpace = value; }
@@ -49,7 +48,6 @@ namespace UnityEngine
 
 		static string Norm(string p) => Path.GetFullPath(p).TrimEnd('/', '\\');
 
-		public static bool ready => true;
 		public static Cache defaultCache => new Cache(Entries.Count > 0 ? 1 : 0);
 		public static Cache currentCacheForWriting
 		{

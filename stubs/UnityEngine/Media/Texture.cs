@@ -60,7 +60,6 @@ namespace UnityEngine
 			return ms.ToArray();
 		}
 
-		public byte[] EncodeToPNG() => Encode((iw, d, s) => iw.WritePng(d, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s));
 		public byte[] EncodeToJPG(int quality = 75) => Encode((iw, d, s) => iw.WriteJpg(d, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s, quality));
 
 		public Color32[] GetPixels32() => (Color32[])px.Clone();

@@ -35,7 +35,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UnityEngine.EventSystems.UIBehaviour
 	{
 		public virtual Color color { get; set; } = Color.white;
-		public virtual bool raycastTarget { get; set; } = true;
 		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
 	}
 
