@@ -62,7 +62,7 @@ static class Program
             Console.Write("> ");
             string line = Console.ReadLine();
             if (line == null || line.Trim() == "quit") break;
-            var words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToList();
+            var words = Regex.Matches(Regex.Replace(line, @"(^|\s)#.*", ""), "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToList();
             if (words.Count == 0) continue;
             try
             {
