@@ -123,7 +123,7 @@ namespace UnityEngine
 			keysDown.Clear(); pendingKeys.Clear();
 			time = 0; frame = 0; defer = 0;
 			sceneRequest = false; SceneBuilder = null;
-			QuitRequested = false; Version = "1.0"; AndroidCalls.Clear();
+			QuitRequested = false; Version = "1.0"; AndroidCalls.Clear(); AssetBundle.UnloadAllAssetBundles(false);
 			Random.InitState(1);
 		}
 

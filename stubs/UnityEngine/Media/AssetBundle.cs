@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: asset bundles in the stand-in's JSON form (assets, their component type names, children).
+// Part of the stand-in for the Unity engine: asset bundles in the stand-in's JSON form (assets, their component type names, children); as in the engine, a bundle of the same name can't be loaded twice.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +27,7 @@ namespace UnityEngine
 
 		internal static AssetBundle Load(BundleDef d)
 		{
+			if (loaded.Any(b => b.name == d.name)) { Debug.LogError("The AssetBundle '" + d.name + "' can't be loaded because another AssetBundle with the same files is already loaded."); return null; }
 			var b = new AssetBundle { def = d, name = d.name };
 			loaded.Add(b);
 			return b;
