@@ -139,6 +139,13 @@ public class AdokTests : IClassFixture<AdokServerFixture>
     [Fact]
     public void A2_RegisterByUsernamePasswordAnswer()
     {
+        var console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        adok.RegisterPlayer("", "pw", "pw", "blue"); // an input problem with nobody listening
+        EngineHost.Frame();
+        Console.SetOut(console);
+        Assert.DoesNotContain("Exception", log.ToString());
         string user = NewName("u");
         Assert.Equal(A.RegisterResult.SecurityQuestionProblem, Do<A.RegisterResult>(h => adok.OnRegisterChange += h.Invoke, () => adok.RegisterPlayer(user, "pw", "pw", "blue")));
         user = RegisterUser();
@@ -159,7 +166,10 @@ public class AdokTests : IClassFixture<AdokServerFixture>
         Assert.Equal(A.LogOutResult.success, LogOut());
         Assert.Equal(A.LoginResult.notExsist, Do<A.LoginResult>(h => adok.OnLoginChange += h.Invoke, () => adok.LoginUser(NewPhone())));
         Assert.Equal(A.LoginResult.success, Do<A.LoginResult>(h => adok.OnLoginChange += h.Invoke, () => adok.LoginUser(phone)));
+        var codeEvents = new List<float>();
+        adok.OnCodeTaiedChange += r => codeEvents.Add(Time.time);
         Assert.Equal(A.CodeTaiedResult.success, Do<A.CodeTaiedResult>(h => adok.OnCodeTaiedChange += h.Invoke, () => adok.CheckCodeTaiedLogin(Sms(phone))));
+        Assert.Equal(codeEvents.Distinct(), codeEvents); // only the login check's own poll answers, once a frame
         Assert.True(adok.CheckLogin());
         Assert.Equal((id, "player" + id, phone, 6), (adok.GetUserId(), adok.GetNickName(), adok.GetPhoneNo(), adok.GetCodeMoaref().Length));
 
@@ -209,6 +219,7 @@ public class AdokTests : IClassFixture<AdokServerFixture>
         Assert.Equal(10, JsonDocument.Parse(adok.leaderText).RootElement.GetArrayLength());
         Assert.Equal(A.LeaderResults.success, Do<A.LeaderResults>(h => adok.OnLeaderChange += h.Invoke, () => adok.GetLeaderBoardExactPage(1)));
         Assert.Equal("11", JsonDocument.Parse(adok.leaderText).RootElement[0].GetProperty("rank").GetString());
+        Assert.Empty(EngineHost.AndroidCalls); // no Android class off Android
 
         Assert.Equal(A.LeaderResults.success, Do<A.LeaderResults>(h => adok.OnMyLeaderChange += h.Invoke, () => adok.GetMyLeaderBoard(A.TimePeriod.day, board)));
         Assert.Equal("7", JsonDocument.Parse(adok.myleaderText).RootElement.GetProperty("rank").GetString());
@@ -310,6 +321,7 @@ public class AdokTests : IClassFixture<AdokServerFixture>
         Assert.Equal(("1", "100"), (button.RewardId, button.myCount));
 
         button.SetReward();
+        button.SetReward(); // tapped again before the answer
         Shows(panel.txtResult, "SetRewardResults: success");
         Assert.Equal("100", adok.GetData("coins"));
         button.SetReward();

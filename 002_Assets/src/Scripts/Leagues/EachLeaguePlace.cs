@@ -12,6 +12,7 @@ public class EachLeaguePlace : MonoBehaviour
     public Text txtResult;
     public List<GameObject> RewardBtns;
     public GameObject refRewardBtn;
+    public EachRewardBtn settingReward;
     // Start is called before the first frame update
     void Start()
     {
@@ -19,6 +20,7 @@ public class EachLeaguePlace : MonoBehaviour
     }
     public void Join()
     {
+        adok.OnGetJoinLeagues -= Adok_OnGetJoinLeagues;
         adok.OnGetJoinLeagues += Adok_OnGetJoinLeagues;
         adok.JoinLeagues(leagueId);
     }
@@ -28,6 +30,7 @@ public class EachLeaguePlace : MonoBehaviour
     }
     public void GetData()
     {
+        adok.OnGetSavedLeagueDatas -= Adok_OnGetSavedLeagueDatas;
         adok.OnGetSavedLeagueDatas += Adok_OnGetSavedLeagueDatas;
         adok.GetLeagueDatas(leagueId,myCount.ToString());
     }
@@ -39,6 +42,7 @@ public class EachLeaguePlace : MonoBehaviour
     {
         int r = UnityEngine.Random.Range(1, 50);
         Debug.Log(r);
+        adok.OnSyncLeagueChange -= Adok_OnSyncLeagueChange;
         adok.OnSyncLeagueChange += Adok_OnSyncLeagueChange;
         adok.SetDataLeague("score", r.ToString(), leagueId, true);
     }
@@ -48,6 +52,7 @@ public class EachLeaguePlace : MonoBehaviour
     }
     public void GetLeader()
     {
+        adok.OnLeaderLeagueChange -= Adok_OnLeaderLeagueChange;
         adok.OnLeaderLeagueChange += Adok_OnLeaderLeagueChange;
         adok.GetLeagueLeaderBoard(leagueId, myCount.ToString());
     }
@@ -58,6 +63,7 @@ public class EachLeaguePlace : MonoBehaviour
     }
     public void GetReward()
     {
+        adok.OnRewardChange -= Adok_OnRewardChange;
         adok.OnRewardChange += Adok_OnRewardChange;
         adok.GetMyRewards(leagueId);
 

@@ -22,12 +22,17 @@ public class EachRewardBtn : MonoBehaviour
     }
     public void SetReward()
     {
+        if (myLeague.settingReward != null)
+            return;
+        myLeague.settingReward = this;
         myLeague.adok.OnSetRewardChange += Adok_OnSetRewardChange;
         myLeague.adok.SetReward(RewardId, myLeague.leagueId,leagueCount);
     }
     void Adok_OnSetRewardChange(ADokManager.SetRewardResults SetRewardResults)
     {
         myLeague.txtResult.text = "SetRewardResults: " + SetRewardResults.ToString();
+        if (SetRewardResults != ADokManager.SetRewardResults.Loading)
+            myLeague.settingReward = null;
 
         switch (SetRewardResults)
         {

@@ -30,7 +30,7 @@ public static class FarsiSaz
             string setense = "";
             for (int i = 0; i < words.Length; i++)
             {
-                if (lenghtperLines + words[i].Length + 1 >= count)
+                if (lenghtperLines + words[i].Length + 1 >= count && setense != "")
                 {
                     groupSentence.Add(setense);
                     setense = words[i] + " ";

@@ -156,6 +156,7 @@ public class ADokManager : MonoBehaviour
     /// check container
     /// </summary>
     private bool IsGetCodeTaied;
+    private bool IsGetCodeTaiedLogin;
     private CodeTaiedResult codeTaiedResult = CodeTaiedResult.none;
 
     private bool IsGetResendCodeTaied;
@@ -417,6 +418,10 @@ public class ADokManager : MonoBehaviour
             DebugMode(IsDebug);
         }
 
+        if (!isInisialized)
+        {
+            return;
+        }
         SetData("ccpn", "0", SyncType.Local);
         SetData("ccp", "0", SyncType.Local);
         SetData("sqqi", "-1", SyncType.Local);
@@ -446,6 +451,7 @@ public class ADokManager : MonoBehaviour
         if ((adresult != AdvsResults.process)&& (OnVideoAdvShowEnd != null))
         {
             OnVideoAdvShowEnd(adresult); //* check advs watching
+            adresult = AdvsResults.process;
         }
         CheckSyncData();
         CheckLeaderCatch();
@@ -587,7 +593,7 @@ public class ADokManager : MonoBehaviour
     {
         get
         {
-            AndroidJavaClass starter = new AndroidJavaClass("evlarel.com.adok.starter");
+            AndroidJavaClass starter = Application.platform == RuntimePlatform.Android ? new AndroidJavaClass("evlarel.com.adok.starter") : null;
             if (_maxPage == -1)
             {
                 return (-1);
@@ -1259,7 +1265,8 @@ public class ADokManager : MonoBehaviour
             {
                 IsRegister = false;
                 InputProblemRegister = false;
-                OnRegisterChange(registerResult);
+                if (OnRegisterChange != null)
+                    OnRegisterChange(registerResult);
             }
             else
             {
@@ -1438,7 +1445,8 @@ public class ADokManager : MonoBehaviour
         {
             IsLogin = false;
             InputProblemLogin = false;
-            OnLoginChange(loginResult);
+            if (OnLoginChange != null)
+                OnLoginChange(loginResult);
         }
         else
         {
@@ -1710,7 +1718,7 @@ public class ADokManager : MonoBehaviour
 
     public void CheckCodeTaiedLogin(string CodeTaied)//* like last on but with differnt .proc (in java)
     {
-        IsGetCodeTaied = true;
+        IsGetCodeTaiedLogin = true;
         if (Application.platform == RuntimePlatform.Android)
         {
             AndroidJavaClass starter = new AndroidJavaClass("evlarel.com.adok.starter");
@@ -1724,7 +1732,7 @@ public class ADokManager : MonoBehaviour
 
     void CheckCodeTaiedResultLogin()//* its like upper one
     {
-        if (IsGetCodeTaied)
+        if (IsGetCodeTaiedLogin)
         {
             string res = "";
             if (Application.platform == RuntimePlatform.Android)
@@ -1740,26 +1748,26 @@ public class ADokManager : MonoBehaviour
             switch (res)
             {
                 case "-1":
-                    IsGetCodeTaied = false;
+                    IsGetCodeTaiedLogin = false;
                     codeTaiedResult = CodeTaiedResult.NotInitialized;
                     break;
                 case "2":
                     codeTaiedResult = CodeTaiedResult.Loading;
                     break;
                 case "-2":
-                    IsGetCodeTaied = false;
+                    IsGetCodeTaiedLogin = false;
                     codeTaiedResult = CodeTaiedResult.Fail;
                     break;
                 case "-3":
-                    IsGetCodeTaied = false;
+                    IsGetCodeTaiedLogin = false;
                     codeTaiedResult = CodeTaiedResult.Fail;
                     break;
                 case "-4":
-                    IsGetCodeTaied = false;
+                    IsGetCodeTaiedLogin = false;
                     codeTaiedResult = CodeTaiedResult.Incorrect;
                     break;
                 case "1":
-                    IsGetCodeTaied = false;
+                    IsGetCodeTaiedLogin = false;
                     codeTaiedResult = CodeTaiedResult.success;
                     break;
             }
@@ -2643,6 +2651,10 @@ public class ADokManager : MonoBehaviour
         {
             IsGetLeagues = false;
             getLeagueResultResult = GetLeagueResult.Fail;
+            if (OnGetLeagues != null)
+            {
+                OnGetLeagues(getLeagueResultResult);
+            }
         }
     }
 
@@ -3653,7 +3665,8 @@ public class ADokManager : MonoBehaviour
         {
             isForgetPassAuth = false;
             InputProblemForgetPass = false;
-            OnForgetPassAuthChange(forgetPassResult);
+            if (OnForgetPassAuthChange != null)
+                OnForgetPassAuthChange(forgetPassResult);
         }
         else
         {
@@ -3756,7 +3769,8 @@ public class ADokManager : MonoBehaviour
         {
             isSetPass = false;
             InputProblemSetPass = false;
-            OnSetPassChange(setPassResult);
+            if (OnSetPassChange != null)
+                OnSetPassChange(setPassResult);
         }
         else
         {
@@ -3864,7 +3878,8 @@ public class ADokManager : MonoBehaviour
         {
             isGetPassWithPhone = false;
             InputProblemGetPassWithPhone = false;
-            OnGetPassWithPhoneChange(getPassWithPhoneResult);
+            if (OnGetPassWithPhoneChange != null)
+                OnGetPassWithPhoneChange(getPassWithPhoneResult);
         }
         else
         {
@@ -3970,7 +3985,8 @@ public class ADokManager : MonoBehaviour
         {
             isChangeUsername = false;
             InputProblemChangeUsername = false;
-            OnChangeUsernameChange(changeUsernameResult);
+            if (OnChangeUsernameChange != null)
+                OnChangeUsernameChange(changeUsernameResult);
         }
         else
         {
@@ -4090,7 +4106,8 @@ public class ADokManager : MonoBehaviour
         {
             isSetPhoneNo = false;
             InputProblemSetPhoneNo = false;
-            OnSetPhoneNoChange(setPhoneNoResult);
+            if (OnSetPhoneNoChange != null)
+                OnSetPhoneNoChange(setPhoneNoResult);
         }
         else
         {

@@ -42,6 +42,7 @@ public class AdokFunc : MonoBehaviour
         if (debug)
             Debug.Log("ADOK " + path + ": " + (string.IsNullOrEmpty(www.error) ? www.text : www.error));
         done(string.IsNullOrEmpty(www.error) ? www.text : null);
+        www.Dispose();
     }
 
     /// <summary>Sets status[key] to "2", posts args (name, value pairs) and sets the status from the answer
