@@ -50,6 +50,7 @@ public class EachMyApp : MonoBehaviour
     public string TargetLocalAddress = "";
     public bool IsCreateByApp;
     bool IsDownloadingTarget;
+    int targetTries;
     // Use this for initialization
     void Start()
     {
@@ -137,15 +138,17 @@ public class EachMyApp : MonoBehaviour
                 targetAddress = item.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                 rate = item.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                 CheckTargetImage();
+                www.Dispose();
                 www = new WWW(manifestAddress);
                 while (!www.isDone)
                 {
                     yield return new WaitForEndOfFrame();
                 }
 
-                File.WriteAllText(
-                    (data.rootFolder + "/" + data.FolderName + "/" + data.cacheManifestDir + "/" + id + ".manifest")
-                    .Replace("//", "/"), www.text);
+                if (www.error == null)
+                    File.WriteAllText(
+                        (data.rootFolder + "/" + data.FolderName + "/" + data.cacheManifestDir + "/" + id + ".manifest")
+                        .Replace("//", "/"), www.text);
 
                 yield return new WaitForEndOfFrame();
 
@@ -172,7 +175,7 @@ public class EachMyApp : MonoBehaviour
 
                 if (tmpHash2 != "none" && Caching.IsVersionCached(assetAddress, cachedHash))
                 {
-                    if (Caching.IsVersionCached(assetAddress, assetHash))
+                    if (www.error != null || Caching.IsVersionCached(assetAddress, assetHash))
                         ViewBtn.SetActive(true);
                     else UpdateBtn.SetActive(true);
                 }
@@ -186,6 +189,7 @@ public class EachMyApp : MonoBehaviour
                 UpdateBtn.SetActive(false);
                 DownloadBtn.SetActive(false);
             }
+            www.Dispose();
         }
 
         OnLanguageChanged();
@@ -247,9 +251,10 @@ public class EachMyApp : MonoBehaviour
         WWW www = new WWW(manifestAddress);
         yield return www;
 
-        File.WriteAllText(
-            (data.rootFolder + "/" + data.FolderName + "/" + data.cacheManifestDir + "/" + id + ".manifest")
-            .Replace("//", "/"), www.text);
+        if (www.error == null)
+            File.WriteAllText(
+                (data.rootFolder + "/" + data.FolderName + "/" + data.cacheManifestDir + "/" + id + ".manifest")
+                .Replace("//", "/"), www.text);
 
         yield return new WaitForEndOfFrame();
 
@@ -271,6 +276,17 @@ public class EachMyApp : MonoBehaviour
             }
 
         }
+        if (www.error != null || !uint.TryParse(crc, out _))
+        {
+            www.Dispose();
+            menuMgr.ShowError(ErrorManager.Errors.ServerError);
+            DownloadBtn.SetActive(true);
+            download.SetActive(false);
+            DeleteBtn.SetActive(true);
+            DeleteCacheBtn.SetActive(true);
+            yield break;
+        }
+        www.Dispose();
         Hash128 assetHash = Hash128.Parse(hashStr);
 
         data.adok.SetData("417B9RF7ED2077622ERB699A638Hash" + devId + catId + id, hashStr, ADokManager.SyncType.Local);
@@ -366,6 +382,7 @@ public class EachMyApp : MonoBehaviour
                 {
                     assetBundle = DownloadHandlerAssetBundle.GetContent(request2);
                     data.adok.SetData("417776B229RF7EDERB69209A638" + devId + catId + id, assetBundle.name, ADokManager.SyncType.Local);
+                    assetBundle.Unload(false);
                     DownloadBtn.SetActive(false);
                     UpdateBtn.SetActive(false);
                     ViewBtn.SetActive(true);
@@ -383,6 +400,7 @@ public class EachMyApp : MonoBehaviour
                 }
 
             }
+            request2.Dispose();
 
         }
 
@@ -436,7 +454,8 @@ public class EachMyApp : MonoBehaviour
             File.WriteAllBytes(TargetLocalAddress, www.bytes);
 
         }
-        else Invoke("CheckTargetImage", 0.1f);
+        else if (++targetTries < 10) Invoke("CheckTargetImage", 0.1f);
+        www.Dispose();
         IsDownloadingTarget = false;
     }
 

@@ -174,6 +174,17 @@ public class StoreAccountTests
         menu.BackManager();
         EngineHost.Run(51);
         Assert.False(reg.lblTimer.gameObject.activeSelf);
+
+        // The network drops while the code is checked: the server error, and the code's loading ends.
+        string server = Environment.GetEnvironmentVariable("ADOK_SERVER");
+        Environment.SetEnvironmentVariable("ADOK_SERVER", "http://127.0.0.1:1");
+        try
+        {
+            reg.CheckCodeTaied();
+            Until(() => Shown(menu) == Errors.ServerError);
+        }
+        finally { Environment.SetEnvironmentVariable("ADOK_SERVER", server); }
+        Assert.False(reg.loading.activeSelf);
     }
 
     [Fact]

@@ -119,6 +119,23 @@ public class StoreContentTests
     }
 
     [Fact]
+    public void S11_AManifestThatCantBeHadShowsTheErrorAndDownloadAgain()
+    {
+        MenuManagerAr menu = StoreFixture.NewScene();
+        ArPage page = OpenPage(menu, "1");
+        string manifest = page.myPage.manifestAddress;
+        page.myPage.manifestAddress = manifest + "x";   // not on the server
+        page.Download();
+        Assert.True(EngineHost.RunUntil(() => ErrorText(menu) != null, 5));
+        Assert.Equal(menu.lang.GetMyName("ServerError"), ErrorText(menu));
+        EngineHost.Frame();
+        Assert.True(page.btnDownload.activeSelf && !page.DownloadInd.activeSelf);
+        menu.BackManager();
+        page.eachMyPage.manifestAddress = manifest;
+        Assert.Same(page.eachMyPage, Download(page));
+    }
+
+    [Fact]
     public void S11_NewerVersionOnServerOffersUpdate()
     {
         // Installed before: the item at an older version (another hash) in the cache.
@@ -228,6 +245,20 @@ public class StoreContentTests
         page.Load();
         Assert.True(EngineHost.RunUntil(() => !page.Loading.activeSelf, 10));
         Assert.Equal(before + 1, page.myPage.detectCount);
+    }
+
+    [Fact]
+    public void S13_ABundleThatCantBeLoadedShowsTheErrorAndLeavesTheArView()
+    {
+        MenuManagerAr menu = StoreFixture.NewScene();
+        ArPage page = OpenPage(menu, "1");
+        Download(page);
+        Caching.ClearCache();   // the cached copy expired, and there is no network
+        page.myPage.assetAddress = "http://127.0.0.1:1/admin/media/page1.bundle";
+        page.ViewAr();
+        EngineHost.Run(1.5f);
+        Assert.False(menu.ar.activeSelf);
+        Assert.Equal(menu.lang.GetMyName("ServerError"), ErrorText(menu));
     }
 
     [Fact]
@@ -350,6 +381,7 @@ public class StoreContentTests
         CacheScript cache = menu.Setting.GetComponent<CacheScript>();
         Assert.Equal("0 MB", cache.lblUsed.text);
         Assert.Matches(@"^[\d,]+ [MG]B$", cache.lblavl.text);
+        Assert.True(Caching.currentCacheForWriting.maximumAvailableStorageSpace > 1024 * 1024);   // bytes, not megabytes
         Assert.Equal(5, cache.drTime.value);
         cache.drTime.value = 1;
         Assert.Equal("604800", Adok(menu).GetData("Vf68R6RQ85B512"));

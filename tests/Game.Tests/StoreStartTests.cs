@@ -136,6 +136,13 @@ public class StoreStartTests
         Assert.True(menu.MainMenu.activeSelf);
         Assert.Equal(menu.lang.GetMyName("Main"), menu.lblHeader.text);
 
+        // The same page opened twice in a row: back shows it again.
+        menu.ShowPageById("1");
+        menu.ShowPageById("1");
+        Back();
+        Assert.True(menu.prePages[1] && menu.prePages[1].activeSelf);
+        Back();
+
         // At the root Escape asks to exit; OK quits.
         Back();
         Assert.Equal(ErrorManager.Errors.ExitDialog, error.SelectedError);

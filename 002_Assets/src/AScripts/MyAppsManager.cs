@@ -137,6 +137,7 @@ public class MyAppsManager : MonoBehaviour {
         return fThings;
     }
     public EachMyApp CreateMyApp(EachArGame page) {
+        nothingFound.SetActive(false);
        
         string devId = page.devId;
         string catId = page.catId;

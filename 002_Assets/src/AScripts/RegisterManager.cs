@@ -193,6 +193,9 @@ public class RegisterManager : MonoBehaviour {
 
                 // Invalid credintial
 
+                loading.SetActive(false);
+                menuMgr.HideLoading();
+                menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 break;
             case ADokManager.RegisterResult.success:
                 loading.SetActive(false);
@@ -229,16 +232,23 @@ public class RegisterManager : MonoBehaviour {
                 break;
             case ADokManager.RegisterResult.alreadyRegistered:
                 loading.SetActive(false);
+                menuMgr.HideLoading();
                 break;
             case ADokManager.RegisterResult.PassProblem:
                 loading.SetActive(false);
+                menuMgr.HideLoading();
+                menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 // Invalid password
                 break;
             case ADokManager.RegisterResult.UserNameProblem:
                 loading.SetActive(false);
+                menuMgr.HideLoading();
+                menuMgr.ShowError(ErrorManager.Errors.UserNameError);
                 break;
             case ADokManager.RegisterResult.NickNameProblem:
                 loading.SetActive(false);
+                menuMgr.HideLoading();
+                menuMgr.ShowError(ErrorManager.Errors.NameError);
 
                 break;
             case ADokManager.RegisterResult.PhoneNoProblem:
@@ -315,6 +325,7 @@ public class RegisterManager : MonoBehaviour {
 
                 break;
             case ADokManager.CodeTaiedResult.Fail:
+                loading.SetActive(false);
                 menuMgr.HideLoading();
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
 
@@ -480,6 +491,8 @@ public class RegisterManager : MonoBehaviour {
 
             case ADokManager.LoginResult.NotInitialized:
                 loading.SetActive(false);
+                menuMgr.HideLoading();
+                menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 break;
             case ADokManager.LoginResult.success:
                 loading.SetActive(false);
@@ -518,6 +531,7 @@ public class RegisterManager : MonoBehaviour {
                 break;
             case ADokManager.LoginResult.alreadyRegistered:
                 loading.SetActive(false);
+                menuMgr.HideLoading();
                 break;
             case ADokManager.LoginResult.PhoneNoProblem:
                 loading.SetActive(false);
@@ -529,6 +543,8 @@ public class RegisterManager : MonoBehaviour {
             case ADokManager.LoginResult.UsernameProblem:
 
                 loading.SetActive(false);
+                menuMgr.HideLoading();
+                menuMgr.ShowError(ErrorManager.Errors.UserNameError);
 
                 //account lock
                 break;

@@ -77,6 +77,7 @@ public class EditProfileManager : MonoBehaviour {
 			phone=data.adok.GetCodeMoaref().Trim();
 			if(phone=="none" || phone=="")
 				phone="---";
+			lblCodeMoaref.text=FarsiSaz.MakeMePersian(phone);
 			ChSetCodeTaiedLoading.SetActive(false);
 			ChInpPhone.text="";
 			ChInpCodeTaied.text="";

@@ -818,7 +818,7 @@ IEnumerator SetQrResolution()
                        prePages[prePages.Count - 1].SetActive(false);
 
                 }
-                else if (prePages[prePages.Count - 1].name.Trim() != "pnlMyApps")
+                else if (prePages[prePages.Count - 1].name.Trim() != "pnlMyApps" && prePages[prePages.Count - 1].name.Trim() != "Qr")
                     {
                         prePages[prePages.Count - 1].SetActive(false);
                         prePages[prePages.Count - 1].GetComponent<RectTransform>().SetSiblingIndex(0);
@@ -836,7 +836,7 @@ IEnumerator SetQrResolution()
                 else
                 {
                     bool tmpj = true;
-                    for (int j = 0; j < prePages.Count -2; j++)
+                    for (int j = 0; j < prePages.Count -1; j++)
                     {
                         if (prePages[prePages.Count - 1].name.Trim() == prePages[j].name.Trim())
                         {
@@ -1553,14 +1553,23 @@ IEnumerator SetQrResolution()
             {
                 yield return new WaitForEndOfFrame();
             }
+            if (request.error != null)
+            {
+                request.Dispose();
+                if (ar.activeInHierarchy) BackManager();
+                ShowError(ErrorManager.Errors.ServerError);
+                yield break;
+            }
 
             bundle = UnityEngine.Networking.DownloadHandlerAssetBundle.GetContent(request);
+            request.Dispose();
             string[] names = bundle.GetAllAssetNames();
             string[] tmp = selectedPage.TargetLocalAddress.Split('/');
             string f = tmp[tmp.Length - 1].Trim();
             for (int i = 0; i < names.Length; i++)
             {
-                GameObject assetInstantiate = bundle.LoadAsset<GameObject>(names[i]);
+                GameObject assetInstantiate = GameObject.Instantiate(bundle.LoadAsset<GameObject>(names[i]));
+                assetInstantiate.SetActive(false);
                 assetInstantiate.GetComponent<ImageTargetController>().TargetPath = selectedPage.TargetLocalAddress;
                 assetInstantiate.GetComponent<ImageTargetController>().TargetName = f;
                 assetInstantiate.GetComponent<ImageTargetController>().Type = PathType.Absolute;
@@ -1608,15 +1617,24 @@ IEnumerator SetQrResolution()
             {
                 yield return new WaitForEndOfFrame();
             }
+            if (request.error != null)
+            {
+                request.Dispose();
+                if (ar.activeInHierarchy) BackManager();
+                ShowError(ErrorManager.Errors.ServerError);
+                yield break;
+            }
 
             bundle = UnityEngine.Networking.DownloadHandlerAssetBundle.GetContent(request);
+            request.Dispose();
             string[] names = bundle.GetAllAssetNames();
             string[] tmp = selectedPageMy.TargetLocalAddress.Split('/');
             string f = tmp[tmp.Length - 1].Trim();
             for (int i = 0; i < names.Length; i++)
             {
                 Debug.Log(names[i]);
-                GameObject assetInstantiate = bundle.LoadAsset<GameObject>(names[i]);
+                GameObject assetInstantiate = GameObject.Instantiate(bundle.LoadAsset<GameObject>(names[i]));
+                assetInstantiate.SetActive(false);
                 assetInstantiate.GetComponent<ImageTargetController>().TargetPath = selectedPageMy.TargetLocalAddress;
                 assetInstantiate.GetComponent<ImageTargetController>().TargetName = f;
                 assetInstantiate.GetComponent<ImageTargetController>().Type = PathType.Absolute;
@@ -1703,6 +1721,7 @@ IEnumerator SetQrResolution()
         {
             GetComponent<DataManager>().adok.SetData("detect_" + pageId, "1", ADokManager.SyncType.Local);
         }
+        www.Dispose();
     }
     public void ShowKeyBoard(TMP_InputField inp)
     {

@@ -107,7 +107,7 @@ public class CacheScript : MonoBehaviour
             tt = 4096-a;
         }
 
-        c.maximumAvailableStorageSpace = (long)(tt);
+        c.maximumAvailableStorageSpace = (long)(tt * 1024 * 1024);
 
 
         double b = (double) a / (tt+a);
