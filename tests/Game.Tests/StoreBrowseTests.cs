@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -153,6 +154,10 @@ public class StoreBrowseTests
         Assert.True(video.IsVideo && video.VideoInd.activeSelf);
         Assert.Equal(new[] { "2", "6" }, page.releatedApps.Btns.Select(b => b.name));
         Assert.Equal(new[] { "2", "4", "6" }, page.otherApps.Btns.Select(b => b.name));
+        image.img.sprite = null;
+        image.picAddress = image.sliderItem.address;   // a web address: downloaded to the cache, then shown
+        image.LoadLocalImage();
+        Until(() => image.img.sprite != null);
 
         EngineHost.Run(1.1f);
         Assert.True(page.ExpandBtn.activeSelf);
@@ -160,6 +165,22 @@ public class StoreBrowseTests
         Until(() => page.textPlace.sizeDelta.y >= 900, 30);
         page.ToggleTextExpand();
         Until(() => page.textPlace.sizeDelta.y <= page.defY, 30);
+
+        menu.ShowDeveloperById("1");
+        menu.BackManager();   // the page shown again reloads in place of its first data
+        Until(() => !page.Loading.activeSelf, 10);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<PageData>(true));
+
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a device with decimal commas; the server sends 4.7
+        try
+        {
+            menu.ShowPageById("3");
+            ArPage decimals = menu.prePages.Last().GetComponent<ArPage>();
+            Until(() => decimals.myPage != null && !decimals.Loading.activeSelf, 10);
+            Assert.Equal(0.94f, decimals.RateFiller.fillAmount, 3);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
 
         menu.ShowPageById("99");
         ArPage missing = menu.prePages.Last().GetComponent<ArPage>();
@@ -187,9 +208,16 @@ public class StoreBrowseTests
         menu.BackManager();
         Until(() => dev.lists[1].Btns.Count == 2);
 
-        menu.ShowApp(dev.lists[1].Btns[0].GetComponent<eachAr>());
-        ArPageMgr project = menu.prePages.Last().GetComponent<ArPageMgr>();
-        Until(() => project.myData != null && !project.Loading.activeSelf);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a device with decimal commas; the server sends the caps with dots
+        ArPageMgr project;
+        try
+        {
+            menu.ShowApp(dev.lists[1].Btns[0].GetComponent<eachAr>());
+            project = menu.prePages.Last().GetComponent<ArPageMgr>();
+            Until(() => project.myData != null && !project.Loading.activeSelf && project.CreatedSlider.Count == 2, 10);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal(Fa("دنیای حیوانات"), project.txtAppName.text);
         Assert.Equal(FarsiSaz.ChangeNOEngToNoFA("15"), project.txtCap.text);
         Assert.Equal(new[] { "1", "2", "4", "5", "6" }, project.CreatedPages.Select(p => p.name));
@@ -198,9 +226,12 @@ public class StoreBrowseTests
 
         menu.ShowPage(project.CreatedPages[1].GetComponent<eachAr>());
         Assert.Equal("2", menu.prePages.Last().GetComponent<ArPage>().Id);
-        menu.BackManager();
+        menu.BackManager();   // back on the project: it reloads in place of its first data
+        Until(() => !project.Loading.activeSelf && project.CreatedSlider.Count == 2, 10);
         menu.ShowApp(dev.lists[1].Btns[0].GetComponent<eachAr>());
         Assert.Same(project.gameObject, menu.prePages.Last());
+        Assert.False(project.Loading.activeSelf);   // shown again as loaded
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<ItemData>(true).Length);   // the sea's data and this project's, once each
     }
 
     [Fact]

@@ -280,6 +280,7 @@ public class StoreContentTests
         string qr = EngineHost.PersistentDataPath + "/ArStore/qr/store_-1_5_1_1.jpg";
         Assert.True(File.Exists(qr));
         Assert.True(Shared(qr));
+        Assert.Contains(EngineHost.AndroidCalls, c => c.Member == "putExtra" && "Scan this QR code in Ar Store to open this page.".Equals(c.Args[1]));
         menu.BackManager();
         GameObject opened = Scan(menu, qr);
         Assert.Equal("1", opened.GetComponent<ArPage>().Id);

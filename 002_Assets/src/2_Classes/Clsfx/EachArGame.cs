@@ -173,7 +173,7 @@ public class EachArGame : MonoBehaviour {
 				appNamefa = js.GetField("appNamefa").ToString().Trim().Replace("\"","").Replace("\\/","/");
 				appNameEn = js.GetField("appNameEn").ToString().Trim().Replace("\"","").Replace("\\/","/");
 				appNameAr = js.GetField("appNameAr").ToString().Trim().Replace("\"","").Replace("\\/","/");
-				rate = float.Parse(js.GetField("rate").ToString().Trim().Replace("\"","").Replace("\\/","/"));
+				rate = float.Parse(js.GetField("rate").ToString().Trim().Replace("\"","").Replace("\\/","/"), System.Globalization.CultureInfo.InvariantCulture);
 				discount = int.Parse(js.GetField("discount").ToString().Trim().Replace("\"","").Replace("\\/","/"));
 				picAddress = js.GetField("picAddress").ToString().Trim().Replace("\"","").Replace("\\/","/");
 				assetAddress = js.GetField("assetAddress").ToString().Trim().Replace("\"","").Replace("\\/","/");
@@ -226,6 +226,7 @@ public class EachArGame : MonoBehaviour {
 		{
 			tryAgain.SetActive(true);
 		}
+		www.Dispose();
 
 		Loading.SetActive(false);
 	}
@@ -355,6 +356,7 @@ public class EachArGame : MonoBehaviour {
 		{
 			Invoke("CheckTargetImage", 0.1f);
 		}
+		www.Dispose();
 		IsDownloadingTarget = false;
 	}
 

@@ -89,17 +89,19 @@ public class EachArPage : MonoBehaviour
 				File.WriteAllBytes (localAddress, www.bytes);
 				isloaded = true;
 			}
+			www.Dispose ();
 		}
 		if (isloaded) {
 			www = new WWW ("file://" + localAddress);
 			yield return www;
 			if (www.error == null) {
-				
-				Sprite tempSprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0.5f, 0.5f));
+				Texture2D texture = www.texture;
+				Sprite tempSprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 				BG.sprite = tempSprite;
 			} else {
 				Debug.Log (www.error);
 			}
+			www.Dispose ();
 		}
 		loading.SetActive(false);
 		btnDownload.SetActive(false);
@@ -154,6 +156,7 @@ public class EachArPage : MonoBehaviour
 		}
 		if (request.isHttpError || request.isNetworkError)
 		{
+			request.Dispose();
 			menuMgr.ShowError(ErrorManager.Errors.ServerError);
 			CheckStatus();
 		}
@@ -194,7 +197,9 @@ public class EachArPage : MonoBehaviour
 			data.adok.SetData("page_" + myPage.myDeveloper.id + "_" + myPage.catId + "_" + myPage.id + "_Vf68", "1", ADokManager.SyncType.Local);
 
 			AssetBundle myLoadedAssetBundle = DownloadHandlerAssetBundle.GetContent(request);
+			request.Dispose();
 			string[] myAssetAs = myLoadedAssetBundle.GetAllAssetNames();
+			myLoadedAssetBundle.Unload(false);
 			foreach (var tempI in myAssetAs)
 			{
 				Debug.Log(tempI);
@@ -328,6 +333,7 @@ public class EachArPage : MonoBehaviour
 		{
 			Invoke("CheckTargetImage", 0.1f);
 		}
+		www.Dispose();
 		IsDownloadingTarget = false;
 	}
 }

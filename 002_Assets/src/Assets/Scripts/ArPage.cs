@@ -176,6 +176,8 @@ public class ArPage : MonoBehaviour {
 
 
             //Load Page
+            if (myPage != null) Destroy(myPage.gameObject);
+            if (myDeveloper != null) Destroy(myDeveloper.gameObject);
             GameObject nm = Instantiate(data.PageRef);
             nm.transform.SetParent(this.data.PageRef.transform.parent);
             nm.transform.localPosition = this.data.PageRef.transform.localPosition;
@@ -199,11 +201,11 @@ public class ArPage : MonoBehaviour {
             myPage.discount = int.Parse(myPageData.GetField("discount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
             myPage.viewCount = int.Parse(myPageData.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
             myPage.detectCount = int.Parse(myPageData.GetField("detectCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-            myPage.rate = float.Parse(myPageData.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+            myPage.rate = float.Parse(myPageData.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
             myPage.assetAddress = myPageData.GetField("assetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
             myPage.manifestAddress = myPageData.GetField("manifestAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
             myPage.price = int.Parse(myPageData.GetField("price").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-            myPage.cap = float.Parse(myPageData.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+            myPage.cap = float.Parse(myPageData.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
             myPage.version = int.Parse(myPageData.GetField("version").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
             myPage.targetAddress = myPageData.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
             myPage.status = myPageData.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
@@ -947,7 +949,7 @@ public class ArPage : MonoBehaviour {
 
 
 
-        string body_shipping = "I challenge you to beat my high score in Fire Block. Get the Fire Block app from the link below. \nCheers\n\nhttp://onelink.to/fireblock";
+        string body_shipping = "Scan this QR code in Ar Store to open this page.";
 
 
         if (lang.curLanguage == LanguageManager.Languages.Farsi)
@@ -969,7 +971,7 @@ public class ArPage : MonoBehaviour {
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
         AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + localAddress);
 
-        intentObject.Call<AndroidJavaObject>("setType", "image/png");
+        intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 
         // start the activity
@@ -1003,7 +1005,7 @@ public class ArPage : MonoBehaviour {
 
             if (File.Exists(myPage.TargetLocalAddress))
             {
-                File.Copy(myPage.TargetLocalAddress, myPage.TargetLocalAddress + ".jpg");
+                File.Copy(myPage.TargetLocalAddress, myPage.TargetLocalAddress + ".jpg", true);
 
                 yield return new WaitForSeconds(0.3f);
                 AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
@@ -1015,7 +1017,7 @@ public class ArPage : MonoBehaviour {
 
 
 
-                string body_shipping = "I challenge you to beat my high score in Fire Block. Get the Fire Block app from the link below. \nCheers\n\nhttp://onelink.to/fireblock";
+                string body_shipping = "View this image in AR with Ar Store.";
 
 
                 if (lang.curLanguage == LanguageManager.Languages.Farsi)

@@ -88,6 +88,7 @@ public class ArPageMgr : MonoBehaviour
     }
     IEnumerator _Load()
     {
+        IsLoaded = false;
         Loading.SetActive(true);
         TryAgain.SetActive(false);
 
@@ -128,6 +129,7 @@ public class ArPageMgr : MonoBehaviour
         {
 
             string text = CryptoHelperClSln.CryptoHelper.Decrypt(www.text);
+            www.Dispose();
             Debug.Log("GetArPage.php: " + text);
             JSONObject j = JSONObject.Create(text);
             JSONObject prj = j[0][0];
@@ -137,6 +139,8 @@ public class ArPageMgr : MonoBehaviour
             JSONObject myPages = j[0][4];
             JSONObject Rate = j[0][5];
             //instaniate pageRef//
+            if (myData != null) Destroy(myData.gameObject);
+            if (myDeveloper != null) Destroy(myDeveloper.gameObject);
             GameObject inst = Instantiate(data.ArRef);
             inst.transform.SetParent(data.ArRef.transform.parent);
             inst.transform.localPosition = data.ArRef.transform.localPosition;
@@ -158,7 +162,7 @@ public class ArPageMgr : MonoBehaviour
             myData.catId = prj.GetField("catId").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
             myData.discount = int.Parse(prj.GetField("discount").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"));
             myData.viewCount = int.Parse(prj.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"));
-            myData.rate = float.Parse(prj.GetField("rate").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"));
+            myData.rate = float.Parse(prj.GetField("rate").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"), System.Globalization.CultureInfo.InvariantCulture);
 
             //dev data/
             GameObject devinst = Instantiate(data.DeveloperRef);
@@ -237,7 +241,7 @@ public class ArPageMgr : MonoBehaviour
                 pd.catId = p.GetField("catId").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
                 pd.viewCount=  int.Parse(p.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"));
                 pd.detectCount = int.Parse(p.GetField("detectCount").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"));
-                pd.rate= float.Parse(p.GetField("rate").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"));
+                pd.rate= float.Parse(p.GetField("rate").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"), System.Globalization.CultureInfo.InvariantCulture);
                 pd.picAddress = p.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
                 pd.assetAddress = p.GetField("assetAddress").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
                 pd.manifestAddress = p.GetField("manifestAddress").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
@@ -249,7 +253,7 @@ public class ArPageMgr : MonoBehaviour
                 pd.descriptionEn = p.GetField("descriptionEn").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
                 pd.descriptionAr = p.GetField("descriptionAr").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
                 pd.status = p.GetField("status").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
-                pd.cap= float.Parse(p.GetField("cap").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"));
+                pd.cap= float.Parse(p.GetField("cap").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"), System.Globalization.CultureInfo.InvariantCulture);
                 pd.version = int.Parse(p.GetField("version").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/"));
                 pd.targetAddress = p.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace(@"\/", @"/");
 
@@ -416,6 +420,7 @@ public class ArPageMgr : MonoBehaviour
         }
         else
         {
+            www.Dispose();
             menuMgr.ShowError(ErrorManager.Errors.ServerError);
             Loading.SetActive(false);
             TryAgain.SetActive(true);
@@ -541,6 +546,7 @@ public class ArPageMgr : MonoBehaviour
                 }
             }
         }
+        IsLoaded = true;
     }
     public float speed = 10, defY=640;
     public void ToggleTextExpand()
@@ -668,7 +674,7 @@ public class ArPageMgr : MonoBehaviour
         intent.Call<AndroidJavaObject>("setType", "text/plain");
 
         string txt = "";
-        string start = "I challenge you to beat my high score in Fire Block. Get the Fire Block app from the link below. \nCheers\n\nhttp://onelink.to/fireblock";
+        string start = "Scan this QR code in Ar Store to open this project.";
         if (lang.curLanguage == LanguageManager.Languages.Farsi)
         {
             txt = myData.nameFa;
@@ -686,7 +692,7 @@ public class ArPageMgr : MonoBehaviour
 
         AndroidJavaClass uriCls = new AndroidJavaClass("android.net.Uri");
         AndroidJavaObject uri = uriCls.CallStatic<AndroidJavaObject>("parse", "file://" + localAddress);
-        intent.Call<AndroidJavaObject>("setType", "image/png");
+        intent.Call<AndroidJavaObject>("setType", "image/jpeg");
         intent.Call<AndroidJavaObject>("putExtra", intentCls.GetStatic<string>("EXTRA_STREAM"), uri);
 
         AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");

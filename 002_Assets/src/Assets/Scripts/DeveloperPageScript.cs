@@ -54,7 +54,7 @@ public class DeveloperPageScript : MonoBehaviour
         intent.Call<AndroidJavaObject>("setAction", intentCls.GetStatic<string>("ACTION_SEND"));
         AndroidJavaClass uriCls = new AndroidJavaClass("android.net.Uri");
         AndroidJavaObject uri = uriCls.CallStatic<AndroidJavaObject>("parse", "file://" + localAddress);
-        intent.Call<AndroidJavaObject>("setType", "image/png");
+        intent.Call<AndroidJavaObject>("setType", "image/jpeg");
         intent.Call<AndroidJavaObject>("putExtra", intentCls.GetStatic<string>("EXTRA_STREAM"), uri);
         AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaObject chooser = intentCls.CallStatic<AndroidJavaObject>("createChooser", intent, "Ar Store");

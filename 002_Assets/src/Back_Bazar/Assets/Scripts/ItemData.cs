@@ -116,8 +116,10 @@ public class ItemData : MonoBehaviour
 
         if (www.error == null)
         {
-            Icon = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            Icon = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
+        www.Dispose();
 
     }
 

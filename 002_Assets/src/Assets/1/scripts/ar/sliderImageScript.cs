@@ -132,9 +132,10 @@ public class sliderImageScript : MonoBehaviour
         {
         VideoInd.SetActive(true);
         }
-        if (picAddress.IndexOf("http:") >= 0)
+        if (picAddress.IndexOf("http") >= 0)
         {
             yield return sliderItem._Load();
+            picAddress = sliderItem.localAddress;
         }
 
         if (picAddress.IndexOf("http:") < 0)
@@ -145,7 +146,8 @@ public class sliderImageScript : MonoBehaviour
             yield return www;
             if (www.error == null)
             {
-                Sprite sp = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                Texture2D texture = www.texture;
+                Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 img.sprite = sp;
             }
             else
