@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -31,8 +32,13 @@ public class StoreBrowseTests
         menu.ShowCats();
         CatManagerLayer apps = cats.AppLayer;
         Until(() => apps.AppBtns.Count == 7);
+        Assert.Equal((1080 - 485.6f) / 3, apps.grid.spacing.x, 3); // from the menu canvas's width
         catContent level0 = apps.Contents[0].GetComponent<catContent>();
         Assert.Equal(new[] { "4", "6" }, level0.Btns.Select(b => b.GetComponent<EachCat>().id));
+        level0.Btns[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        apps.ShowCat(apps.Headers[0].GetComponent<headerCatBtn>()); // back before Education's items arrive
+        EngineHost.Run(1);
+        Assert.Equal(7, apps.AppBtns.Count);
         level0.Btns[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Until(() => apps.AppBtns.Count == 5);
         apps.ShowSubCat(apps.Contents[1].GetComponent<catContent>().Btns[0].GetComponent<EachCat>());
@@ -51,6 +57,31 @@ public class StoreBrowseTests
         Assert.Equal(new[] { "14", "15" }, cats.GameLayer.AppBtns.Select(b => b.name));
         cats.GoApp();
         Assert.True(app.GetSiblingIndex() > game.GetSiblingIndex());
+    }
+
+    [Fact]
+    public void S3_S5_DotDecimalRatesOnACommaDecimalDevice()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            MenuManagerAr menu = Started();
+            menu.ShowCats();
+            CatManagerLayer apps = One<catManager>().AppLayer;
+            Until(() => apps.AppBtns.Count == 7);
+            Assert.Equal(4.7f, apps.AppBtns.Single(b => b.name == "13").GetComponent<eachAr>().rate);
+            Assert.Equal(1.5f, apps.AppBtns.Single(b => b.name == "11").GetComponent<eachAr>().cap);
+
+            menu.ShowSearch();
+            EngineHost.Frame();
+            SearchScript search = menu.GetComponent<SearchScript>();
+            menu.inpSearch.text = "Lion";
+            search.SearchByBtn();
+            Until(() => search.AppBtns.Count == 1 && menu.inpSearch.interactable);
+            Assert.Equal(1.5f, search.AppBtns[0].GetComponent<eachAr>().cap);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -107,6 +108,37 @@ public class StoreStartTests
         Assert.True(EngineHost.RunUntil(() => main.IsLoaded && news.IsAppLoaded, 5));
         Assert.False(main.tryAgain.activeSelf || news.tryAgain.activeSelf);
         Assert.Equal(2, main.eachSlider.Count);
+        main.TryAgain(); // loaded again: the new banners replace the old
+        Assert.True(EngineHost.RunUntil(() => !main.Loading.activeSelf, 5));
+        Assert.Equal(new[] { "1", "2" }, main.eachSlider.Select(s => s.name));
+        Assert.Equal(2, main.pageIndacators.Count);
+    }
+
+    [Fact]
+    public void S2_ABannerImageThatCannotLoadShowsTryAgain()
+    {
+        MenuManagerAr menu = Started();
+        BannerSliderScript main = Find<BannerSliderScript>(menu, "pnlMain/MainSlider");
+        Assert.True(EngineHost.RunUntil(() => main.eachSlider.Count == 1, 5));
+        menu.GetComponent<DataManager>().Domain = "http://127.0.0.1:1"; // offline before the second banner's image is asked for
+        Assert.True(EngineHost.RunUntil(() => main.eachSlider.Count == 2, 5));
+        ImageLoader image = main.eachSlider[1].GetComponent<sliderImageScript>().imgLoad;
+        Assert.True(EngineHost.RunUntil(() => image.tryAgain.activeSelf, 5));
+    }
+
+    [Fact]
+    public void S2_RowsReadDotDecimalsOnACommaDecimalDevice()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            LoadItemsFromWeb news = Find<LoadItemsFromWeb>(Started(), "pnlMain/New");
+            Assert.True(EngineHost.RunUntil(() => news.IsAppLoaded, 5));
+            Assert.Equal(4.7f, news.Btns.Single(b => b.name == "3").GetComponent<eachAr>().rate);
+            Assert.Equal(1.5f, news.Btns.Single(b => b.name == "1").GetComponent<eachAr>().cap);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -222,7 +222,7 @@ public class SearchScript : MonoBehaviour {
                     newAppData.devId = dev.GetField("devId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newAppData.catId = dev.GetField("catId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newAppData.viewCount = int.Parse(dev.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));                    
-                    newAppData.rate = float.Parse(dev.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                    newAppData.rate = float.Parse(dev.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
                     newAppData.picAddress = dev.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newAppData.nameFa = dev.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newAppData.nameEn = dev.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
@@ -283,7 +283,7 @@ public class SearchScript : MonoBehaviour {
                     newAppData.catId = dev.GetField("catId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newAppData.viewCount = int.Parse(dev.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
                     newAppData.detectCount = int.Parse(dev.GetField("detectCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-                    newAppData.rate = float.Parse(dev.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                    newAppData.rate = float.Parse(dev.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
                     newAppData.picAddress = dev.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newAppData.assetAddress = dev.GetField("assetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newAppData.manifestAddress = dev.GetField("manifestAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
@@ -299,7 +299,7 @@ public class SearchScript : MonoBehaviour {
 
                     newAppData.status = dev.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                    newAppData.cap = float.Parse(dev.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));                    
+                    newAppData.cap = float.Parse(dev.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);                    
                     newAppData.version = int.Parse(dev.GetField("version").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
                     newAppData.targetAddress= dev.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newAppData.status = dev.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
@@ -375,6 +375,7 @@ public class SearchScript : MonoBehaviour {
             Loading.SetActive(false);
             tryAgain.SetActive(true);
         }
+        w.Dispose();
 
         inpSearch.interactable = true;
         inpSearch.shouldHideMobileInput = true;

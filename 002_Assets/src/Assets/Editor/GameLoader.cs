@@ -95,6 +95,7 @@ public class GameLoader : MonoBehaviour {
 			tryAgain.SetActive(true);
 			Loading.SetActive(false);
 		}
+		www.Dispose();
 	}
 
 

@@ -79,5 +79,6 @@ public class GetAdvertiseBanner : MonoBehaviour {
 			tryAgain.SetActive(true);
 			Loading.SetActive(false);
 		}
+		www.Dispose();
 	}
 }

@@ -20,6 +20,8 @@ public class GridItemWidthController : MonoBehaviour {
 		defScreenWidth=758.9467f;
 		if(Application.isPlaying){
 			menuCanvasRectTransform=this.GetComponentInParent<RectTransform>();
+			while(menuCanvasRectTransform.parent is RectTransform)
+				menuCanvasRectTransform=(RectTransform)menuCanvasRectTransform.parent;
 			CurrentScreenWidth=menuCanvasRectTransform.rect.width*menuCanvasRectTransform.localScale.x;
 			grid=this.GetComponent<UnityEngine.UI.GridLayoutGroup>();
 
@@ -39,6 +41,8 @@ public class GridItemWidthController : MonoBehaviour {
 			if(IsChange){
 				IsChange=false;
 				menuCanvasRectTransform=this.GetComponentInParent<RectTransform>();
+				while(menuCanvasRectTransform.parent is RectTransform)
+					menuCanvasRectTransform=(RectTransform)menuCanvasRectTransform.parent;
 				grid=this.GetComponent<UnityEngine.UI.GridLayoutGroup>();
 				
 				distanceToX=defScreenWidth-DefWidth;

@@ -39,6 +39,8 @@ public class CatManagerLayer : MonoBehaviour
     public void load()
     {
         menuCanvasRectTransform = GetComponentInParent<RectTransform>();
+        while (menuCanvasRectTransform.parent is RectTransform)
+            menuCanvasRectTransform = (RectTransform)menuCanvasRectTransform.parent;
 
         float w = menuCanvasRectTransform.rect.width * ((Transform)menuCanvasRectTransform).localScale.x;
         w -= 485.6f;
@@ -165,6 +167,7 @@ public class CatManagerLayer : MonoBehaviour
     public void ShowCatApp(EachCat cat)
     {
         selectedCat = cat;
+        StopCoroutine("_ShowCatApp");
         StartCoroutine("_ShowCatApp");
     }
 
@@ -181,6 +184,7 @@ public class CatManagerLayer : MonoBehaviour
         {
             if (AppBtns[i] != null)
             {
+                Destroy(AppBtns[i].GetComponent<eachAr>().dev.gameObject);
                 Destroy(AppBtns[i].gameObject);
             }
         }
@@ -234,7 +238,7 @@ public class CatManagerLayer : MonoBehaviour
                             .Replace("\\/", "/"));
                     tmp.rate =
                         float.Parse(Item.GetField("rate").ToString().Trim().Replace("\"", "")
-                            .Replace("\\/", "/"));
+                            .Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
                     tmp.picAddress = Item.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     tmp.descriptionFa = Item.GetField("descriptionFa").ToString().Trim().Replace("\"", "")
                         .Replace("\\/", "/");
@@ -300,7 +304,7 @@ public class CatManagerLayer : MonoBehaviour
                             .Replace("\\/", "/"));
                     tmp.rate =
                         float.Parse(Item.GetField("rate").ToString().Trim().Replace("\"", "")
-                            .Replace("\\/", "/"));
+                            .Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
                     tmp.picAddress = Item.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     tmp.assetAddress =
                         Item.GetField("assetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
@@ -317,7 +321,7 @@ public class CatManagerLayer : MonoBehaviour
                     tmp.descriptionAr = Item.GetField("descriptionAr").ToString().Trim().Replace("\"", "")
                         .Replace("\\/", "/");
                     tmp.status = Item.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    tmp.cap = float.Parse(Item.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                    tmp.cap = float.Parse(Item.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
 
 
                     tmp.version =
@@ -371,5 +375,6 @@ public class CatManagerLayer : MonoBehaviour
             cat.Loading.SetActive(false);
             cat.tryAgain.SetActive(true);
         }
+        w.Dispose();
     }
 }

@@ -145,7 +145,7 @@ public class LoadItemsFromWeb : MonoBehaviour
                             ea.catId = obj.GetField("catId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                             ea.discount = int.Parse(obj.GetField("discount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
                             ea.viewCount = int.Parse(obj.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-                            ea.rate = float.Parse(obj.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                            ea.rate = float.Parse(obj.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
                             ea.dev.id = dev.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                             ea.dev.nameFa = dev.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                             ea.dev.nameEn = dev.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
@@ -195,11 +195,11 @@ public class LoadItemsFromWeb : MonoBehaviour
                             ea.discount = int.Parse(obj.GetField("discount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
                             ea.viewCount = int.Parse(obj.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
                             ea.detectCount = int.Parse(obj.GetField("detectCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-                            ea.rate = float.Parse(obj.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                            ea.rate = float.Parse(obj.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
                             ea.assetAddress = obj.GetField("assetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                             ea.manifestAddress = obj.GetField("manifestAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                             ea.price = int.Parse(obj.GetField("price").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-                            ea.cap = float.Parse(obj.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                            ea.cap = float.Parse(obj.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
                             ea.version = int.Parse(obj.GetField("version").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
                             ea.targetAddress = obj.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                             ea.status = obj.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
@@ -241,6 +241,7 @@ public class LoadItemsFromWeb : MonoBehaviour
             tryAgain.SetActive(true);
             Loading.SetActive(false);
         }
+        www.Dispose();
     }
 
 }

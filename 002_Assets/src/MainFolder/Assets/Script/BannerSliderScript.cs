@@ -128,7 +128,7 @@ public class BannerSliderScript : MonoBehaviour
     {
         startTime = Time.time;
         CanSlide = true;
-        this.curIndex = Mathf.RoundToInt(scrollRect.horizontalNormalizedPosition / (1F / MaxItems));
+        this.curIndex = Mathf.RoundToInt(scrollRect.horizontalNormalizedPosition / (1F / (MaxItems - 1)));
     }
     public void LoadBanners()
     {
@@ -150,6 +150,8 @@ public class BannerSliderScript : MonoBehaviour
             Destroy(pageIndacators[i].gameObject);
             Destroy(eachSlider[i].gameObject);
         }
+        pageIndacators.Clear();
+        eachSlider.Clear();
         string url = "";
         switch (myType)
         {
@@ -201,6 +203,7 @@ public class BannerSliderScript : MonoBehaviour
             tryAgain.SetActive(true);
             menuMgr.ShowError(ErrorManager.Errors.ServerError);
         }
+        www.Dispose();
 
         Loading.SetActive(false);
         yield break;

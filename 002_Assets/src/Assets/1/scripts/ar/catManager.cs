@@ -346,6 +346,7 @@ public class catManager : MonoBehaviour
             tryAgain.SetActive(true);
             Loading.SetActive(false);
         }
+        www.Dispose();
     }
 
 }

@@ -76,6 +76,8 @@ public class ImageLoader : MonoBehaviour
             var s = address.Split('/');
             var id = "chm_" + s[s.Length - 2] + "_" + s[s.Length - 1].Split('.')[0].Trim();
 
+            if (dataMgr == null)
+                dataMgr = FindObjectOfType<DataManager>();
             DirectoryInfo di = new DirectoryInfo(dataMgr.rootFolder + "/" + dataMgr.FolderName + "/" + dataMgr.cacheImagesDir + "/" + myCat);
             if (!di.Exists)
                 di.Create();
@@ -97,6 +99,8 @@ public class ImageLoader : MonoBehaviour
             var s = address.Split('/');
             string imgName = "chm_" + s[s.Length - 2] + "_" + s[s.Length - 1].Split('.')[0].Trim();
 
+            if (dataMgr == null)
+                dataMgr = FindObjectOfType<DataManager>();
             DirectoryInfo di = new DirectoryInfo(dataMgr.rootFolder + "/" + dataMgr.FolderName + "/" + dataMgr.cacheImagesDir + "/" + myCat);
             if (!di.Exists)
                 di.Create();
@@ -152,20 +156,23 @@ public class ImageLoader : MonoBehaviour
 
         if (www.error == null)
         {
-            LoadedSp = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            LoadedSp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             if (imgPlace != null)
                 imgPlace.sprite = LoadedSp;
             if (data != null)
-                data.Icon = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                data.Icon = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
         }
         else
         {
-            tryAgainDownload();
+            if (tryAgain != null)
+                tryAgain.SetActive(true);
 
             if (imgPlace != null)
                 imgPlace.sprite = DefSp;
         }
+        www.Dispose();
 
         if (LoadingInd != null)
             LoadingInd.SetActive(false);
@@ -197,7 +204,7 @@ public class ImageLoader : MonoBehaviour
         if (LoadedSp == null)
             return;
 
-        if (imgPlace.sprite == LoadedSp)
+        if (imgPlace != null && imgPlace.sprite == LoadedSp)
             return;
 
         if (imgPlace != null)
