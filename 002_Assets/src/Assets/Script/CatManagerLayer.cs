@@ -184,7 +184,8 @@ public class CatManagerLayer : MonoBehaviour
         {
             if (AppBtns[i] != null)
             {
-                Destroy(AppBtns[i].GetComponent<eachAr>().dev.gameObject);
+                if (AppBtns[i].GetComponent<eachAr>().dev != null)
+                    Destroy(AppBtns[i].GetComponent<eachAr>().dev.gameObject);
                 Destroy(AppBtns[i].gameObject);
             }
         }
