@@ -64,6 +64,7 @@ public class EachArGame : MonoBehaviour {
 	public bool IsDownloading;
 	public bool IsDownloadEnd;
 	public bool IsDownloadingTarget;
+	int targetTries;
 	
 	
 	// Use this for initialization
@@ -354,7 +355,7 @@ public class EachArGame : MonoBehaviour {
 		}
 		else
 		{
-			Invoke("CheckTargetImage", 0.1f);
+			if (++targetTries < 10) Invoke("CheckTargetImage", 0.1f);
 		}
 		www.Dispose();
 		IsDownloadingTarget = false;

@@ -31,6 +31,7 @@ public class EachArPage : MonoBehaviour
 	public LanguageManager lang;
 
 	bool IsDownloadingTarget = false;
+	int targetTries;
 
     public void Load(PageData page)
     {
@@ -331,7 +332,7 @@ public class EachArPage : MonoBehaviour
 		}
 		else
 		{
-			Invoke("CheckTargetImage", 0.1f);
+			if (++targetTries < 10) Invoke("CheckTargetImage", 0.1f);
 		}
 		www.Dispose();
 		IsDownloadingTarget = false;

@@ -85,6 +85,7 @@ public class ArPage : MonoBehaviour {
     public GameObject ExpandBtn;
 
     private bool IsDownloadingTarget;
+    int targetTries;
 
     private void Awake()
     {
@@ -743,7 +744,7 @@ public class ArPage : MonoBehaviour {
         }
         else
         {
-            Invoke("CheckTargetImage", 0.1f);
+            if (++targetTries < 10) Invoke("CheckTargetImage", 0.1f);
         }
         IsDownloadingTarget = false;
     }
