@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -62,9 +61,7 @@ public class StoreBrowseTests
     [Fact]
     public void S3_S5_DotDecimalRatesOnACommaDecimalDevice()
     {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        StoreFixture.OnCommaDecimalDevice(() =>
         {
             MenuManagerAr menu = Started();
             menu.ShowCats();
@@ -80,8 +77,7 @@ public class StoreBrowseTests
             search.SearchByBtn();
             Until(() => search.AppBtns.Count == 1 && menu.inpSearch.interactable);
             Assert.Equal(1.5f, search.AppBtns[0].GetComponent<eachAr>().cap);
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        });
     }
 
     [Fact]
@@ -201,16 +197,13 @@ public class StoreBrowseTests
         Until(() => !page.Loading.activeSelf, 10);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<PageData>(true));
 
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a device with decimal commas; the server sends 4.7
-        try
+        StoreFixture.OnCommaDecimalDevice(() =>   // the server sends 4.7
         {
             menu.ShowPageById("3");
             ArPage decimals = menu.prePages.Last().GetComponent<ArPage>();
             Until(() => decimals.myPage != null && !decimals.Loading.activeSelf, 10);
             Assert.Equal(0.94f, decimals.RateFiller.fillAmount, 3);
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        });
 
         menu.ShowPageById("99");
         ArPage missing = menu.prePages.Last().GetComponent<ArPage>();
@@ -238,16 +231,13 @@ public class StoreBrowseTests
         menu.BackManager();
         Until(() => dev.lists[1].Btns.Count == 2);
 
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a device with decimal commas; the server sends the caps with dots
-        ArPageMgr project;
-        try
+        ArPageMgr project = null;
+        StoreFixture.OnCommaDecimalDevice(() =>   // the server sends the caps with dots
         {
             menu.ShowApp(dev.lists[1].Btns[0].GetComponent<eachAr>());
             project = menu.prePages.Last().GetComponent<ArPageMgr>();
             Until(() => project.myData != null && !project.Loading.activeSelf && project.CreatedSlider.Count == 2, 10);
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        });
         Assert.Equal(Fa("دنیای حیوانات"), project.txtAppName.text);
         Assert.Equal(FarsiSaz.ChangeNOEngToNoFA("15"), project.txtCap.text);
         Assert.Equal(new[] { "1", "2", "4", "5", "6" }, project.CreatedPages.Select(p => p.name));

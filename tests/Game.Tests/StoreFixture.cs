@@ -1,4 +1,5 @@
 extern alias store;
+using System.Globalization;
 using UnityEngine;
 
 // Starts the ADOK and store server stand-ins in-process once, on free loopback ports; each test builds a fresh scene.
@@ -21,5 +22,14 @@ public static class StoreFixture
         var menu = StoreScene.Build(domain, "store");
         EngineHost.Frame();
         return menu;
+    }
+
+    // Runs run on a device that writes decimals with a comma (de-DE); the store server sends them with dots.
+    public static void OnCommaDecimalDevice(Action run)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { run(); }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 }

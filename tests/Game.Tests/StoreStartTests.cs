@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -129,16 +128,13 @@ public class StoreStartTests
     [Fact]
     public void S2_RowsReadDotDecimalsOnACommaDecimalDevice()
     {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        StoreFixture.OnCommaDecimalDevice(() =>
         {
             LoadItemsFromWeb news = Find<LoadItemsFromWeb>(Started(), "pnlMain/New");
             Assert.True(EngineHost.RunUntil(() => news.IsAppLoaded, 5));
             Assert.Equal(4.7f, news.Btns.Single(b => b.name == "3").GetComponent<eachAr>().rate);
             Assert.Equal(1.5f, news.Btns.Single(b => b.name == "1").GetComponent<eachAr>().cap);
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        });
     }
 
     [Fact]
