@@ -2844,9 +2844,9 @@ public class ADokManager : MonoBehaviour
                             string[] tmp = splitted[i].Split(':');
                             if (tmp.Length > 1)
                             {
-                                if (tmp[0].ToString().Trim() == "id")
+                                if (tmp[0].Trim() == "id")
                                 {
-                                    risult = tmp[1].ToString().Trim();
+                                    risult = tmp[1].Trim();
                                 }
                             }
 
@@ -2858,7 +2858,7 @@ public class ADokManager : MonoBehaviour
                                 string[] tmp = splitted[i].Split(':');
                                 if (tmp.Length > 1)
                                 {
-                                    SetDataLeague(tmp[0].ToString().Trim(), tmp[1].ToString().Trim(), risult, false);
+                                    SetDataLeague(tmp[0].Trim(), tmp[1].Trim(), risult, false);
                                 }
                             }
                             getSavedLeagueDataResult = GetSavedLeagueDataResult.success;
