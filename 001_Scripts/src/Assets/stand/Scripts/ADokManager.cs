@@ -502,8 +502,7 @@ public class ADokManager : MonoBehaviour
             Initialize();
         }
         AndroidJavaClass starter = new AndroidJavaClass("evlarel.com.adok.starter");
-        bool tmp = starter.CallStatic<bool>("CheckFileAccessPermission");
-        return (tmp);
+        return starter.CallStatic<bool>("CheckFileAccessPermission");
     }
 
     /// <summary>
@@ -1952,13 +1951,11 @@ public class ADokManager : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android)
         {
             AndroidJavaClass starter = new AndroidJavaClass("evlarel.com.adok.starter");
-            string r= starter.CallStatic<string>("GetPLayerId");
-            return (r);
+            return starter.CallStatic<string>("GetPLayerId");
         }
         else
         {
-            string r= adokFunc.GetPLayerId();
-            return (r);
+            return adokFunc.GetPLayerId();
         }
     }
 
