@@ -399,16 +399,16 @@ public class ADokManager : MonoBehaviour
         {
             if (adokFunc==null)
             {
-                GameObject tmp = new GameObject();
-                tmp.AddComponent<AdokFunc>();
-                tmp.name = "adokFunc";
+                GameObject adokFuncObject = new GameObject();
+                adokFuncObject.AddComponent<AdokFunc>();
+                adokFuncObject.name = "adokFunc";
                 ADokManager parent = FindObjectOfType<ADokManager>();
                 if (parent!=null)
                 {
-                    tmp.transform.parent = parent.transform;
+                    adokFuncObject.transform.parent = parent.transform;
                 }
                 
-                adokFunc = tmp.GetComponent<AdokFunc>();
+                adokFunc = adokFuncObject.GetComponent<AdokFunc>();
             }
 
             isInisialized = true;
@@ -555,10 +555,10 @@ public class ADokManager : MonoBehaviour
             {
                 byte[] bytes = File.ReadAllBytes(path);
 
-                Texture2D tmpds = new Texture2D(512, 512, TextureFormat.ARGB32, false);
-                tmpds.LoadImage(bytes);
+                Texture2D avatar = new Texture2D(512, 512, TextureFormat.ARGB32, false);
+                avatar.LoadImage(bytes);
 
-                return (tmpds);
+                return (avatar);
             }
         }
         else return null;
@@ -1041,12 +1041,12 @@ public class ADokManager : MonoBehaviour
             if (Application.platform == RuntimePlatform.Android)
             {
                 AndroidJavaClass starter = new AndroidJavaClass("evlarel.com.adok.starter");
-                bool r = false;
+                bool syncNow = false;
                 if (syncType == SyncType.Sync)
                 {
-                    r = true; // now sync
+                    syncNow = true; // now sync
                 }
-                starter.CallStatic("SetDataUnity", DataName, DataValue, r); //* sync data to be included into orientation data and sorted in begining
+                starter.CallStatic("SetDataUnity", DataName, DataValue, syncNow); //* sync data to be included into orientation data and sorted in begining
             }
             else
             {
@@ -2517,9 +2517,9 @@ public class ADokManager : MonoBehaviour
             {
                 res = adokFunc.ChangeNickNameResult;
             }
-            int tmps = -4;
-                int.TryParse(res, out tmps);
-                switch (tmps)
+            int resultCode = -4;
+                int.TryParse(res, out resultCode);
+                switch (resultCode)
                 {
                     case -1:
                         changeNickNameResult = ChangeNickNameResult.NotInitialized;
@@ -2835,27 +2835,27 @@ public class ADokManager : MonoBehaviour
                         string resNoj = LeagueDatasResultJsonString.Replace("{", "").Replace("}", "").Replace("\"", "");
                         string[] splitted = resNoj.Split(',');
 
-                        string risult = "";
+                        string leagueId = "";
                         for (int i = 0; i < splitted.Length; i++)
                         {
-                            string[] tmp = splitted[i].Split(':');
-                            if (tmp.Length > 1)
+                            string[] pair = splitted[i].Split(':');
+                            if (pair.Length > 1)
                             {
-                                if (tmp[0].Trim() == "id")
+                                if (pair[0].Trim() == "id")
                                 {
-                                    risult = tmp[1].Trim();
+                                    leagueId = pair[1].Trim();
                                 }
                             }
 
                         }
-                        if (risult != "")
+                        if (leagueId != "")
                         {
                             for (int i = 0; i < splitted.Length; i++)
                             {
-                                string[] tmp = splitted[i].Split(':');
-                                if (tmp.Length > 1)
+                                string[] pair = splitted[i].Split(':');
+                                if (pair.Length > 1)
                                 {
-                                    SetDataLeague(tmp[0].Trim(), tmp[1].Trim(), risult, false);
+                                    SetDataLeague(pair[0].Trim(), pair[1].Trim(), leagueId, false);
                                 }
                             }
                             getSavedLeagueDataResult = GetSavedLeagueDataResult.success;
