@@ -169,9 +169,9 @@ public class BannerSliderScript : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        float panelWidth = menuCanvasRectTransform.rect.width * ((Transform)menuCanvasRectTransform).localScale.x;
-        float panelHeight = menuCanvasRectTransform.rect.height * ((Transform)menuCanvasRectTransform).localScale.y;
-        Vector3 localScale = ((Transform)menuCanvasRectTransform).localScale;
+        float panelWidth = menuCanvasRectTransform.rect.width * menuCanvasRectTransform.localScale.x;
+        float panelHeight = menuCanvasRectTransform.rect.height * menuCanvasRectTransform.localScale.y;
+        Vector3 localScale = menuCanvasRectTransform.localScale;
         if (www.error == null)
         {
             string result = "";
