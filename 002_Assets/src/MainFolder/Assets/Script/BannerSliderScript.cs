@@ -92,7 +92,7 @@ public class BannerSliderScript : MonoBehaviour
                 if (CanSlide)
                 {
                     float fnc = Content.sizeDelta.x / (MaxItems - 1);
-                    mb = (float) fnc * curIndex;
+                    mb = fnc * curIndex;
                     mb = mb / Content.sizeDelta.x;
                     cur = scrollRect.horizontalNormalizedPosition;
 
@@ -186,16 +186,16 @@ public class BannerSliderScript : MonoBehaviour
                 {
                
                         eachSlider[i].GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,
-                            ((float)panelWidth - ((float)panelWidth / DivideVal)));
-                        eachSlider[i].GetComponent<LayoutElement>().minWidth = (panelWidth - ((float)panelWidth / DivideVal));                   
+                            (panelWidth - (panelWidth / DivideVal)));
+                        eachSlider[i].GetComponent<LayoutElement>().minWidth = (panelWidth - (panelWidth / DivideVal));                   
                 }
 
                 IsLoaded = true;
                 Vector2 tmp = Content.sizeDelta;
-                tmp.x = MaxItems * (((float)panelWidth - ((float)panelWidth / DivideVal))) +((float)(MaxItems+2)*((float) panelWidth / DivideVal/4));
+                tmp.x = MaxItems * ((panelWidth - (panelWidth / DivideVal))) +((float)(MaxItems+2)*(panelWidth / DivideVal/4));
                 Content.sizeDelta = tmp;
-                hGroup.padding.left = Mathf.RoundToInt ((float)panelWidth / DivideVal/4);
-                hGroup.spacing= (float)panelWidth / DivideVal/4;
+                hGroup.padding.left = Mathf.RoundToInt (panelWidth / DivideVal/4);
+                hGroup.spacing= panelWidth / DivideVal/4;
             }
         }
         else
