@@ -110,7 +110,7 @@ public class CacheScript : MonoBehaviour
         c.maximumAvailableStorageSpace = (long)(tt * 1024 * 1024);
 
 
-        double b = (double) a / (tt+a);
+        double b = a / (tt+a);
         imgFiller.fillAmount = float.Parse(b.ToString("N5"));
         lblUsedPersent.text = (imgFiller.fillAmount * 100).ToString("N0") + " %";
 
