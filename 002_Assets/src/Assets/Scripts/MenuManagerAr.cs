@@ -792,16 +792,16 @@ IEnumerator SetQrResolution()
             else if (prePages.Count == 1)
             {
                 MyAppsManager MY = myApps.GetComponent<MyAppsManager>();
-                bool istf = false;
+                bool downloading = false;
                 for (int i = 0; i < MY.myApps.Count; i++)
                 {
                     if (MY.myApps[i] != null && MY.myApps[i].GetComponent<EachMyApp>().download.activeInHierarchy)
                     {
-                        istf = true;
+                        downloading = true;
                     }
                 }
 
-                if (istf)
+                if (downloading)
                 {
                     ShowError(ErrorManager.Errors.ExitDialogWhileCache);
                 }
@@ -835,15 +835,15 @@ IEnumerator SetQrResolution()
                 }
                 else
                 {
-                    bool tmpj = true;
+                    bool notElsewhereInStack = true;
                     for (int j = 0; j < prePages.Count -1; j++)
                     {
                         if (prePages[prePages.Count - 1].name.Trim() == prePages[j].name.Trim())
                         {
-                            tmpj = false;
+                            notElsewhereInStack = false;
                         }
                     }
-                    if (tmpj)
+                    if (notElsewhereInStack)
                     {
                         Destroy(prePages[prePages.Count - 1].gameObject);
                     }
