@@ -129,9 +129,9 @@ public class MenuManagerAr : MonoBehaviour
 IEnumerator SetQrResolution()
     {
         RectTransform rect = imgCam.GetComponent<RectTransform>();
-        float f = rect.sizeDelta.x * BarcodeScanner.Camera.Height / BarcodeScanner.Camera.Width;
-        Debug.Log(rect.sizeDelta.x + " --- " + BarcodeScanner.Camera.Height + " --- " + BarcodeScanner.Camera.Width + " --- " + f);
-        rect.sizeDelta = new Vector2(rect.sizeDelta.x, f);
+        float height = rect.sizeDelta.x * BarcodeScanner.Camera.Height / BarcodeScanner.Camera.Width;
+        Debug.Log(rect.sizeDelta.x + " --- " + BarcodeScanner.Camera.Height + " --- " + BarcodeScanner.Camera.Width + " --- " + height);
+        rect.sizeDelta = new Vector2(rect.sizeDelta.x, height);
         float CurrentScreenWidth = menuCanvasRectTransform.rect.width * menuCanvasRectTransform.localScale.x;
         float CurrentScreenHeght = menuCanvasRectTransform.rect.height * menuCanvasRectTransform.localScale.y;
         while (rect.sizeDelta.x < CurrentScreenWidth)
@@ -1546,8 +1546,8 @@ IEnumerator SetQrResolution()
         if (selectedPage != null){
             string Hash = GetComponent<DataManager>().adok.GetData("417B9RF7ED2077622ERB699A638Hash" + selectedPage.devId + selectedPage.catId + selectedPage.id);
             uint CRC = uint.Parse(GetComponent<DataManager>().adok.GetData("417B97ED207762A9RF2ERB69638CRC" + selectedPage.devId + selectedPage.catId + selectedPage.id));
-            Hash128 ss = Hash128.Parse(Hash);
-            UnityEngine.Networking.UnityWebRequest request = UnityEngine.Networking.UnityWebRequestAssetBundle.GetAssetBundle(selectedPage.assetAddress, ss, CRC);
+            Hash128 bundleHash = Hash128.Parse(Hash);
+            UnityEngine.Networking.UnityWebRequest request = UnityEngine.Networking.UnityWebRequestAssetBundle.GetAssetBundle(selectedPage.assetAddress, bundleHash, CRC);
             request.SendWebRequest();
             while (!request.isDone)
             {
@@ -1564,14 +1564,14 @@ IEnumerator SetQrResolution()
             bundle = UnityEngine.Networking.DownloadHandlerAssetBundle.GetContent(request);
             request.Dispose();
             string[] names = bundle.GetAllAssetNames();
-            string[] tmp = selectedPage.TargetLocalAddress.Split('/');
-            string f = tmp[tmp.Length - 1].Trim();
+            string[] pathParts = selectedPage.TargetLocalAddress.Split('/');
+            string targetName = pathParts[pathParts.Length - 1].Trim();
             for (int i = 0; i < names.Length; i++)
             {
                 GameObject assetInstantiate = GameObject.Instantiate(bundle.LoadAsset<GameObject>(names[i]));
                 assetInstantiate.SetActive(false);
                 assetInstantiate.GetComponent<ImageTargetController>().TargetPath = selectedPage.TargetLocalAddress;
-                assetInstantiate.GetComponent<ImageTargetController>().TargetName = f;
+                assetInstantiate.GetComponent<ImageTargetController>().TargetName = targetName;
                 assetInstantiate.GetComponent<ImageTargetController>().Type = PathType.Absolute;
 
                 assetInstantiate.GetComponent<ImageTargetController>().ImageTracker = tracker;
@@ -1582,7 +1582,7 @@ IEnumerator SetQrResolution()
 
                 GameObject instantiateRef = GameObject.Instantiate(refAr);
                 instantiateRef.GetComponent<ImageTargetController>().TargetPath = selectedPage.TargetLocalAddress;
-                instantiateRef.GetComponent<ImageTargetController>().TargetName = f;
+                instantiateRef.GetComponent<ImageTargetController>().TargetName = targetName;
                 instantiateRef.GetComponent<ImageTargetController>().Type = PathType.Absolute;
 
                 instantiateRef.GetComponent<ImageTargetController>().ImageTracker = tracker;
@@ -1591,12 +1591,12 @@ IEnumerator SetQrResolution()
                 instantiateRef.transform.localPosition = assetInstantiate.transform.localPosition;
                 instantiateRef.transform.localRotation = assetInstantiate.transform.localRotation;
                 instantiateRef.transform.localScale = assetInstantiate.transform.localScale;
-                GameObject ar = GameObject.Instantiate(assetInstantiate.transform.GetChild(0).gameObject);
-                ar.transform.SetParent(assetInstantiate.transform);
-                ar.transform.localPosition = assetInstantiate.transform.GetChild(0).localPosition;
-                ar.transform.localRotation = assetInstantiate.transform.GetChild(0).localRotation;
-                ar.transform.localScale = assetInstantiate.transform.GetChild(0).localScale;
-                ar.transform.SetParent(instantiateRef.transform);
+                GameObject content = GameObject.Instantiate(assetInstantiate.transform.GetChild(0).gameObject);
+                content.transform.SetParent(assetInstantiate.transform);
+                content.transform.localPosition = assetInstantiate.transform.GetChild(0).localPosition;
+                content.transform.localRotation = assetInstantiate.transform.GetChild(0).localRotation;
+                content.transform.localScale = assetInstantiate.transform.GetChild(0).localScale;
+                content.transform.SetParent(instantiateRef.transform);
                 instantiateRef.SetActive(true);
                 CreatedAr = instantiateRef;
             }
@@ -1610,8 +1610,8 @@ IEnumerator SetQrResolution()
         {
             string Hash = GetComponent<DataManager>().adok.GetData("417B9RF7ED2077622ERB699A638Hash" + selectedPageMy.devId + selectedPageMy.catId + selectedPageMy.id);
             uint CRC = uint.Parse(GetComponent<DataManager>().adok.GetData("417B97ED207762A9RF2ERB69638CRC" + selectedPageMy.devId + selectedPageMy.catId + selectedPageMy.id));
-            Hash128 ss = Hash128.Parse(Hash);
-            UnityEngine.Networking.UnityWebRequest request = UnityEngine.Networking.UnityWebRequestAssetBundle.GetAssetBundle(selectedPageMy.assetAddress, ss, CRC);
+            Hash128 bundleHash = Hash128.Parse(Hash);
+            UnityEngine.Networking.UnityWebRequest request = UnityEngine.Networking.UnityWebRequestAssetBundle.GetAssetBundle(selectedPageMy.assetAddress, bundleHash, CRC);
             request.SendWebRequest();
             while (!request.isDone)
             {
@@ -1628,15 +1628,15 @@ IEnumerator SetQrResolution()
             bundle = UnityEngine.Networking.DownloadHandlerAssetBundle.GetContent(request);
             request.Dispose();
             string[] names = bundle.GetAllAssetNames();
-            string[] tmp = selectedPageMy.TargetLocalAddress.Split('/');
-            string f = tmp[tmp.Length - 1].Trim();
+            string[] pathParts = selectedPageMy.TargetLocalAddress.Split('/');
+            string targetName = pathParts[pathParts.Length - 1].Trim();
             for (int i = 0; i < names.Length; i++)
             {
                 Debug.Log(names[i]);
                 GameObject assetInstantiate = GameObject.Instantiate(bundle.LoadAsset<GameObject>(names[i]));
                 assetInstantiate.SetActive(false);
                 assetInstantiate.GetComponent<ImageTargetController>().TargetPath = selectedPageMy.TargetLocalAddress;
-                assetInstantiate.GetComponent<ImageTargetController>().TargetName = f;
+                assetInstantiate.GetComponent<ImageTargetController>().TargetName = targetName;
                 assetInstantiate.GetComponent<ImageTargetController>().Type = PathType.Absolute;
 
                 assetInstantiate.GetComponent<ImageTargetController>().ImageTracker = tracker;
@@ -1647,7 +1647,7 @@ IEnumerator SetQrResolution()
 
                 GameObject instantiateRef = GameObject.Instantiate(refAr);
                 instantiateRef.GetComponent<ImageTargetController>().TargetPath = selectedPageMy.TargetLocalAddress;
-                instantiateRef.GetComponent<ImageTargetController>().TargetName = f;
+                instantiateRef.GetComponent<ImageTargetController>().TargetName = targetName;
                 instantiateRef.GetComponent<ImageTargetController>().Type = PathType.Absolute;
 
                 instantiateRef.GetComponent<ImageTargetController>().ImageTracker = tracker;
@@ -1656,12 +1656,12 @@ IEnumerator SetQrResolution()
                 instantiateRef.transform.localPosition = assetInstantiate.transform.localPosition;
                 instantiateRef.transform.localRotation = assetInstantiate.transform.localRotation;
                 instantiateRef.transform.localScale = assetInstantiate.transform.localScale;
-                GameObject ar = GameObject.Instantiate(assetInstantiate.transform.GetChild(0).gameObject);
-                ar.transform.SetParent(assetInstantiate.transform);
-                ar.transform.localPosition = assetInstantiate.transform.GetChild(0).localPosition;
-                ar.transform.localRotation = assetInstantiate.transform.GetChild(0).localRotation;
-                ar.transform.localScale = assetInstantiate.transform.GetChild(0).localScale;
-                ar.transform.SetParent(instantiateRef.transform);
+                GameObject content = GameObject.Instantiate(assetInstantiate.transform.GetChild(0).gameObject);
+                content.transform.SetParent(assetInstantiate.transform);
+                content.transform.localPosition = assetInstantiate.transform.GetChild(0).localPosition;
+                content.transform.localRotation = assetInstantiate.transform.GetChild(0).localRotation;
+                content.transform.localScale = assetInstantiate.transform.GetChild(0).localScale;
+                content.transform.SetParent(instantiateRef.transform);
                 instantiateRef.SetActive(true);
                 CreatedAr = instantiateRef;
             }
