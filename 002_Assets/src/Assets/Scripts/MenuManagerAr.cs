@@ -262,7 +262,7 @@ IEnumerator SetQrResolution()
                         bool tmpExit = false;
                         for (int i = 0; i < developers.Count; i++)
                         {
-                            if (developers[i] != null && developers[i].GetComponent<DeveloperPageScript>().Id.ToString() == devId.ToString())
+                            if (developers[i] != null && developers[i].GetComponent<DeveloperPageScript>().Id == devId.ToString())
                             {
                                 tmpExit = true;
                                 developers[i].GetComponent<RectTransform>().SetSiblingIndex(footer.GetComponent<RectTransform>().GetSiblingIndex() - 1);
@@ -1044,7 +1044,7 @@ IEnumerator SetQrResolution()
             bool tmpExit = false;
             for (int i = 0; i < projects.Count; i++)
             {
-                if (projects[i] != null && projects[i].GetComponent<ArPageMgr>().id.ToString() == page.id.ToString())
+                if (projects[i] != null && projects[i].GetComponent<ArPageMgr>().id.ToString() == page.id)
                 {
                     tmpExit = true;
                     projects[i].GetComponent<RectTransform>().SetSiblingIndex(footer.GetComponent<RectTransform>().GetSiblingIndex() - 1);
@@ -1097,7 +1097,7 @@ IEnumerator SetQrResolution()
         bool tmpExit = false;
         for (int i = 0; i < ars.Count; i++)
         {
-            if (ars[i] != null && ars[i].GetComponent<ArPage>().Id == page.myPage.id.ToString())
+            if (ars[i] != null && ars[i].GetComponent<ArPage>().Id == page.myPage.id)
             {
                 tmpExit = true;
                 ars[i].GetComponent<RectTransform>().SetSiblingIndex(footer.GetComponent<RectTransform>().GetSiblingIndex() - 1);
@@ -1125,7 +1125,7 @@ IEnumerator SetQrResolution()
             pObj.GetComponent<RectTransform>().offsetMax = ViewArPage.GetComponent<RectTransform>().offsetMax;
             pObj.GetComponent<RectTransform>().offsetMin = ViewArPage.GetComponent<RectTransform>().offsetMin;
             
-            pObj.GetComponentInChildren<ArPage>().Id = page.myPage.id.ToString();
+            pObj.GetComponentInChildren<ArPage>().Id = page.myPage.id;
             pObj.GetComponentInChildren<ArPage>().myPage = page.myPage;
             prePagesKind.Add(1);
             prePages.Add(pObj);
@@ -1149,7 +1149,7 @@ IEnumerator SetQrResolution()
         for (int i = 0; i < ars.Count; i++)
         {
            
-            if (ars[i] != null && ars[i].GetComponent<ArPage>().Id == page.id.ToString())
+            if (ars[i] != null && ars[i].GetComponent<ArPage>().Id == page.id)
             {
                
                 tmpExit = true;
@@ -1179,7 +1179,7 @@ IEnumerator SetQrResolution()
             pObj.GetComponent<RectTransform>().offsetMax = ViewArPage.GetComponent<RectTransform>().offsetMax;
             pObj.GetComponent<RectTransform>().offsetMin = ViewArPage.GetComponent<RectTransform>().offsetMin;
 
-            pObj.GetComponentInChildren<ArPage>().Id = page.id.ToString();
+            pObj.GetComponentInChildren<ArPage>().Id = page.id;
             prePagesKind.Add(1);
             prePages.Add(pObj);
             headerName = HeaderName.ARPage;
@@ -1200,7 +1200,7 @@ IEnumerator SetQrResolution()
         bool tmpExit = false;
         for (int i = 0; i < ars.Count; i++)
         {
-            if (ars[i] != null && ars[i].GetComponent<ArPage>().Id == page.id.ToString())
+            if (ars[i] != null && ars[i].GetComponent<ArPage>().Id == page.id)
             {
                 tmpExit = true;
                 ars[i].GetComponent<RectTransform>().SetSiblingIndex(footer.GetComponent<RectTransform>().GetSiblingIndex() - 1);
@@ -1228,7 +1228,7 @@ IEnumerator SetQrResolution()
             pObj.GetComponent<RectTransform>().offsetMax = ViewArPage.GetComponent<RectTransform>().offsetMax;
             pObj.GetComponent<RectTransform>().offsetMin = ViewArPage.GetComponent<RectTransform>().offsetMin;
 
-            pObj.GetComponentInChildren<ArPage>().Id = page.id.ToString();
+            pObj.GetComponentInChildren<ArPage>().Id = page.id;
             prePagesKind.Add(1);
             prePages.Add(pObj);
             headerName = HeaderName.ARPage;
@@ -1252,7 +1252,7 @@ IEnumerator SetQrResolution()
         bool tmpExit = false;
         for (int i = 0; i < ars.Count; i++)
         {
-            if (ars[i] != null && ars[i].GetComponent<ArPage>().Id == id.ToString())
+            if (ars[i] != null && ars[i].GetComponent<ArPage>().Id == id)
             {
                 tmpExit = true;
                 ars[i].GetComponent<RectTransform>().SetSiblingIndex(footer.GetComponent<RectTransform>().GetSiblingIndex() - 1);
@@ -1306,7 +1306,7 @@ IEnumerator SetQrResolution()
         bool tmpExit = false;
         for (int i = 0; i < developers.Count; i++)
         {
-            if (developers[i] != null && developers[i].GetComponent<DeveloperPageScript>().Id.ToString() == id.ToString())
+            if (developers[i] != null && developers[i].GetComponent<DeveloperPageScript>().Id == id)
             {
                 tmpExit = true;
                 developers[i].GetComponent<RectTransform>().SetSiblingIndex(footer.GetComponent<RectTransform>().GetSiblingIndex() - 1);
@@ -1471,7 +1471,7 @@ IEnumerator SetQrResolution()
             bool tmpExit = false;
             for (int i = 0; i < developers.Count; i++)
             {
-                if (developers[i] != null && developers[i].GetComponent<DeveloperPageScript>().Id.ToString() == slider.devId.ToString())
+                if (developers[i] != null && developers[i].GetComponent<DeveloperPageScript>().Id == slider.devId.ToString())
                 {
                     tmpExit = true;
                     developers[i].GetComponent<RectTransform>().SetSiblingIndex(footer.GetComponent<RectTransform>().GetSiblingIndex() - 1);
@@ -1682,11 +1682,11 @@ IEnumerator SetQrResolution()
         string pageId = "";
         if (selectedPage != null)
         {
-            pageId = selectedPage.id.ToString();
+            pageId = selectedPage.id;
         }
         else
         {
-            pageId = selectedPageMy.id.ToString();
+            pageId = selectedPageMy.id;
         }
 
         if (GetComponent<DataManager>().adok.GetData("detect_"+pageId) == "none")
@@ -1700,11 +1700,11 @@ IEnumerator SetQrResolution()
         string pageId = "";
         if (selectedPage != null)
         {
-            pageId = selectedPage.id.ToString();
+            pageId = selectedPage.id;
         }
         else
         {
-            pageId = selectedPageMy.id.ToString();
+            pageId = selectedPageMy.id;
         }
         WWWForm form = new WWWForm();
         form.AddField("pageId", pageId);
