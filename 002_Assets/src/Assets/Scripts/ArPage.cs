@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using TMPro;
 using System.IO;
 using System;
-using Stopwatch = System.Diagnostics.Stopwatch;
 using ZXing;
 using ZXing.QrCode;
 using ZXing.Common;
