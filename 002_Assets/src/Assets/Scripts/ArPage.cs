@@ -178,17 +178,17 @@ public class ArPage : MonoBehaviour {
             //Load Page
             if (myPage != null) Destroy(myPage.gameObject);
             if (myDeveloper != null) Destroy(myDeveloper.gameObject);
-            GameObject nm = Instantiate(data.PageRef);
-            nm.transform.SetParent(this.data.PageRef.transform.parent);
-            nm.transform.localPosition = this.data.PageRef.transform.localPosition;
-            nm.transform.localRotation = this.data.PageRef.transform.localRotation;
-            nm.transform.localScale = this.data.PageRef.transform.localScale;
-            nm.SetActive(true);
+            GameObject newPage = Instantiate(data.PageRef);
+            newPage.transform.SetParent(this.data.PageRef.transform.parent);
+            newPage.transform.localPosition = this.data.PageRef.transform.localPosition;
+            newPage.transform.localRotation = this.data.PageRef.transform.localRotation;
+            newPage.transform.localScale = this.data.PageRef.transform.localScale;
+            newPage.SetActive(true);
 
-            myPage = nm.GetComponent<PageData>();
+            myPage = newPage.GetComponent<PageData>();
             myPage.id = myPageData.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-            nm.name = myPage.id;
+            newPage.name = myPage.id;
             myPage.nameFa = myPageData.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
             myPage.nameEn = myPageData.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
             myPage.nameAr = myPageData.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
@@ -252,20 +252,20 @@ public class ArPage : MonoBehaviour {
             for (int i = 0; i < slideData.Count; i++)
             {
                 JSONObject slideItem = slideData[i];
-                GameObject fnm = Instantiate(myPage.refSliderItem);
-                fnm.transform.SetParent(this.myPage.refSliderItem.transform.parent);
-                fnm.transform.localPosition = this.myPage.refSliderItem.transform.localPosition;
-                fnm.transform.localRotation = this.myPage.refSliderItem.transform.localRotation;
-                fnm.transform.localScale = this.myPage.refSliderItem.transform.localScale;
+                GameObject newSlide = Instantiate(myPage.refSliderItem);
+                newSlide.transform.SetParent(this.myPage.refSliderItem.transform.parent);
+                newSlide.transform.localPosition = this.myPage.refSliderItem.transform.localPosition;
+                newSlide.transform.localRotation = this.myPage.refSliderItem.transform.localRotation;
+                newSlide.transform.localScale = this.myPage.refSliderItem.transform.localScale;
 
-                sliderItem item = fnm.GetComponent<sliderItem>();
+                sliderItem item = newSlide.GetComponent<sliderItem>();
                 item.id = slideItem.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                fnm.name = item.id;
+                newSlide.name = item.id;
                 item.address = slideItem.GetField("address").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                 item.type = slideItem.GetField("type").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                myPage.mySlideAr.Add(fnm);
-                fnm.SetActive(true);
+                myPage.mySlideAr.Add(newSlide);
+                newSlide.SetActive(true);
             }
 
             if (myPage.mySlideAr.Count == 0)
