@@ -420,10 +420,10 @@ public class EachMyApp : MonoBehaviour
             if (targetAddress != "")
             {
 
-                string[] tmp1 = targetAddress.Split('/');
-                string tmp = id + "_3_" + (tmp1[tmp1.Length - 1].Split('.'))[0].Trim();
+                string[] addressParts = targetAddress.Split('/');
+                string fileName = id + "_3_" + (addressParts[addressParts.Length - 1].Split('.'))[0].Trim();
 
-                TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + tmp;
+                TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + fileName;
                 TargetLocalAddress = TargetLocalAddress.Replace("//", "/");
                 if (!File.Exists(TargetLocalAddress))
                 {

@@ -322,9 +322,9 @@ public class EachArGame : MonoBehaviour {
 	{
 		if (!IsDownloadingTarget && targetAddress != "")
 		{
-			string[] reverseNotif = targetAddress.Split('/');
-			string LIs = id + "_3_" + reverseNotif[reverseNotif.Length - 1].Split('.')[0].Trim();
-			TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + LIs;
+			string[] addressParts = targetAddress.Split('/');
+			string fileName = id + "_3_" + addressParts[addressParts.Length - 1].Split('.')[0].Trim();
+			TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + fileName;
 			TargetLocalAddress = TargetLocalAddress.Replace("//", "/");
 			if (!File.Exists(TargetLocalAddress))
 			{
@@ -369,9 +369,9 @@ public class EachArGame : MonoBehaviour {
 	IEnumerator _ViewAr()
 	{
 		Loading.SetActive(true);
-		string[] reverseNotif = targetAddress.Split('/');
-		string LIs = id + "_3_" + reverseNotif[reverseNotif.Length - 1].Split('.')[0].Trim();
-		TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + LIs;
+		string[] addressParts = targetAddress.Split('/');
+		string fileName = id + "_3_" + addressParts[addressParts.Length - 1].Split('.')[0].Trim();
+		TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + fileName;
 		TargetLocalAddress = TargetLocalAddress.Replace("//", "/");
 		if (!File.Exists(TargetLocalAddress))
 		{

@@ -67,9 +67,9 @@ public class EachArPage : MonoBehaviour
 		txtDetectCount.text = FarsiSaz.AproximateVal(myPage.detectCount);
 		txtCap.text = myPage.cap.ToString();
 
-		string[] reverse = myPage.picAddress.Split('/');
-		string LI = "pg" + myPage.devId + myPage.catId + "_1_" + myPage.id + "_1_" + reverse[reverse.Length - 1].Split('.')[0].Trim();
-		string localAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + LI;
+		string[] addressParts = myPage.picAddress.Split('/');
+		string fileName = "pg" + myPage.devId + myPage.catId + "_1_" + myPage.id + "_1_" + addressParts[addressParts.Length - 1].Split('.')[0].Trim();
+		string localAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + fileName;
 		localAddress = localAddress.Replace ("//", "/");
 		bool isloaded = false;
 		WWW www;
@@ -299,9 +299,9 @@ public class EachArPage : MonoBehaviour
 	{
 		if (!IsDownloadingTarget && myPage.targetAddress != "")
 		{
-			string[] reverseNotif = myPage.targetAddress.Split('/');
-			string LIs = myPage.id + "_3_" + reverseNotif[reverseNotif.Length - 1].Split('.')[0].Trim();
-			myPage.TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + LIs;
+			string[] addressParts = myPage.targetAddress.Split('/');
+			string fileName = myPage.id + "_3_" + addressParts[addressParts.Length - 1].Split('.')[0].Trim();
+			myPage.TargetLocalAddress = data.rootFolder + "/" + data.FolderName + "/" + data.cacheImagesDir + "/" + fileName;
 			myPage.TargetLocalAddress = myPage.TargetLocalAddress.Replace("//", "/");
 			if (!File.Exists(myPage.TargetLocalAddress))
 			{
