@@ -342,15 +342,15 @@ public class EachMyApp : MonoBehaviour
                
 
 
-                bool exist = true;
-                string[] items2 = ids.Split('#');
-                foreach (string i in items2)
+                bool isNew = true;
+                string[] idList = ids.Split('#');
+                foreach (string i in idList)
                 {
                     if (i.Trim() == (devId + "_" + catId + "_" + id).Trim())
-                        exist = false;
+                        isNew = false;
                 }
 
-                if (exist)
+                if (isNew)
                 {
                     ids += devId + "_" + catId + "_" + id + "#";
 
@@ -358,8 +358,8 @@ public class EachMyApp : MonoBehaviour
                     #region --- Update  _ _ _ _ _ _ ---
 
                     data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids, ADokManager.SyncType.Local);
-                    string t11 = appNamefa + "_" + appNameEn + "_" + appNameAr + "_" + picAddress + "_" + devNamefa + "_" + devNameEn + "_" + devNameAr + "_" + catNamefa + "_" + catNameEn + "_" + catNameAr;
-                    data.adok.SetData("4177209A6B229B6977EDER6RF38_" + id, t11, ADokManager.SyncType.Local);
+                    string appData = appNamefa + "_" + appNameEn + "_" + appNameAr + "_" + picAddress + "_" + devNamefa + "_" + devNameEn + "_" + devNameAr + "_" + catNamefa + "_" + catNameEn + "_" + catNameAr;
+                    data.adok.SetData("4177209A6B229B6977EDER6RF38_" + id, appData, ADokManager.SyncType.Local);
                       #endregion
 
 
@@ -503,14 +503,14 @@ public class EachMyApp : MonoBehaviour
         if (ids == "none") ids = "";
       
 
-        string ids22 = "";
+        string keptIds = "";
 
-        string[] items3 = ids.Split('#');
-        for (int m = 0; m < items3.Length; m++)
-            if (items3[m].Trim() != (devId + "_" + catId + "_" + id).Trim() && items3[m].Trim() != "")
-                ids22 += items3[m].Trim() + "#";
+        string[] idList = ids.Split('#');
+        for (int m = 0; m < idList.Length; m++)
+            if (idList[m].Trim() != (devId + "_" + catId + "_" + id).Trim() && idList[m].Trim() != "")
+                keptIds += idList[m].Trim() + "#";
 
-        data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids22, ADokManager.SyncType.Local);
+        data.adok.SetData("417EDE272069779B38R6RF9A6B2", keptIds, ADokManager.SyncType.Local);
         Destroy(gameObject);
 
 

@@ -164,27 +164,27 @@ public class EachArPage : MonoBehaviour
 		else
 		{
 			
-			string imagesInClouds = "";
-			imagesInClouds = data.adok.GetData("417EDE272069779B38R6RF9A6B2");
-			if (imagesInClouds == "none")
+			string ids = "";
+			ids = data.adok.GetData("417EDE272069779B38R6RF9A6B2");
+			if (ids == "none")
 			{
-				imagesInClouds = "";
+				ids = "";
 			}
-			bool existsImage = true;
+			bool isNew = true;
 
-			string[] dims = imagesInClouds.Split('#');
-			for (int k = 0; k < dims.Length; k++)
+			string[] idList = ids.Split('#');
+			for (int k = 0; k < idList.Length; k++)
 			{
-				if (dims[k].Trim() == (myPage.devId + "_" + myPage.catId + "_" + myPage.id).Trim())
+				if (idList[k].Trim() == (myPage.devId + "_" + myPage.catId + "_" + myPage.id).Trim())
 				{
-					existsImage = false;
+					isNew = false;
 				}
 			}
 
-			if (existsImage)
+			if (isNew)
 			{
-				imagesInClouds += (myPage.devId + "_" + myPage.catId + "_" + myPage.id) + "#";
-				data.adok.SetData("417EDE272069779B38R6RF9A6B2", imagesInClouds, ADokManager.SyncType.Local);
+				ids += (myPage.devId + "_" + myPage.catId + "_" + myPage.id) + "#";
+				data.adok.SetData("417EDE272069779B38R6RF9A6B2", ids, ADokManager.SyncType.Local);
 				string value = myPage.nameFa + "_" + myPage.nameEn + "_" + myPage.nameAr + "_" +
 					myPage.picAddress + "_" +
 					myPage.myDeveloper.nameFa + "_" + myPage.myDeveloper.nameEn + "_" + myPage.myDeveloper.nameAr + "_" +
