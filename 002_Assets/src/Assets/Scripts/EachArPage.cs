@@ -199,11 +199,11 @@ public class EachArPage : MonoBehaviour
 
 			AssetBundle myLoadedAssetBundle = DownloadHandlerAssetBundle.GetContent(request);
 			request.Dispose();
-			string[] myAssetAs = myLoadedAssetBundle.GetAllAssetNames();
+			string[] assetNames = myLoadedAssetBundle.GetAllAssetNames();
 			myLoadedAssetBundle.Unload(false);
-			foreach (var tempI in myAssetAs)
+			foreach (var assetName in assetNames)
 			{
-				Debug.Log(tempI);
+				Debug.Log(assetName);
 			}
 			btnDownload.SetActive(false);
 			btnUpdate.SetActive(false);
