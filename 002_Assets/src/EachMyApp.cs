@@ -167,13 +167,13 @@ public class EachMyApp : MonoBehaviour
 
                 }
 
-                var tmpHash2 = data.adok.GetData("417B9RF7ED2077622ERB699A638Hash" + devId + catId + id);
-                Hash128 cachedHash = Hash128.Parse(tmpHash2);
+                var cachedHashStr = data.adok.GetData("417B9RF7ED2077622ERB699A638Hash" + devId + catId + id);
+                Hash128 cachedHash = Hash128.Parse(cachedHashStr);
                 Hash128 assetHash = Hash128.Parse(hashStr);
 
 
 
-                if (tmpHash2 != "none" && Caching.IsVersionCached(assetAddress, cachedHash))
+                if (cachedHashStr != "none" && Caching.IsVersionCached(assetAddress, cachedHash))
                 {
                     if (www.error != null || Caching.IsVersionCached(assetAddress, assetHash))
                         ViewBtn.SetActive(true);
@@ -295,11 +295,11 @@ public class EachMyApp : MonoBehaviour
         bool IsNetworkHasProblemInAssetbundle = false;
         uint crc2 = uint.Parse(crc);
 
-        UnityWebRequest request2 = null;
+        UnityWebRequest request = null;
         try
         {
-            request2 = UnityWebRequestAssetBundle.GetAssetBundle(assetAddress, assetHash, crc2);
-            request2.SendWebRequest();
+            request = UnityWebRequestAssetBundle.GetAssetBundle(assetAddress, assetHash, crc2);
+            request.SendWebRequest();
 
         }
         catch (System.Exception ex)
@@ -314,17 +314,17 @@ public class EachMyApp : MonoBehaviour
 
         if (!IsNetworkHasProblemInAssetbundle)
         {
-            while (!request2.isDone)
+            while (!request.isDone)
             {
                 yield return new WaitForEndOfFrame();
-                downloadFiller.fillAmount = request2.downloadProgress;
+                downloadFiller.fillAmount = request.downloadProgress;
 
-                downloadingVal.text = (((int)(request2.downloadProgress * 100))).ToString() + " / 100";
+                downloadingVal.text = (((int)(request.downloadProgress * 100))).ToString() + " / 100";
 
 
             }
 
-            if (request2.isHttpError || request2.isNetworkError)
+            if (request.isHttpError || request.isNetworkError)
             {
                 menuMgr.ShowError(ErrorManager.Errors.ServerError);
                 DownloadBtn.SetActive(true);
@@ -380,7 +380,7 @@ public class EachMyApp : MonoBehaviour
 
                 try
                 {
-                    assetBundle = DownloadHandlerAssetBundle.GetContent(request2);
+                    assetBundle = DownloadHandlerAssetBundle.GetContent(request);
                     data.adok.SetData("417776B229RF7EDERB69209A638" + devId + catId + id, assetBundle.name, ADokManager.SyncType.Local);
                     assetBundle.Unload(false);
                     DownloadBtn.SetActive(false);
@@ -400,7 +400,7 @@ public class EachMyApp : MonoBehaviour
                 }
 
             }
-            request2.Dispose();
+            request.Dispose();
 
         }
 
