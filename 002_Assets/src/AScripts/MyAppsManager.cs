@@ -36,11 +36,11 @@ public class MyAppsManager : MonoBehaviour {
             string[] resultsTemp = tempApps.Split('#');
             foreach (string c in resultsTemp) {
 
-                string[] de = c.Split('_');
-                if (de.Length > 2) {
-                    string devId = de[0].Trim();
-                    string catId = de[1].Trim();
-                    string pageId = de[2].Trim();
+                string[] idParts = c.Split('_');
+                if (idParts.Length > 2) {
+                    string devId = idParts[0].Trim();
+                    string catId = idParts[1].Trim();
+                    string pageId = idParts[2].Trim();
                     string cachePath = data.rootFolder + "/" + data.FolderName + "/" + data.cacheAsset + "/" + pageId;
                     if (System.IO.Directory.Exists(cachePath) && !Caching.GetCacheByPath(cachePath).valid) Caching.AddCache(cachePath);
 
@@ -69,21 +69,21 @@ public class MyAppsManager : MonoBehaviour {
                     NewGame.transform.localPosition = refEachApp.transform.localPosition;
                     NewGame.transform.localRotation = refEachApp.transform.localRotation;
                     NewGame.transform.localScale = refEachApp.transform.localScale;
-                    EachMyApp fThings = NewGame.GetComponent<EachMyApp>();
-                    fThings.id = pageId;
-                    fThings.catId = catId;
-                    fThings.devId = devId;
+                    EachMyApp myApp = NewGame.GetComponent<EachMyApp>();
+                    myApp.id = pageId;
+                    myApp.catId = catId;
+                    myApp.devId = devId;
 
-                    fThings.appNamefa = tempArr[0];
-                    fThings.appNameEn = tempArr[1];
-                    fThings.appNameAr = tempArr[2];
-                    fThings.picAddress = tempArr[3];
-                    fThings.devNamefa = tempArr[4];
-                    fThings.devNameEn = tempArr[5];
-                    fThings.devNameAr = tempArr[6];
-                    fThings.catNamefa = tempArr[7];
-                    fThings.catNameEn = tempArr[8];
-                    fThings.catNameAr = tempArr[9];
+                    myApp.appNamefa = tempArr[0];
+                    myApp.appNameEn = tempArr[1];
+                    myApp.appNameAr = tempArr[2];
+                    myApp.picAddress = tempArr[3];
+                    myApp.devNamefa = tempArr[4];
+                    myApp.devNameEn = tempArr[5];
+                    myApp.devNameAr = tempArr[6];
+                    myApp.catNamefa = tempArr[7];
+                    myApp.catNameEn = tempArr[8];
+                    myApp.catNameAr = tempArr[9];
                     myApps.Add(NewGame);
                     NewGame.SetActive(true);
                 }
@@ -108,33 +108,33 @@ public class MyAppsManager : MonoBehaviour {
         NewGame.transform.localPosition = refEachApp.transform.localPosition;
         NewGame.transform.localRotation = refEachApp.transform.localRotation;
         NewGame.transform.localScale = refEachApp.transform.localScale;
-        EachMyApp fThings = NewGame.GetComponent<EachMyApp>();
-        fThings.id = pageId;
-        fThings.catId = catId;
-        fThings.devId = devId;
-        fThings.IsCreateByApp = true;
+        EachMyApp myApp = NewGame.GetComponent<EachMyApp>();
+        myApp.id = pageId;
+        myApp.catId = catId;
+        myApp.devId = devId;
+        myApp.IsCreateByApp = true;
 
-        fThings.appNamefa = page.myPage.nameFa;
-        fThings.appNameEn = page.myPage.nameEn;
-        fThings.appNameAr = page.myPage.nameAr;
-        fThings.picAddress = page.myPage.picAddress;
-        fThings.devNamefa = page.myDeveloper.nameFa;
-        fThings.devNameEn = page.myDeveloper.nameEn;
-        fThings.devNameAr = page.myDeveloper.nameAr;
-        fThings.catNamefa = page.myPage.myCats[0].nameFa;
-        fThings.catNameEn = page.myPage.myCats[0].nameEn;
-        fThings.catNameAr = page.myPage.myCats[0].nameAr;
+        myApp.appNamefa = page.myPage.nameFa;
+        myApp.appNameEn = page.myPage.nameEn;
+        myApp.appNameAr = page.myPage.nameAr;
+        myApp.picAddress = page.myPage.picAddress;
+        myApp.devNamefa = page.myDeveloper.nameFa;
+        myApp.devNameEn = page.myDeveloper.nameEn;
+        myApp.devNameAr = page.myDeveloper.nameAr;
+        myApp.catNamefa = page.myPage.myCats[0].nameFa;
+        myApp.catNameEn = page.myPage.myCats[0].nameEn;
+        myApp.catNameAr = page.myPage.myCats[0].nameAr;
 
-        fThings.assetAddress = page.myPage.assetAddress;
-        fThings.targetAddress = page.myPage.targetAddress;
-        fThings.manifestAddress = page.myPage.manifestAddress;
-        fThings.webVersion = page.myPage.version;
-        fThings.cap = page.myPage.cap;
+        myApp.assetAddress = page.myPage.assetAddress;
+        myApp.targetAddress = page.myPage.targetAddress;
+        myApp.manifestAddress = page.myPage.manifestAddress;
+        myApp.webVersion = page.myPage.version;
+        myApp.cap = page.myPage.cap;
 
         myApps.Add(NewGame);
         NewGame.SetActive(true);
 
-        return fThings;
+        return myApp;
     }
     public EachMyApp CreateMyApp(EachArGame page) {
         nothingFound.SetActive(false);
@@ -148,31 +148,31 @@ public class MyAppsManager : MonoBehaviour {
         NewGame.transform.localPosition = refEachApp.transform.localPosition;
         NewGame.transform.localRotation = refEachApp.transform.localRotation;
         NewGame.transform.localScale = refEachApp.transform.localScale;
-        EachMyApp fThings = NewGame.GetComponent<EachMyApp>();
-        fThings.id = page.id;
-        fThings.catId = page.catId;
-        fThings.devId = page.devId;
-        fThings.IsCreateByApp = true;
+        EachMyApp myApp = NewGame.GetComponent<EachMyApp>();
+        myApp.id = page.id;
+        myApp.catId = page.catId;
+        myApp.devId = page.devId;
+        myApp.IsCreateByApp = true;
 
-        fThings.appNamefa = page.appNamefa;
-        fThings.appNameEn = page.appNameEn;
-        fThings.appNameAr = page.appNameAr;
-        fThings.picAddress = page.picAddress;
-        fThings.devNamefa = page.devNamefa;
-        fThings.devNameEn = page.devNameEn;
-        fThings.devNameAr = page.devNameAr;
-        fThings.catNamefa = page.catNamefa;
-        fThings.catNameEn = page.catNameEn;
-        fThings.catNameAr = page.catNameAr;
-        fThings.assetAddress = page.assetAddress;
-        fThings.targetAddress = page.targetAddress;
-        fThings.manifestAddress = page.manifestAddress;
-        fThings.webVersion = page.webVersion;
+        myApp.appNamefa = page.appNamefa;
+        myApp.appNameEn = page.appNameEn;
+        myApp.appNameAr = page.appNameAr;
+        myApp.picAddress = page.picAddress;
+        myApp.devNamefa = page.devNamefa;
+        myApp.devNameEn = page.devNameEn;
+        myApp.devNameAr = page.devNameAr;
+        myApp.catNamefa = page.catNamefa;
+        myApp.catNameEn = page.catNameEn;
+        myApp.catNameAr = page.catNameAr;
+        myApp.assetAddress = page.assetAddress;
+        myApp.targetAddress = page.targetAddress;
+        myApp.manifestAddress = page.manifestAddress;
+        myApp.webVersion = page.webVersion;
 
         myApps.Add(NewGame);
         NewGame.SetActive(true);
 
-        return fThings;
+        return myApp;
     }
     public void SelectForDelete(EachMyApp selected) {
         SelectedFile = selected;
