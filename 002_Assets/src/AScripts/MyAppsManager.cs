@@ -23,7 +23,7 @@ public class MyAppsManager : MonoBehaviour {
         } else {
             for(int i=0;i< myApps.Count; i++) {
                 if (myApps[i] != null) {
-                    Destroy(myApps[i].gameObject);
+                    Destroy(myApps[i]);
                 }
             }
             myApps.Clear();

@@ -54,7 +54,7 @@ public class PermitionManager : MonoBehaviour {
             PhoneStateStateBtnDenied.SetActive(false);
         }
         if (killError) {
-            permittionWin.gameObject.SetActive(false);
+            permittionWin.SetActive(false);
         }
 
         return killError;

@@ -42,7 +42,7 @@ public class RegisterManager : MonoBehaviour {
                 }
                 string tempString = re.ToString();
                 tempString = tempString.Length == 1 ? "0" + tempString : tempString;
-                lblTimer.text = "" + tempString;
+                lblTimer.text = tempString;
             }
         }
     }

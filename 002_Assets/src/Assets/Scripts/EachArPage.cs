@@ -63,7 +63,7 @@ public class EachArPage : MonoBehaviour
 		OnLanguageChanged();
 
 		txtRate.text  = myPage.rate.ToString();
-		rateFiller.fillAmount = (float)myPage.rate / 5f;
+		rateFiller.fillAmount = myPage.rate / 5f;
 		txtDetectCount.text = FarsiSaz.AproximateVal(myPage.detectCount);
 		txtCap.text = myPage.cap.ToString();
 
