@@ -146,8 +146,7 @@ public class EachArPage : MonoBehaviour
 		btnView.SetActive(false);
 		DownloadInd.SetActive(true);
 		DownloadFiller.fillAmount = 0;
-		string _url = myPage.assetAddress;
-		UnityWebRequest request = UnityWebRequestAssetBundle.GetAssetBundle(_url, (uint)myPage.version, 0);
+		UnityWebRequest request = UnityWebRequestAssetBundle.GetAssetBundle(myPage.assetAddress, (uint)myPage.version, 0);
 		request.SendWebRequest();
 		while (!request.isDone)
 		{
