@@ -79,43 +79,43 @@ public class catManager : MonoBehaviour
         lblGame.CrossFadeColor(DeactiveColor, 1, false, true);
         lblApp.CrossFadeColor(ActiveColor, 1, false, true);
 
-        var clb = lblApp.GetComponent<Button>().colors;
+        var activeColors = lblApp.GetComponent<Button>().colors;
 
-        var cc = clb.normalColor;
-        cc.a = 1;
-        clb.normalColor = cc;
+        var activeColor = activeColors.normalColor;
+        activeColor.a = 1;
+        activeColors.normalColor = activeColor;
 
-        cc = clb.highlightedColor;
-        cc.a = 1;
-        clb.highlightedColor = cc;
+        activeColor = activeColors.highlightedColor;
+        activeColor.a = 1;
+        activeColors.highlightedColor = activeColor;
 
-        cc = clb.pressedColor;
-        cc.a = 1;
-        clb.pressedColor = cc;
+        activeColor = activeColors.pressedColor;
+        activeColor.a = 1;
+        activeColors.pressedColor = activeColor;
 
-        cc = clb.disabledColor;
-        cc.a = 1;
-        clb.disabledColor = cc;
-        lblApp.GetComponent<Button>().colors = clb;
+        activeColor = activeColors.disabledColor;
+        activeColor.a = 1;
+        activeColors.disabledColor = activeColor;
+        lblApp.GetComponent<Button>().colors = activeColors;
 
-        var clbb = lblGame.GetComponent<Button>().colors;
+        var inactiveColors = lblGame.GetComponent<Button>().colors;
 
-        var ccc = clbb.normalColor;
-        ccc.a = .3f;
-        clbb.normalColor = ccc;
+        var inactiveColor = inactiveColors.normalColor;
+        inactiveColor.a = .3f;
+        inactiveColors.normalColor = inactiveColor;
 
-        ccc = clbb.highlightedColor;
-        ccc.a = .3f;
-        clbb.highlightedColor = ccc;
+        inactiveColor = inactiveColors.highlightedColor;
+        inactiveColor.a = .3f;
+        inactiveColors.highlightedColor = inactiveColor;
 
-        ccc = clbb.pressedColor;
-        ccc.a = .3f;
-        clbb.pressedColor = ccc;
+        inactiveColor = inactiveColors.pressedColor;
+        inactiveColor.a = .3f;
+        inactiveColors.pressedColor = inactiveColor;
 
-        ccc = clbb.disabledColor;
-        ccc.a = .3f;
-        clbb.disabledColor = ccc;
-        lblGame.GetComponent<Button>().colors = clbb;
+        inactiveColor = inactiveColors.disabledColor;
+        inactiveColor.a = .3f;
+        inactiveColors.disabledColor = inactiveColor;
+        lblGame.GetComponent<Button>().colors = inactiveColors;
        
         StartCoroutine("loadCats");
     }
@@ -130,45 +130,45 @@ public class catManager : MonoBehaviour
         lblGame.CrossFadeColor(ActiveColor, 1, false, true);
         lblApp.CrossFadeColor(DeactiveColor, 1, false, true);
 
-        var clb = lblGame.GetComponent<Button>().colors;
+        var activeColors = lblGame.GetComponent<Button>().colors;
 
-        var cc = clb.normalColor;
-        cc.a = 1;
-        clb.normalColor = cc;
+        var activeColor = activeColors.normalColor;
+        activeColor.a = 1;
+        activeColors.normalColor = activeColor;
 
-        cc = clb.highlightedColor;
-        cc.a = 1;
-        clb.highlightedColor = cc;
+        activeColor = activeColors.highlightedColor;
+        activeColor.a = 1;
+        activeColors.highlightedColor = activeColor;
 
-        cc = clb.pressedColor;
-        cc.a = 1;
-        clb.pressedColor = cc;
+        activeColor = activeColors.pressedColor;
+        activeColor.a = 1;
+        activeColors.pressedColor = activeColor;
 
-        cc = clb.disabledColor;
-        cc.a = 1;
-        clb.disabledColor = cc;
-        lblGame.GetComponent<Button>().colors = clb;
+        activeColor = activeColors.disabledColor;
+        activeColor.a = 1;
+        activeColors.disabledColor = activeColor;
+        lblGame.GetComponent<Button>().colors = activeColors;
 
 
 
-        var clbb = lblApp.GetComponent<Button>().colors;
+        var inactiveColors = lblApp.GetComponent<Button>().colors;
 
-        var ccc = clbb.normalColor;
-        ccc.a = .3f;
-        clbb.normalColor = ccc;
+        var inactiveColor = inactiveColors.normalColor;
+        inactiveColor.a = .3f;
+        inactiveColors.normalColor = inactiveColor;
 
-        ccc = clbb.highlightedColor;
-        ccc.a = .3f;
-        clbb.highlightedColor = ccc;
+        inactiveColor = inactiveColors.highlightedColor;
+        inactiveColor.a = .3f;
+        inactiveColors.highlightedColor = inactiveColor;
 
-        ccc = clbb.pressedColor;
-        ccc.a = .3f;
-        clbb.pressedColor = ccc;
+        inactiveColor = inactiveColors.pressedColor;
+        inactiveColor.a = .3f;
+        inactiveColors.pressedColor = inactiveColor;
 
-        ccc = clbb.disabledColor;
-        ccc.a = .3f;
-        clbb.disabledColor = ccc;
-        lblApp.GetComponent<Button>().colors = clbb;
+        inactiveColor = inactiveColors.disabledColor;
+        inactiveColor.a = .3f;
+        inactiveColors.disabledColor = inactiveColor;
+        lblApp.GetComponent<Button>().colors = inactiveColors;
     }
 
     /// <summary>
@@ -181,45 +181,45 @@ public class catManager : MonoBehaviour
         lblGame.CrossFadeColor(DeactiveColor, 1, false, true);
         lblApp.CrossFadeColor(ActiveColor, 1, false, true);
 
-        var clb = lblApp.GetComponent<Button>().colors;
+        var activeColors = lblApp.GetComponent<Button>().colors;
 
-        var cc = clb.normalColor;
-        cc.a = 1;
-        clb.normalColor = cc;
+        var activeColor = activeColors.normalColor;
+        activeColor.a = 1;
+        activeColors.normalColor = activeColor;
 
-        cc = clb.highlightedColor;
-        cc.a = 1;
-        clb.highlightedColor = cc;
+        activeColor = activeColors.highlightedColor;
+        activeColor.a = 1;
+        activeColors.highlightedColor = activeColor;
 
-        cc = clb.pressedColor;
-        cc.a = 1;
-        clb.pressedColor = cc;
+        activeColor = activeColors.pressedColor;
+        activeColor.a = 1;
+        activeColors.pressedColor = activeColor;
 
-        cc = clb.disabledColor;
-        cc.a = 1;
-        clb.disabledColor = cc;
-        lblApp.GetComponent<Button>().colors = clb;
+        activeColor = activeColors.disabledColor;
+        activeColor.a = 1;
+        activeColors.disabledColor = activeColor;
+        lblApp.GetComponent<Button>().colors = activeColors;
 
 
 
-        var clbb = lblGame.GetComponent<Button>().colors;
+        var inactiveColors = lblGame.GetComponent<Button>().colors;
 
-        var ccc = clbb.normalColor;
-        ccc.a = .3f;
-        clbb.normalColor = ccc;
+        var inactiveColor = inactiveColors.normalColor;
+        inactiveColor.a = .3f;
+        inactiveColors.normalColor = inactiveColor;
 
-        ccc = clbb.highlightedColor;
-        ccc.a = .3f;
-        clbb.highlightedColor = ccc;
+        inactiveColor = inactiveColors.highlightedColor;
+        inactiveColor.a = .3f;
+        inactiveColors.highlightedColor = inactiveColor;
 
-        ccc = clbb.pressedColor;
-        ccc.a = .3f;
-        clbb.pressedColor = ccc;
+        inactiveColor = inactiveColors.pressedColor;
+        inactiveColor.a = .3f;
+        inactiveColors.pressedColor = inactiveColor;
 
-        ccc = clbb.disabledColor;
-        ccc.a = .3f;
-        clbb.disabledColor = ccc;
-        lblGame.GetComponent<Button>().colors = clbb;
+        inactiveColor = inactiveColors.disabledColor;
+        inactiveColor.a = .3f;
+        inactiveColors.disabledColor = inactiveColor;
+        lblGame.GetComponent<Button>().colors = inactiveColors;
     }
 
     /// <summary>
