@@ -306,19 +306,19 @@ public class catManager : MonoBehaviour
 
                 for (int i = 0; i < cats.Count; i++)
                 {
-                    EachCat sm = cats[i].GetComponent<EachCat>();
-                    string[] ss = sm.parId.Trim().Split(new char[] { '-' });
+                    EachCat ec = cats[i].GetComponent<EachCat>();
+                    string[] ss = ec.parId.Trim().Split(new char[] { '-' });
 
                     if (ss.Length >1)
                     {
-                        string slf = ss[ss.Length - 2];
+                        string parentId = ss[ss.Length - 2];
                         for (int m = 0; m < cats.Count; m++)
                         {
-                            if(slf.Trim() == cats[m].name.Trim())
+                            if(parentId.Trim() == cats[m].name.Trim())
                             {
 
                                 cats[i].transform.SetParent(cats[m].transform);
-                                sm.parent = cats[m].transform;
+                                ec.parent = cats[m].transform;
                             }
                         }
                     }
