@@ -216,10 +216,10 @@ public class CatManagerLayer : MonoBehaviour
             {
                 string t = Items[i].GetField("page").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                JSONObject fvar = Items[i].GetField("content");
-                JSONObject Item = fvar[0];
-                JSONObject dev = fvar[1];
-                JSONObject cats = fvar[2];
+                JSONObject content = Items[i].GetField("content");
+                JSONObject Item = content[0];
+                JSONObject dev = content[1];
+                JSONObject cats = content[2];
                 if (t == "0")//if it is a cat btn
                 {
                     GameObject itemObj = Instantiate(refCatBtn);
@@ -270,14 +270,14 @@ public class CatManagerLayer : MonoBehaviour
                     tmp.myCats = new List<ItemData.Cat>();
                     for (int j = 0; j < cats.Count; j++)
                     {
-                        JSONObject fvar1 = cats[j];
+                        JSONObject catJson = cats[j];
 
                         ItemData.Cat tmpItem = new ItemData.Cat();
-                        tmpItem.id = fvar1.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                        tmpItem.nameFa = fvar1.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                        tmpItem.nameEn = fvar1.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                        tmpItem.nameAr = fvar1.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                        tmpItem.parId = fvar1.GetField("parId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.id = catJson.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.nameFa = catJson.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.nameEn = catJson.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.nameAr = catJson.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.parId = catJson.GetField("parId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                         tmp.myCats.Add(tmpItem);
                     }
 
@@ -351,14 +351,14 @@ public class CatManagerLayer : MonoBehaviour
                     tmp.myCats = new List<ItemData.Cat>();
                     for (int j = 0; j < cats.Count; j++)
                     {
-                        JSONObject fvar1 = cats[j];
+                        JSONObject catJson = cats[j];
 
                         ItemData.Cat tmpItem = new ItemData.Cat();
-                        tmpItem.id = fvar1.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                        tmpItem.nameFa = fvar1.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                        tmpItem.nameEn = fvar1.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                        tmpItem.nameAr = fvar1.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                        tmpItem.parId = fvar1.GetField("parId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.id = catJson.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.nameFa = catJson.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.nameEn = catJson.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.nameAr = catJson.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                        tmpItem.parId = catJson.GetField("parId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                         tmp.myCats.Add(tmpItem);
                     }
 
