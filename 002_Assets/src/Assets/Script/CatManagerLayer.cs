@@ -42,7 +42,7 @@ public class CatManagerLayer : MonoBehaviour
         while (menuCanvasRectTransform.parent is RectTransform)
             menuCanvasRectTransform = (RectTransform)menuCanvasRectTransform.parent;
 
-        float w = menuCanvasRectTransform.rect.width * ((Transform)menuCanvasRectTransform).localScale.x;
+        float w = menuCanvasRectTransform.rect.width * menuCanvasRectTransform.localScale.x;
         w -= 485.6f;
         w /= 3;
         grid.spacing = new Vector2(w, grid.spacing.y);
@@ -196,8 +196,8 @@ public class CatManagerLayer : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("pid", data.adok.GetUserId());
         form.AddField("isPage", "0");
-        form.AddField("catId", selectedCat.id.ToString());
-        form.AddField("h", CryptoHelper.Encrypt(selectedCat.id.ToString() + data.adok.GetUserId()));
+        form.AddField("catId", selectedCat.id);
+        form.AddField("h", CryptoHelper.Encrypt(selectedCat.id + data.adok.GetUserId()));
         WWW w = new WWW(data.Domain + "/" + data.WebFolder + "/GetPages.php", form);
         while (!w.isDone)
         {
