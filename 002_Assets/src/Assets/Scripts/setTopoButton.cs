@@ -16,8 +16,7 @@ public class setTopoButton : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float top = 0;
-        top = -1 * Ind.sizeDelta.y + Ind.anchoredPosition.y + yOffset;
+        float top = -1 * Ind.sizeDelta.y + Ind.anchoredPosition.y + yOffset;
         GetComponent<RectTransform>().anchoredPosition = new Vector2(GetComponent<RectTransform>().anchorMax.x, top);
     }
 }
