@@ -177,7 +177,7 @@ public class SearchScript : MonoBehaviour {
         {
             wf.AddField("cat", "-1");
         }        
-        wf.AddField("order",order.ToString().Trim());        
+        wf.AddField("order",order.Trim());        
         wf.AddField("h", CryptoHelperClSln.CryptoHelper.Encrypt(inpSearch.text + data.adok.GetUserId()));
 
         WWW w = new WWW(data.Domain + "/" + data.WebFolder + "/Search.php", wf);

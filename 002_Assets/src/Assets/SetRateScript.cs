@@ -298,7 +298,7 @@ public class SetRateScript : MonoBehaviour {
     {
 
         int fill = (int)(starFiller.fillAmount * 100);
-        fill = (int)(fill / 20);
+        fill = fill / 20;
 
         WWWForm wf = new WWWForm();
      
