@@ -202,10 +202,10 @@ public class SearchScript : MonoBehaviour {
             {
 
                 string typ = j[i].GetField("page").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                JSONObject k = j[i].GetField("content");
-                JSONObject dev = k[0];
-                JSONObject it = k[1];
-                JSONObject cats = k[2];
+                JSONObject content = j[i].GetField("content");
+                JSONObject item = content[0];
+                JSONObject developer = content[1];
+                JSONObject cats = content[2];
                 if (typ == "0")
                 {
                     
@@ -217,21 +217,21 @@ public class SearchScript : MonoBehaviour {
                     newApp.transform.localScale = refProjectBtn.transform.localScale;
                     eachAr newAppData = newApp.GetComponent<eachAr>();
                     newAppData.isPage = false;
-                    newAppData.id = dev.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.id = item.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newApp.name = "0" + newAppData.id;
-                    newAppData.devId = dev.GetField("devId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.catId = dev.GetField("catId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.viewCount = int.Parse(dev.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));                    
-                    newAppData.rate = float.Parse(dev.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
-                    newAppData.picAddress = dev.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.nameFa = dev.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.nameEn = dev.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
-                    newAppData.nameAr = dev.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.devId = item.GetField("devId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.catId = item.GetField("catId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.viewCount = int.Parse(item.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));                    
+                    newAppData.rate = float.Parse(item.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
+                    newAppData.picAddress = item.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.nameFa = item.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.nameEn = item.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
+                    newAppData.nameAr = item.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                    newAppData.descriptionFa = dev.GetField("descriptionFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.descriptionEn = dev.GetField("descriptionEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.descriptionFa = item.GetField("descriptionFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.descriptionEn = item.GetField("descriptionEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                    newAppData.descriptionAr = dev.GetField("descriptionAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.descriptionAr = item.GetField("descriptionAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
 
 
@@ -243,13 +243,13 @@ public class SearchScript : MonoBehaviour {
                     newDev.transform.localScale = data.DeveloperRef.transform.localScale;
                     newDev.SetActive(true);
                     newAppData.dev = newDev.GetComponent<DevData>();
-                    newAppData.dev.id = it.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
+                    newAppData.dev.id = developer.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
                     newDev.name = newAppData.dev.id;
-                    newAppData.dev.nameFa = it.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.dev.nameEn = it.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.dev.nameAr = it.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.dev.emailAddress = it.GetField("emailAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.dev.iconAddress = it.GetField("iconAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.nameFa = developer.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.nameEn = developer.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.nameAr = developer.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.emailAddress = developer.GetField("emailAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.iconAddress = developer.GetField("iconAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
                     newAppData.myCats = new List<ItemData.Cat>();
                     for (int ww = 0; ww < cats.Count; ww++)
@@ -277,32 +277,32 @@ public class SearchScript : MonoBehaviour {
                     newApp.transform.localScale = refAppBtn.transform.localScale;
                     eachAr newAppData = newApp.GetComponent<eachAr>();
                     newAppData.isPage = true;
-                    newAppData.id = dev.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.id = item.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newApp.name = "1" + newAppData.id;
-                    newAppData.devId = dev.GetField("devId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.catId = dev.GetField("catId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.viewCount = int.Parse(dev.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-                    newAppData.detectCount = int.Parse(dev.GetField("detectCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-                    newAppData.rate = float.Parse(dev.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
-                    newAppData.picAddress = dev.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.assetAddress = dev.GetField("assetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.manifestAddress = dev.GetField("manifestAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.price = int.Parse(dev.GetField("price").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-                    newAppData.nameFa = dev.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.nameEn = dev.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
-                    newAppData.nameAr = dev.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.devId = item.GetField("devId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.catId = item.GetField("catId").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.viewCount = int.Parse(item.GetField("viewCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                    newAppData.detectCount = int.Parse(item.GetField("detectCount").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                    newAppData.rate = float.Parse(item.GetField("rate").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);
+                    newAppData.picAddress = item.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.assetAddress = item.GetField("assetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.manifestAddress = item.GetField("manifestAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.price = int.Parse(item.GetField("price").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                    newAppData.nameFa = item.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.nameEn = item.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
+                    newAppData.nameAr = item.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                    newAppData.descriptionFa = dev.GetField("descriptionFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.descriptionEn = dev.GetField("descriptionEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.descriptionFa = item.GetField("descriptionFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.descriptionEn = item.GetField("descriptionEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                    newAppData.descriptionAr = dev.GetField("descriptionAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.descriptionAr = item.GetField("descriptionAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                    newAppData.status = dev.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.status = item.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
-                    newAppData.cap = float.Parse(dev.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);                    
-                    newAppData.version = int.Parse(dev.GetField("version").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
-                    newAppData.targetAddress= dev.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.status = dev.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.cap = float.Parse(item.GetField("cap").ToString().Trim().Replace("\"", "").Replace("\\/", "/"), System.Globalization.CultureInfo.InvariantCulture);                    
+                    newAppData.version = int.Parse(item.GetField("version").ToString().Trim().Replace("\"", "").Replace("\\/", "/"));
+                    newAppData.targetAddress= item.GetField("targetAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.status = item.GetField("status").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
 
                     AppBtns.Add(newApp);
@@ -313,13 +313,13 @@ public class SearchScript : MonoBehaviour {
                     newDev.transform.localScale = data.DeveloperRef.transform.localScale;
                     newDev.SetActive(true);
                     newAppData.dev = newDev.GetComponent<DevData>();
-                    newAppData.dev.id = it.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
+                    newAppData.dev.id = developer.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
                     newDev.name = newAppData.dev.id;
-                    newAppData.dev.nameFa = it.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.dev.nameEn = it.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
-                    newAppData.dev.nameAr = it.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.dev.emailAddress = it.GetField("emailAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.dev.iconAddress = it.GetField("iconAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.nameFa = developer.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.nameEn = developer.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
+                    newAppData.dev.nameAr = developer.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.emailAddress = developer.GetField("emailAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.dev.iconAddress = developer.GetField("iconAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
                     newAppData.myCats = new List<ItemData.Cat>();
                     for (int ww = 0; ww < cats.Count; ww++)
@@ -347,12 +347,12 @@ public class SearchScript : MonoBehaviour {
                     newApp.transform.localScale = refDevBtn.transform.localScale;
                     eachAr newAppData = newApp.GetComponent<eachAr>();
                     newAppData.isPage = true;
-                    newAppData.id = dev.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.id = item.GetField("id").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
                     newApp.name = "1"+newAppData.id; 
-                    newAppData.picAddress = dev.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.nameFa = dev.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
-                    newAppData.nameEn = dev.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
-                    newAppData.nameAr = dev.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.picAddress = item.GetField("picAddress").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.nameFa = item.GetField("nameFa").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
+                    newAppData.nameEn = item.GetField("nameEn").ToString().Trim().Replace("\"", "").Replace("\\/", "/");                    
+                    newAppData.nameAr = item.GetField("nameAr").ToString().Trim().Replace("\"", "").Replace("\\/", "/");
 
                     
 
