@@ -70,14 +70,14 @@ public class EditProfileManager : MonoBehaviour {
 			ChSetCodeTaiedLoading.SetActive(false);
 			break;
 		case ADokManager.CodeTaiedResult.success:
-			string phone=data.adok.GetPhoneNo();
-			if(phone=="none" || phone=="")
-				phone="---";
-			lblPhoneno.text=FarsiSaz.MakeMePersian(phone);
-			phone=data.adok.GetCodeMoaref().Trim();
-			if(phone=="none" || phone=="")
-				phone="---";
-			lblCodeMoaref.text=FarsiSaz.MakeMePersian(phone);
+			string val=data.adok.GetPhoneNo();
+			if(val=="none" || val=="")
+				val="---";
+			lblPhoneno.text=FarsiSaz.MakeMePersian(val);
+			val=data.adok.GetCodeMoaref().Trim();
+			if(val=="none" || val=="")
+				val="---";
+			lblCodeMoaref.text=FarsiSaz.MakeMePersian(val);
 			ChSetCodeTaiedLoading.SetActive(false);
 			ChInpPhone.text="";
 			ChInpCodeTaied.text="";
