@@ -273,16 +273,16 @@ public class SetRateScript : MonoBehaviour {
 
     public void RegisterRate()
     {
-        string yy = "";
+        string downloaded = "";
         if (IsPage)
         {
-            yy = data.adok.GetData("page_" + myPage.myDeveloper.id + "_" + myPage.myPage.catId + "_" + myPage.Id + "_"+ "Vf68");
+            downloaded = data.adok.GetData("page_" + myPage.myDeveloper.id + "_" + myPage.myPage.catId + "_" + myPage.Id + "_"+ "Vf68");
         }
         else
         {
-            yy = data.adok.GetData("ar_" + myArPage.myDeveloper.id + "_" + myArPage.myData.catId + "_Vf68");
+            downloaded = data.adok.GetData("ar_" + myArPage.myDeveloper.id + "_" + myArPage.myData.catId + "_Vf68");
         }
-        if (yy == "1")
+        if (downloaded == "1")
         {
             StopCoroutine("_RegisterRate");
             StartCoroutine("_RegisterRate");
